@@ -1,0 +1,467 @@
+using Microsoft.Office.Interop.Excel;
+using Microsoft.Office.Interop.Word;
+using Microsoft.VisualBasic;
+using Microsoft.Win32;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing.Printing;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using SysKobo;
+using SysKobo.DBService;
+using SysKobo.Forms;
+using SysKobo.Stdlib;
+
+namespace OfficeWorker
+{
+	public class DocRepList
+	{
+		public struct hoge
+		{
+			public string Name;
+
+			public string Text;
+
+			public int nParam;
+		}
+
+		public PrintInfo _printInfo;
+
+		public WordControl _wordControl;
+
+		public ExcelControl _excelControl;
+
+		public ProcessControl pc;
+
+		private string _strPName = string.Empty;
+
+		public bool bBlankPrint;
+
+		protected List<hoge> hL_ = new List<hoge>();
+
+		public string strPName
+		{
+			get
+			{
+				return _strPName;
+			}
+			set
+			{
+				_strPName = value;
+			}
+		}
+
+		public DocRepList()
+		{
+		}
+
+		public DocRepList(formBase f)
+		{
+			_printInfo = new PrintInfo(f);
+			_wordControl = new WordControl(ref _printInfo);
+			_excelControl = new ExcelControl(ref _printInfo);
+			pc = new ProcessControl();
+			pc.InitList();
+		}
+
+		public void Add(nint Hwnd)
+		{
+			pc.Add(Hwnd);
+		}
+
+		public void KillExcel()
+		{
+			pc.KillExcel();
+		}
+
+		public void Clear()
+		{
+			pc.Clear();
+			hL_.Clear();
+		}
+
+		public void GetControlData(int nGroup, Control c)
+		{
+			if (nGroup < 0)
+			{
+				foreach (Control control in c.Controls)
+				{
+					AddList(control);
+					GetControlData(nGroup, control);
+				}
+				return;
+			}
+			foreach (Control control2 in c.Controls)
+			{
+				AddList(nGroup, control2);
+				GetControlData(nGroup, control2);
+			}
+		}
+
+		public string GetPDFFileName(string stFileName, string stOutPath, bool bType = false)
+		{
+			if (bType)
+			{
+				return _excelControl.GetPDFFileName(stFileName, stOutPath);
+			}
+			string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(stFileName);
+			string path = string.Format("{0}_{1}_{2}_{3}.pdf", fileNameWithoutExtension, DateTime.Now.ToString("yyyyMMddHHmmssfffff"), Public.ps_patientno, Public.ps_user_name);
+			return Path.Combine(Tool.PathReplace(stOutPath), path);
+		}
+
+		public string GetActivePrinter(string defPrinter)
+		{
+			if (string.IsNullOrEmpty(strPName))
+			{
+				if (string.IsNullOrEmpty(_printInfo.strPName))
+				{
+					strPName = new PrintDocument().PrinterSettings.PrinterName;
+				}
+				else
+				{
+					strPName = _printInfo.strPName;
+				}
+			}
+			string result = defPrinter;
+			object value = Registry.CurrentUser.CreateSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion\\Devices\\").GetValue(strPName);
+			if (value != null)
+			{
+				string[] array = ((string)value).Split(',');
+				if (array.Length > 1)
+				{
+					result = strPName + " on " + array[1];
+				}
+			}
+			return result;
+		}
+
+		protected void WordToPDF(ref _Document tDoc, object oTemplate, string strAppSet)
+		{
+			object value = Type.Missing;
+			string pDFFileName = GetPDFFileName(oTemplate.ToString(), Tool.GetAppSettings(strAppSet, "", false));
+			tDoc.ExportAsFixedFormat(pDFFileName, WdExportFormat.wdExportFormatPDF, false, WdExportOptimizeFor.wdExportOptimizeForPrint, WdExportRange.wdExportAllDocument, 0, 0, WdExportItem.wdExportDocumentWithMarkup, true, true, WdExportCreateBookmarks.wdExportCreateWordBookmarks, true, true, false, ref value);
+		}
+
+		public void ReleaseComObject(Microsoft.Office.Interop.Excel.Application objApp, _Workbook objBook, _Worksheet objSheet)
+		{
+			_excelControl.ReleaseComObject(objApp, objBook, objSheet);
+		}
+
+		public void RangeReplace(ref Microsoft.Office.Interop.Excel.Range range, bool bBlank, string strHed = "", string strFut = "")
+		{
+			object obj = "";
+			object obj2 = "";
+			try
+			{
+				foreach (hoge item in hL_)
+				{
+					obj = item.Name;
+					if (item.nParam == 1)
+					{
+						obj2 = item.Text;
+					}
+					else
+					{
+						obj2 = strHed + item.Text + strFut;
+					}
+					if (bBlank)
+					{
+						obj2 = string.Empty;
+					}
+					_excelControl.SearchReplace(ref range, obj, obj2);
+				}
+			}
+			catch
+			{
+			}
+		}
+
+		public void RangeReplace2(ref Microsoft.Office.Interop.Excel.Range range, string strName, string strText)
+		{
+			object Value = "";
+			object Value2 = "";
+            Value = strName;
+			Value2 = strText;
+			_excelControl.SearchReplace(ref range, Value, Value2);
+		}
+
+		public void SearchReplace(ref _Document oWord, bool bBlank, string strHed = "", string strFut = "")
+		{
+			object obj = "";
+			object obj2 = "";
+			object Value = Type.Missing;
+			object Value2 = WdReplace.wdReplaceAll;
+			try
+			{
+				foreach (Section section in oWord.Sections)
+				{
+					Find find = section.Range.Find;
+					foreach (hoge item in hL_)
+					{
+						obj = string.Format("##{0}##", item.Name);
+						if (item.nParam == 1)
+						{
+							obj2 = item.Text;
+						}
+						else
+						{
+							obj2 = strHed + item.Text + strFut;
+						}
+						if (bBlank)
+						{
+							obj2 = string.Empty;
+						}
+						find.ClearFormatting();
+						find.Text = obj.ToString();
+						find.Replacement.ClearFormatting();
+						find.Replacement.Text = obj2.ToString();
+						find.Execute(ref Value, ref Value, ref Value, ref Value, ref Value, ref Value, ref Value, ref Value, ref Value, ref Value, ref Value2, ref Value, ref Value, ref Value, ref Value);
+						Console.WriteLine("{0} {1}", obj.ToString(), obj2.ToString());
+					}
+				}
+			}
+			catch
+			{
+			}
+		}
+
+		public static string GetBirthday(string strDate, bool kani = false)
+		{
+			string[] array = new string[5] { "明治", "大正", "昭和", "平成", "令和" };
+			string[] array2 = new string[5] { "M", "T", "S", "H", "R" };
+			CultureInfo cultureInfo = new CultureInfo("ja-JP", true);
+			cultureInfo.DateTimeFormat.Calendar = new JapaneseCalendar();
+			string text = strDate;
+			if (string.IsNullOrEmpty(text))
+			{
+				text = ((!kani) ? $"{DateTime.Today.ToString("ggyy年MM月dd日", cultureInfo)}" : $"{DateTime.Today.ToString("ggyy/MM/dd", cultureInfo)}");
+			}
+			else
+			{
+				DateTime dateTime = ((text.Length != 8) ? DateTime.Parse(text) : DateTime.ParseExact(text, "yyyyMMdd", null));
+				text = ((!kani) ? $"{dateTime.ToString("ggyy年MM月dd日", cultureInfo)}" : $"{dateTime.ToString("ggyy/MM/dd", cultureInfo)}");
+			}
+			for (int i = 0; i < array.Length; i++)
+			{
+				if (text.Contains(array[i]))
+				{
+					text = text.Replace(array[i], array2[i]);
+					break;
+				}
+			}
+			Console.WriteLine(text);
+			return text;
+		}
+
+		protected string Wareki(string s, bool bShort = false)
+		{
+			string[] array = new string[5] { "明治", "大正", "昭和", "平成", "令和" };
+			string[] array2 = new string[5] { "M", "T", "S", "H", "R" };
+			CultureInfo obj = new CultureInfo("ja-JP", true)
+			{
+				DateTimeFormat = 
+				{
+					Calendar = new JapaneseCalendar()
+				}
+			};
+			string text = s;
+			if (string.IsNullOrEmpty(text))
+			{
+				text = $"{DateTime.Today.ToString("ggyy年MM月dd日", obj)}";
+			}
+			else
+			{
+				DateTime dateTime = DateTime.Parse(text);
+				text = $"{dateTime.ToString("ggyy年MM月dd日", obj)}";
+			}
+			if (bShort)
+			{
+				for (int i = 0; i < array.Length; i++)
+				{
+					if (text.Contains(array[i]))
+					{
+						text = text.Replace(array[i], array2[i]);
+						break;
+					}
+				}
+			}
+			Console.WriteLine(text);
+			return text;
+		}
+
+		private string CalBirthDay(string strbirthDay, bool fType)
+		{
+			string text = strbirthDay;
+            if (text == string.Empty)
+            {
+				return string.Empty;
+            }
+			DateTime dateTime = DateTime.Parse(text);
+			DateTime today = DateTime.Today;
+			int num = today.Year - dateTime.Year;
+			if (dateTime > today.AddYears(-num))
+			{
+				num--;
+			}
+			if (fType)
+			{
+				return string.Format("{0}歳", num);
+			}
+			return num.ToString();
+		}
+
+		public string ToHiragan(string strKana)
+		{
+			string str = Strings.StrConv(strKana, VbStrConv.Wide, 1041);
+			return Strings.StrConv(str, VbStrConv.Hiragana, 1041);
+		}
+
+		public void SetRowData(DataRow dr)
+		{
+			if (dr == null)
+			{
+				return;
+			}
+			for (int i = 0; i < dr.Table.Columns.Count; i++)
+			{
+				if (Tool.IsNoEmpty(dr[i].ToString()))
+				{
+					AddList(dr.Table.Columns[i].Caption.ToUpper(), dr[i].ToString());
+				}
+			}
+			AddList("日付", DateTime.Today.ToShortDateString());
+			AddList("和暦日付", Wareki(DateTime.Today.ToShortDateString()));
+			AddList("記号日付", Wareki(DateTime.Today.ToShortDateString(), bShort: true));
+			AddList("患者番号", dr["kanjyaid"].ToString());
+			AddList("患者氏名", dr["name"].ToString());
+			AddList("患者かな", ToHiragan(dr["kana"].ToString()));
+			AddList("患者カナ", dr["kana"].ToString());
+			AddList("性別", dr["sex"].ToString());
+			AddList("生年月日", dr["birthday"].ToString());
+			AddList("和暦生年月日", Wareki(dr["birthday"].ToString()));
+			AddList("記号生年月日", Wareki(dr["birthday"].ToString(), bShort: true));
+			AddList("年齢", CalBirthDay(dr["birthday"].ToString(), fType: false));
+			AddList("年歳", CalBirthDay(dr["birthday"].ToString(), fType: true));
+			AddList("電話番号", dr["tel"].ToString());
+			AddList("携帯番号", dr["keitai"].ToString());
+			AddList("職業", dr["profession"].ToString());
+			AddList("郵便番号", dr["yubin"].ToString());
+			AddList("〒", dr["yubin"].ToString());
+			AddList("住所１", dr["adddate1"].ToString());
+			AddList("住所２", dr["adddate2"].ToString());
+			AddList("備考", dr["info"].ToString());
+		}
+
+		public void AddList(string nm, string s, int p = 1)
+		{
+			hL_.Remove(hL_.Find((hoge x) => x.Name == nm));
+			hL_.Add(new hoge
+			{
+				Name = nm,
+				Text = s,
+				nParam = p
+			});
+			Console.WriteLine($"AddList {nm} {s} {p}");
+		}
+
+		public void AddList(int n, string nm, string s, int p = 1)
+		{
+			string strName = n + "_" + nm;
+			hL_.Remove(hL_.Find((hoge x) => x.Name == strName));
+			hL_.Add(new hoge
+			{
+				Name = strName,
+				Text = s,
+				nParam = p
+			});
+			Console.WriteLine($"AddList {strName} {s} {p}");
+		}
+
+		public void AddList(int n, Control c)
+		{
+			string strName = n + "_" + c.Name;
+			hL_.Remove(hL_.Find((hoge x) => x.Name == strName));
+			hL_.Add(new hoge
+			{
+				Name = strName,
+				Text = c.Text,
+				nParam = 1
+			});
+			Console.WriteLine($"AddList {strName} {c.Text} 1");
+			AddTagList(c);
+		}
+
+		public void AddList(Control c)
+		{
+			hL_.Remove(hL_.Find((hoge x) => x.Name == c.Name));
+			hL_.Add(new hoge
+			{
+				Name = c.Name,
+				Text = c.Text,
+				nParam = 1
+			});
+			Console.WriteLine($"AddList {c.Name} {c.Text} 1");
+			AddTagList(c);
+		}
+
+		private void AddTagList(Control c)
+		{
+			if (c.Tag == null)
+			{
+				return;
+			}
+			string[] array = c.Tag.ToString().Split(';');
+			foreach (string stK in array)
+			{
+				hL_.Remove(hL_.Find((hoge x) => x.Name == stK));
+				hL_.Add(new hoge
+				{
+					Name = stK,
+					Text = c.Text,
+					nParam = 1
+				});
+				Console.WriteLine($"AddList {stK} {c.Text} 1");
+			}
+		}
+
+		public void WordOut2(object sender, string strFile, bool bPrint, string strAppSet)
+		{
+			object obj = strFile;
+			string text = Tool.PathReplace(Tool.GetAppSettings(strAppSet));
+			if (string.IsNullOrEmpty(text))
+			{
+				errinfo.MsgShow(sender as formBase, $"{strAppSet} が未設定です");
+				return;
+			}
+			if (!Directory.Exists(text))
+			{
+				Directory.CreateDirectory(text);
+			}
+			object missing = Missing.Value;
+			object Value = false;
+			try
+			{
+				Microsoft.Office.Interop.Word.Application application = null;
+				_Document doc = null;
+				application = (Microsoft.Office.Interop.Word.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("000209FF-0000-0000-C000-000000000046")));
+				application.Visible = false;
+				doc = application.Documents.Add(ref obj, ref Value, ref missing, ref missing);
+				doc.ActiveWindow.DisplayRulers = false;
+                SearchReplace(ref doc, bBlankPrint, "★★", "★★");
+				doc.Saved = true;
+				application.Visible = true;
+				WordToPDF(ref doc, obj, strAppSet);
+				Win32Api.SetActiveWindow(Win32Api.FindWindow("OpusApp", null), true);
+			}
+			catch (Exception ex)
+			{
+				errinfo.WarningLog(sender, strFile, MethodBase.GetCurrentMethod().Name);
+				errinfo.MsgShow(sender as formBase, ex);
+			}
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace OfficeWorker
+{
+    class MainTabApp : IDisposable
+    {
+        public void Dispose()
+        {
+        }
+    }
+}
