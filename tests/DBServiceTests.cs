@@ -22,7 +22,7 @@ namespace Tests
         private static void CreateFileData(websqlcmd cmd)
         {
             cmd.ExecuteNonQuery(new[] { "create table if not exists T_FILEDATA (SID varchar(20), TITLE varchar(200), TXT text, DATABUF " + (cmd.DBType == DBparam.DBT.SQLite ? "blob" : "bytea") + ")",
-                                        "delete from T_FILEDATA where SID = 'test1'" });
+                                        "delete from T_FILEDATA where SID = '990001'" });
             Assert.False(dbsvex.IsServiceError(cmd), cmd.ws_errorMsg);
         }
 
@@ -63,10 +63,10 @@ namespace Tests
             CreateFileData(cmd);
             byte[] buf = Enumerable.Range(0, 256).Select(i => (byte)i).ToArray();
 
-            cmd.CRLFExecuteNonQuery(new[] { "insert into T_FILEDATA (SID, TITLE, DATABUF) values ('test1', 'b', :blobdata)" }, buf);
+            cmd.CRLFExecuteNonQuery(new[] { "insert into T_FILEDATA (SID, TITLE, DATABUF) values ('990001', 'b', :blobdata)" }, buf);
             Assert.False(dbsvex.IsServiceError(cmd), cmd.ws_errorMsg);
 
-            DataSet ds = cmd.fill(new[] { "select DATABUF from T_FILEDATA where SID = 'test1'" });
+            DataSet ds = cmd.fill(new[] { "select DATABUF from T_FILEDATA where SID = '990001'" });
             Assert.Equal(buf, (byte[])ds.Tables[0].Rows[0]["DATABUF"]);
         }
 
@@ -100,8 +100,8 @@ namespace Tests
             CreateFileData(cmd);
             byte[] buf = { 0, 13, 10, 255 };
 
-            cmd.CRLFExecuteNonQuery(new[] { "insert into T_FILEDATA (SID, TXT, DATABUF) values ('test1', 'a\r\nb', :blobdata)" }, buf);
-            DataSet ds = cmd.fill(new[] { "select TXT, DATABUF from T_FILEDATA where SID = 'test1'", null, "select 1 + 1 n" });
+            cmd.CRLFExecuteNonQuery(new[] { "insert into T_FILEDATA (SID, TXT, DATABUF) values ('990001', 'a\r\nb', :blobdata)" }, buf);
+            DataSet ds = cmd.fill(new[] { "select TXT, DATABUF from T_FILEDATA where SID = '990001'", null, "select 1 + 1 n" });
 
             Assert.False(dbsvex.IsServiceError(cmd), cmd.ws_errorMsg);
             Assert.Equal("a\r\nb", ds.Tables[0].Rows[0]["TXT"]);
