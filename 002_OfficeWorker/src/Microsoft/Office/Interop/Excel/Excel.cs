@@ -30,8 +30,7 @@ namespace Microsoft.Office.Interop.Excel
         int Hwnd { [DispId(0x79e)] get; }
     }
 
-    [ComImport, Guid("000208DA-0000-0000-C000-000000000046"), TypeIdentifier]
-    public interface _Workbook
+    public partial interface _Workbook
     {
         Application Application { [DispId(148)] [return: MarshalAs(UnmanagedType.Interface)] get; }
 
@@ -46,8 +45,7 @@ namespace Microsoft.Office.Interop.Excel
         Sheets Worksheets { [DispId(0x1ee)] [return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 
-    [ComImport, TypeIdentifier, Guid("000208D8-0000-0000-C000-000000000046")]
-    public interface _Worksheet
+    public partial interface _Worksheet
     {
         [DispId(0x130), LCIDConversion(0)]
         void Activate();
@@ -61,13 +59,9 @@ namespace Microsoft.Office.Interop.Excel
 
         [DispId(0xd3), LCIDConversion(2)]
         void Paste([In, Optional, MarshalAs(UnmanagedType.Struct)] object Destination, [In, Optional, MarshalAs(UnmanagedType.Struct)] object Link);
-        [IndexerName("Range")]
-        Range this[[MarshalAs(UnmanagedType.Struct), In] object Cell1, [Optional, In, MarshalAs(UnmanagedType.Struct)] object Cell2] { [DispId(0xc5)] [return: MarshalAs(UnmanagedType.Interface)] get; }
 
         [DispId(0x6ec), LCIDConversion(8)]
         void PrintOut([Optional, In, MarshalAs(UnmanagedType.Struct)] object From, [In, Optional, MarshalAs(UnmanagedType.Struct)] object To, [Optional, In, MarshalAs(UnmanagedType.Struct)] object Copies, [Optional, In, MarshalAs(UnmanagedType.Struct)] object Preview, [MarshalAs(UnmanagedType.Struct), Optional, In] object ActivePrinter, [Optional, In, MarshalAs(UnmanagedType.Struct)] object PrintToFile, [Optional, In, MarshalAs(UnmanagedType.Struct)] object Collate, [Optional, In, MarshalAs(UnmanagedType.Struct)] object PrToFileName);
-        [DispId(0x7ed)]
-        void Protect([Optional, In, MarshalAs(UnmanagedType.Struct)] object Password, [In, Optional, MarshalAs(UnmanagedType.Struct)] object DrawingObjects, [Optional, In, MarshalAs(UnmanagedType.Struct)] object Contents, [Optional, In, MarshalAs(UnmanagedType.Struct)] object Scenarios, [Optional, In, MarshalAs(UnmanagedType.Struct)] object UserInterfaceOnly, [Optional, In, MarshalAs(UnmanagedType.Struct)] object AllowFormattingCells, [MarshalAs(UnmanagedType.Struct), In, Optional] object AllowFormattingColumns, [MarshalAs(UnmanagedType.Struct), Optional, In] object AllowFormattingRows, [MarshalAs(UnmanagedType.Struct), In, Optional] object AllowInsertingColumns, [MarshalAs(UnmanagedType.Struct), Optional, In] object AllowInsertingRows, [Optional, In, MarshalAs(UnmanagedType.Struct)] object AllowInsertingHyperlinks, [MarshalAs(UnmanagedType.Struct), Optional, In] object AllowDeletingColumns, [MarshalAs(UnmanagedType.Struct), Optional, In] object AllowDeletingRows, [MarshalAs(UnmanagedType.Struct), Optional, In] object AllowSorting, [MarshalAs(UnmanagedType.Struct), In, Optional] object AllowFiltering, [MarshalAs(UnmanagedType.Struct), Optional, In] object AllowUsingPivotTables);
         [DispId(0x9bd)]
         void ExportAsFixedFormat([In] XlFixedFormatType Type, [MarshalAs(UnmanagedType.Struct), In, Optional] object Filename, [MarshalAs(UnmanagedType.Struct), Optional, In] object Quality, [MarshalAs(UnmanagedType.Struct), Optional, In] object IncludeDocProperties, [MarshalAs(UnmanagedType.Struct), Optional, In] object IgnorePrintAreas, [MarshalAs(UnmanagedType.Struct), In, Optional] object From, [MarshalAs(UnmanagedType.Struct), Optional, In] object To, [In, MarshalAs(UnmanagedType.Struct), Optional] object OpenAfterPublish, [Optional, In, MarshalAs(UnmanagedType.Struct)] object FixedFormatExtClassPtr);
     }

@@ -55,7 +55,7 @@ namespace Microsoft.Office.Interop.Excel
     [Guid("000208DA-0000-0000-C000-000000000046")]
     [CompilerGenerated]
     [ComImport]
-    public interface _Workbook
+    public partial interface _Workbook
     {
         object ActiveSheet
         {
@@ -69,7 +69,7 @@ namespace Microsoft.Office.Interop.Excel
     [ComImport]
     [Guid("000208D8-0000-0000-C000-000000000046")]
     [CompilerGenerated]
-    public interface _Worksheet
+    public partial interface _Worksheet
     {
         [IndexerName("Range")]
         Microsoft.Office.Interop.Excel.Range this[[In] [MarshalAs(UnmanagedType.Struct)] object Cell1, [In] [Optional] [MarshalAs(UnmanagedType.Struct)] object Cell2]

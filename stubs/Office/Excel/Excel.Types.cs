@@ -1,0 +1,34 @@
+// Microsoft Excel (Microsoft.Office.Interop.Excel) の代わり。
+// interop ファイル (002 Excel.cs, 004 INTERFACE_Excel.cs) が参照して宣言していない型。
+// new Application() は [CoClass] でメモリ上の ApplicationClass になる。
+using System.Runtime.InteropServices;
+
+namespace Microsoft.Office.Interop.Excel
+{
+    [ComImport, Guid("000208D5-0000-0000-C000-000000000046"), CoClass(typeof(ApplicationClass))]
+    public interface Application : _Application
+    {
+    }
+
+    public interface Workbook : _Workbook
+    {
+    }
+
+    public interface Sheets
+    {
+    }
+
+    public interface PageSetup
+    {
+    }
+
+    public interface Shapes
+    {
+    }
+
+    public enum XlFixedFormatType
+    {
+        xlTypePDF = 0,
+        xlTypeXPS = 1,
+    }
+}
