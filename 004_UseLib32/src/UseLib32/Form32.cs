@@ -13,7 +13,7 @@ using System.Security.Principal;
 
 namespace UseLib32
 {
-    public partial class Form32 : MilaLio.Forms.formBase
+    public partial class Form32 : SysKobo.Forms.formBase
     {
         ClassFileInfo m_msg = null;
         string m_FileName = string.Empty;
@@ -58,13 +58,13 @@ namespace UseLib32
                     m_NoControl = bool.Parse(args[3]);
                 }
                 this.Text = m_ProductName;
-                MilaLio.Stdlib.errinfo.SendSyslogFormat(this, m_ProductName, m_bProduct.ToString(), m_NoControl.ToString());
+                SysKobo.Stdlib.errinfo.SendSyslogFormat(this, m_ProductName, m_bProduct.ToString(), m_NoControl.ToString());
             }
             catch (Exception e)
             {
                 Console.WriteLine(e.ToString());
-                MilaLio.Stdlib.errinfo.SendSyslogFormat(this, m_ProductName, e.ToString());
-                MilaLio.Stdlib.errinfo.WarningLog(this, e, "");
+                SysKobo.Stdlib.errinfo.SendSyslogFormat(this, m_ProductName, e.ToString());
+                SysKobo.Stdlib.errinfo.WarningLog(this, e, "");
                 MessageInfo(e.ToString());
                 System.Windows.Forms.Application.Exit();
             }
@@ -89,7 +89,7 @@ namespace UseLib32
                 BinaryServerFormatterSinkProvider serverProvider = new BinaryServerFormatterSinkProvider();
                 serverProvider.TypeFilterLevel = TypeFilterLevel.Low;
                 RemoteChannel = new IpcServerChannel(channelProps, serverProvider);
-                ChannelServices.RegisterChannel(RemoteChannel, true);
+                ChannelServices.RegisterChannel(RemoteChannel, false);
 
                 m_msg = new ClassFileInfo();
                 m_msg.OnTrance += new ClassFileInfo.CallEventHandler(m_msg_OnTrance);
@@ -103,8 +103,8 @@ namespace UseLib32
             catch (Exception ex)
             {
                 Console.WriteLine(ex.ToString());
-                MilaLio.Stdlib.errinfo.SendSyslogFormat(this, m_ProductName, ex.ToString());
-                MilaLio.Stdlib.errinfo.WarningLog(this, ex, "");
+                SysKobo.Stdlib.errinfo.SendSyslogFormat(this, m_ProductName, ex.ToString());
+                SysKobo.Stdlib.errinfo.WarningLog(this, ex, "");
             }
         }
 
@@ -112,7 +112,7 @@ namespace UseLib32
         {
             try
             {
-                MilaLio.Stdlib.errinfo.SendSyslogFormat(this, e.Mode.ToString(), e.FileName);
+                SysKobo.Stdlib.errinfo.SendSyslogFormat(this, e.Mode.ToString(), e.FileName);
                 switch (e.Mode)
                 {
                     case ClassFileInfo.Mode.OPEN:
@@ -147,8 +147,8 @@ namespace UseLib32
             catch (Exception ex)
             {
                 Console.WriteLine(ex.ToString());
-                MilaLio.Stdlib.errinfo.SendSyslogFormat(this, m_ProductName, ex.ToString());
-                MilaLio.Stdlib.errinfo.WarningLog(this, ex, "");
+                SysKobo.Stdlib.errinfo.SendSyslogFormat(this, m_ProductName, ex.ToString());
+                SysKobo.Stdlib.errinfo.WarningLog(this, ex, "");
             }
         }
 
@@ -191,8 +191,8 @@ namespace UseLib32
             catch (Exception ex)
             {
                 Console.WriteLine(ex.ToString());
-                MilaLio.Stdlib.errinfo.SendSyslogFormat(this, m_ProductName, ex.ToString());
-                MilaLio.Stdlib.errinfo.WarningLog(this, ex, "");
+                SysKobo.Stdlib.errinfo.SendSyslogFormat(this, m_ProductName, ex.ToString());
+                SysKobo.Stdlib.errinfo.WarningLog(this, ex, "");
             }
         }
 
@@ -233,8 +233,8 @@ namespace UseLib32
             catch (Exception ex)
             {
                 Console.WriteLine(ex.ToString());
-                MilaLio.Stdlib.errinfo.SendSyslogFormat(this, m_ProductName, ex.ToString());
-                MilaLio.Stdlib.errinfo.WarningLog(this, ex, "");
+                SysKobo.Stdlib.errinfo.SendSyslogFormat(this, m_ProductName, ex.ToString());
+                SysKobo.Stdlib.errinfo.WarningLog(this, ex, "");
             }
             return enRet;
         }
@@ -261,8 +261,8 @@ namespace UseLib32
             catch (Exception ex)
             {
                 Console.WriteLine(ex.ToString());
-                MilaLio.Stdlib.errinfo.SendSyslogFormat(this, m_ProductName, ex.ToString());
-                MilaLio.Stdlib.errinfo.WarningLog(this, ex, "");
+                SysKobo.Stdlib.errinfo.SendSyslogFormat(this, m_ProductName, ex.ToString());
+                SysKobo.Stdlib.errinfo.WarningLog(this, ex, "");
             }
         }
 
@@ -293,7 +293,7 @@ namespace UseLib32
             if (bProcess)
             {
                 Console.WriteLine(m_ProductName + " timer1_Tick");
-                MilaLio.Stdlib.errinfo.SendSyslogFormat(this, m_ProductName, ps.Length.ToString());
+                SysKobo.Stdlib.errinfo.SendSyslogFormat(this, m_ProductName, ps.Length.ToString());
                 timer1.Stop();
                 MessageInfo(string.Format("{0} プロセスがありません", m_ProductName));
                 // Windowsを落としてダイアログが表示されてしまうのを改善

@@ -16,7 +16,7 @@ namespace UseLib32
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
 
-            MilaLio.Stdlib.Tool.InitializeMilaLio();
+            SysKobo.Stdlib.Tool.InitializeSysKobo();
             string[] args = Environment.GetCommandLineArgs();
             string txt = string.Empty;
             for (int ii=0; ii<args.Length; ii++)
