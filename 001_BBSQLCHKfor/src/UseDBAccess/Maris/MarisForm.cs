@@ -78,20 +78,17 @@ namespace UseDBAccess.Maris
             SetStatus(string.Format("{0}  {1} 件", SqlDirectory, dTable.Rows.Count));
         }
         /// <summary>
-        /// 選択行（無ければ全行）のSQLファイルを順に実行する
+        /// 一覧のSQLファイルを順に実行する
         /// select は件数、それ以外は実行のみ。エラーは状態とメッセージに出して次のファイルへ
         /// </summary>
         private void RunSqlFiles()
         {
             errinfo.Clear();
-            var rows = dataGridView1.SelectedRows.Count > 0
-                ? dataGridView1.SelectedRows.Cast<DataGridViewRow>().OrderBy(r => r.Index).Select(r => ((DataRowView)r.DataBoundItem).Row).ToArray()
-                : dTable.Rows.Cast<DataRow>().ToArray();
             int nErr = 0;
             using (new CCursor(this))
             using (var wSrv = new websqlcmd(this, dbMain, dbLog))
             {
-                foreach (DataRow row in rows)
+                foreach (DataRow row in dTable.Rows)
                 {
                     row["状態"] = "処理中";
                     row["件数"] = row["終了"] = row["メッセージ"] = string.Empty;
@@ -121,7 +118,7 @@ namespace UseDBAccess.Maris
                     }
                 }
             }
-            SetStatus(string.Format("{0} 件処理しました。（エラー {1} 件）", rows.Length, nErr));
+            SetStatus(string.Format("{0} 件処理しました。（エラー {1} 件）", dTable.Rows.Count, nErr));
         }
         private void toolStripButton1_Click(object sender, EventArgs e)
         {
@@ -179,7 +176,7 @@ namespace UseDBAccess.Maris
             // 
             this.toolStripButton1.Name = "toolStripButton1";
             this.toolStripButton1.Text = "実行";
-            this.toolStripButton1.ToolTipText = "選択したSQLファイル（選択がなければ全部）を実行";
+            this.toolStripButton1.ToolTipText = "一覧のSQLファイルを順に実行";
             this.toolStripButton1.Click += new EventHandler(this.toolStripButton1_Click);
             // 
             // toolStripButton2
