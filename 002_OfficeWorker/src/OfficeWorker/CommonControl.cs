@@ -6,7 +6,6 @@ using SysKobo.Stdlib;
 using System.IO;
 
 using iTextSharp.text.pdf;
-using iTextSharp.text.pdf.parser;
 
 
 
@@ -312,11 +311,11 @@ namespace OfficeWorker
                         try
                         { 
                             PdfDictionary page = reader.GetPageN(i);
-                            var rotate = page.GetAsNumber(PdfName.ROTATE);
+                            var rotate = page.GetAsNumber(PdfName.Rotate);
                             var nValue = rotate == null ? nRotation : (rotate.IntValue + nRotation) % 360;
 
                             PdfNumber rotateNUmber = new PdfNumber(nValue);
-                            page.Put(PdfName.ROTATE, rotateNUmber);
+                            page.Put(PdfName.Rotate, rotateNUmber);
                         }
                         catch (Exception e)
                         {
