@@ -6,23 +6,11 @@ using System.Runtime.InteropServices;
 namespace Microsoft.Office.Interop.Excel
 {
     [ComImport, Guid("000208D5-0000-0000-C000-000000000046"), CoClass(typeof(ApplicationClass))]
-    public interface Application : _Application
+    public interface Application : _Application, AppEvents_Event
     {
     }
 
     public interface Workbook : _Workbook
-    {
-    }
-
-    public interface Sheets
-    {
-    }
-
-    public interface PageSetup
-    {
-    }
-
-    public interface Shapes
     {
     }
 

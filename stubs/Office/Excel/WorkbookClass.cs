@@ -1,18 +1,43 @@
-// Microsoft Excel (Workbook) の代わり: 開いたブックのファイル名と作業中のシート。
+// Microsoft Excel (Workbook) の代わり: 開いたブック。
+// ファイル (.xlsx / .xlsm) をメモリ上に読み (DocumentFormat.OpenXml)、シートの変更はメモリ上で行い、保存でファイルに書く。
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using DocumentFormat.OpenXml.Packaging;
+using X = DocumentFormat.OpenXml.Spreadsheet;
 
 namespace Microsoft.Office.Interop.Excel
 {
-    public class WorkbookClass : Workbook
+    public class WorkbookClass : Workbook, Sheets
     {
         private readonly ApplicationClass app;
-        private readonly WorksheetClass sheet = new WorksheetClass();
+        private readonly SpreadsheetDocument doc;
+        private readonly List<WorksheetClass> sheets;
+        private readonly bool bReadOnly;
 
-        internal WorkbookClass(ApplicationClass app, string fullName)
+        internal WorkbookClass(ApplicationClass app, string fullName, bool bReadOnly)
         {
             this.app = app;
             this.FullName = fullName;
+            this.bReadOnly = bReadOnly;
+            try
+            {
+                doc = SpreadsheetDocument.Open(new MemoryStream(File.ReadAllBytes(fullName)), true);
+            }
+            catch (Exception ex) when (!(ex is IOException))
+            {
+                throw new COMException(string.Format("'{0}' のファイル形式が正しくありません。{1}", Name, ex.Message), WorkbooksClass.XL_E_FAIL);
+            }
+            WorkbookPart wbp = doc.WorkbookPart;
+            sheets = wbp.Workbook.Sheets.Elements<X.Sheet>()
+                .Select(s => new WorksheetClass(this, s.Name, (WorksheetPart)wbp.GetPartById(s.Id)))
+                .ToList();
+            uint nActive = wbp.Workbook.BookViews?.GetFirstChild<X.WorkbookView>()?.ActiveTab?.Value ?? 0;
+            ActiveWorksheet = sheets[(int)Math.Min(nActive, (uint)sheets.Count - 1)];
+            Window = new WindowClass(this);
         }
 
         public string FullName { get; }
@@ -21,19 +46,97 @@ namespace Microsoft.Office.Interop.Excel
 
         public Application Application => app;
 
+        internal ApplicationClass App => app;
+
+        internal Window Window { get; }
+
         // 開いた直後は保存済み
         public bool Saved { get; set; } = true;
 
-        public object ActiveSheet => sheet;
+        internal WorksheetClass ActiveWorksheet { get; set; }
 
-        public void Close(object SaveChanges, object Filename, object RouteWorkbook)
+        public object ActiveSheet => ActiveWorksheet;
+
+        public Sheets Worksheets => this;
+
+        IEnumerator IEnumerable.GetEnumerator() => sheets.GetEnumerator();
+
+        public void Activate()
         {
-            ((WorkbooksClass)app.Workbooks).Remove(this);
+            app.OnActivate(this);
         }
 
-        // 以下は OfficeWorker (002) 用 (未実装)
-        public void Activate() => throw new NotImplementedException();
+        /// <summary>
+        /// 閉じる (SaveChanges が true なら保存する)
+        /// </summary>
+        public void Close(object SaveChanges, object Filename, object RouteWorkbook)
+        {
+            if (!app.OnBeforeClose(this))
+            {
+                return;
+            }
+            if (true.Equals(SaveChanges))
+            {
+                Save();
+            }
+            if (app.ActiveBook == this)
+            {
+                app.OnDeactivate(this);
+            }
+            ((WorkbooksClass)app.Workbooks).Remove(this);
+            doc.Dispose();
+            if (app.Workbooks.Count > 0)
+            {
+                ((WorkbookClass)app.Workbooks[app.Workbooks.Count]).Activate();
+            }
+            else
+            {
+                app.ShowSheet();
+            }
+        }
 
-        public Sheets Worksheets => throw new NotImplementedException();
+        /// <summary>
+        /// 上書き保存
+        /// </summary>
+        public void Save()
+        {
+            if (bReadOnly)
+            {
+                throw new COMException(string.Format("'{0}' は読み取り専用です。", Name), WorkbooksClass.XL_E_FAIL);
+            }
+            if (!app.OnBeforeSave(this))
+            {
+                return;
+            }
+            bool bSuccess = false;
+            try
+            {
+                using (doc.Clone(FullName))
+                {
+                }
+                Saved = bSuccess = true;
+            }
+            finally
+            {
+                app.OnAfterSave(this, bSuccess);
+            }
+        }
+
+        internal X.SharedStringTable SharedStrings => doc.WorkbookPart.SharedStringTablePart?.SharedStringTable;
+
+        /// <summary>
+        /// ブックのウィンドウ (見出しはブック名)
+        /// </summary>
+        private class WindowClass : Window
+        {
+            private readonly WorkbookClass wb;
+
+            internal WindowClass(WorkbookClass wb)
+            {
+                this.wb = wb;
+            }
+
+            public dynamic Caption => wb.Name;
+        }
     }
 }

@@ -1,4 +1,5 @@
 // Microsoft Excel (Workbooks コレクション) の代わり: 開いているブックの一覧。
+// Open は .xlsx / .xlsm をメモリに読み、WorkbookOpen などのイベントを起こす。
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -63,18 +64,26 @@ namespace Microsoft.Office.Interop.Excel
             WorkbookClass wb = books.Find(b => b.FullName == strFullName);
             if (wb == null)
             {
-                wb = new WorkbookClass(app, strFullName);
+                wb = new WorkbookClass(app, strFullName, true.Equals(ReadOnly));
                 books.Add(wb);
+                app.OnOpen(wb);
+            }
+            else
+            {
+                app.OnActivate(wb);
             }
             return wb;
         }
 
         /// <summary>
-        /// すべてのブックを閉じる
+        /// すべてのブックを閉じる (保存はしない。閉じるのを止められたブックは残る)
         /// </summary>
         public void Close()
         {
-            books.Clear();
+            foreach (WorkbookClass wb in books.ToArray())
+            {
+                wb.Close(false, Type.Missing, Type.Missing);
+            }
         }
 
         internal void Remove(WorkbookClass wb)

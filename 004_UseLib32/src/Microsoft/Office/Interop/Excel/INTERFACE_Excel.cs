@@ -13,7 +13,7 @@ namespace Microsoft.Office.Interop.Excel
     [TypeIdentifier]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport]
-    public interface Range : System.Collections.IEnumerable
+    public partial interface Range : System.Collections.IEnumerable
     {
         [MethodImpl(MethodImplOptions.PreserveSig)]
         [DispId(235)]
