@@ -28,8 +28,23 @@ namespace SysKobo
             public string lpszProxyBypass;
         }
 
-        [DllImport("user32.dll")]
-        public static extern bool IsWindow(IntPtr hWnd);
+        [DllImport("user32.dll", EntryPoint = "IsWindow")]
+        static extern bool IsWindowApi(IntPtr hWnd);
+
+        /// <summary>
+        /// ウィンドウがあるか（user32 の無い Mono では、このプロセスのウィンドウかどうか）
+        /// </summary>
+        public static bool IsWindow(IntPtr hWnd)
+        {
+            try
+            {
+                return IsWindowApi(hWnd);
+            }
+            catch (EntryPointNotFoundException)
+            {
+                return System.Windows.Forms.Control.FromHandle(hWnd) != null;
+            }
+        }
 
         [DllImport("user32.dll", CharSet = CharSet.Auto)]
         public static extern IntPtr FindWindow(string lpClassName, string lpWindowName);
