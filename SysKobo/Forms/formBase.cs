@@ -35,9 +35,14 @@ namespace SysKobo.Forms
         /// <summary>Visual Studio（デバッガ）の外で実行中</summary>
         public bool bNodevenv { get { return !Debugger.IsAttached; } }
         private bool bLoading;
+        private bool bLoaded;
 
         protected override void OnLoad(EventArgs e)
         {
+            // Mono は Load 中のハンドルの作り直し（ShowInTaskbar 等）で Load をもう一度起こす：.NET と同じく一度だけ
+            if (bLoaded)
+                return;
+            bLoaded = true;
             bLoading = true;
             base.OnLoad(e);
             bLoading = false;
