@@ -1,60 +1,60 @@
-// Microsoft.VisualBasic.dll (Debian の Mono に無い) の代わり。
-// DocRepList.ToHiragan が呼ぶ Strings.StrConv の Wide (半角→全角) と Hiragana (カタカナ→ひらがな) だけ。
+// Stand-in for Microsoft.VisualBasic.Strings (Microsoft.VisualBasic.dll, not shipped by Debian's Mono).
+// Only StrConv with VbStrConv.Wide and VbStrConv.Hiragana, which OfficeWorker's DocRepList calls
+// (half-width kana to full-width hiragana), doing the same mapping as Windows' LCMapString.
+using System;
 using System.Text;
 
 namespace Microsoft.VisualBasic
 {
+    [Flags]
     public enum VbStrConv
     {
-        None = 0,
         Wide = 4,
         Hiragana = 32,
     }
 
-    public static class Strings
+    public sealed class Strings
     {
-        private const string strHalfKana = "｡｢｣､･ｦｧｨｩｪｫｬｭｮｯｰｱｲｳｴｵｶｷｸｹｺｻｼｽｾｿﾀﾁﾂﾃﾄﾅﾆﾇﾈﾉﾊﾋﾌﾍﾎﾏﾐﾑﾒﾓﾔﾕﾖﾗﾘﾙﾚﾛﾜﾝﾞﾟ";
-        private const string strWideKana = "。「」、・ヲァィゥェォャュョッーアイウエオカキクケコサシスセソタチツテトナニヌネノハヒフヘホマミムメモヤユヨラリルレロワン゛゜";
+        // U+FF61～U+FF9F（半角カナ）の全角
+        private const string WideKana = "。「」、・ヲァィゥェォャュョッーアイウエオカキクケコサシスセソタチツテトナニヌネノハヒフヘホマミムメモヤユヨラリルレロワン゛゜";
 
+        private Strings()
+        { }
+
+        /// <summary>
+        /// 文字列の変換（Wide: 半角→全角、Hiragana: カタカナ→ひらがな）
+        /// </summary>
         public static string StrConv(string str, VbStrConv Conversion, int LocaleID = 0)
         {
-            if (string.IsNullOrEmpty(str))
+            if (string.IsNullOrEmpty(str)) return str;
+            var sb = new StringBuilder(str.Length);
+            foreach (char c in str)
             {
-                return str;
-            }
-            StringBuilder sb = new StringBuilder(str.Length);
-            foreach (char ch in str)
-            {
-                char c = ch;
+                char ch = c;
                 if ((Conversion & VbStrConv.Wide) != 0)
                 {
-                    int nKana = strHalfKana.IndexOf(c);
-                    if (c == ' ')
+                    if (ch == ' ') ch = '\u3000';
+                    else if (ch >= '!' && ch <= '~') ch = (char)(ch - '!' + '\uFF01');
+                    else if (ch >= '\uFF61' && ch <= '\uFF9F')
                     {
-                        c = '\u3000';
-                    }
-                    else if ('!' <= c && c <= '~')
-                    {
-                        c = (char)(c + 0xFEE0);
-                    }
-                    else if (nKana >= 0)
-                    {
-                        c = strWideKana[nKana];
-                        // 濁点・半濁点は前の文字と合わせる (ｶﾞ → ガ)
-                        char chMark = c == '゛' ? '\u3099' : c == '゜' ? '\u309A' : '\0';
-                        string strComposed = sb.Length > 0 && chMark != '\0' ? (sb[sb.Length - 1].ToString() + chMark).Normalize(NormalizationForm.FormC) : null;
-                        if (strComposed != null && strComposed.Length == 1)
+                        ch = WideKana[ch - '\uFF61'];
+                        // 濁点・半濁点は前の文字と合成できれば一文字にする
+                        if ((ch == '゛' || ch == '゜') && sb.Length > 0)
                         {
-                            sb[sb.Length - 1] = strComposed[0];
-                            continue;
+                            string s = (sb[sb.Length - 1].ToString() + (ch == '゛' ? '\u3099' : '\u309A')).Normalize(NormalizationForm.FormC);
+                            if (s.Length == 1)
+                            {
+                                sb[sb.Length - 1] = s[0];
+                                continue;
+                            }
                         }
                     }
                 }
-                if ((Conversion & VbStrConv.Hiragana) != 0 && 'ァ' <= c && c <= 'ヶ')
+                if ((Conversion & VbStrConv.Hiragana) != 0 && ch >= 'ァ' && ch <= 'ヶ')
                 {
-                    c = (char)(c - 0x60);
+                    ch = (char)(ch - 0x60);
                 }
-                sb.Append(c);
+                sb.Append(ch);
             }
             return sb.ToString();
         }
