@@ -17,6 +17,8 @@ using W = DocumentFormat.OpenXml.Wordprocessing;
 namespace Tests
 {
     // OfficeWorker (002) のライブラリ: PDF (iTextSharp)、帳票の差し込み (Office の代わり)
+    // Office の代わりのウィンドウを作る: UseLib32 の試験と同時には走らせない
+    [Collection("UseLib32")]
     public class OfficeTests
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "OfficeTests", Guid.NewGuid().ToString("N"));

@@ -11,29 +11,45 @@ namespace Microsoft.Office.Interop.Excel
     {
         private readonly WorkbooksClass workbooks;
         private readonly CommandBarsClass commandBars = new CommandBarsClass();
-        private readonly DataGridView grid = new DataGridView();
-        private readonly OfficeWindow window;
+        private DataGridView grid;
+        private OfficeWindow window;
         private bool bQuit;
 
         public ApplicationClass()
         {
             workbooks = new WorkbooksClass(this);
-            grid.AllowUserToAddRows = false;
-            grid.CellEndEdit += Grid_CellEndEdit;
-            window = new OfficeWindow("Microsoft Excel", grid);
-            window.AddMenu("上書き保存(&S)", Keys.Control | Keys.S, () => ActiveBook?.Save());
-            window.AddMenu("閉じる(&C)", Keys.Control | Keys.W, () => ActiveBook?.Close(false, Type.Missing, Type.Missing));
-            window.AddMenu("終了(&X)", Keys.Control | Keys.Q, () => window.Close());
-            // ウィンドウを閉じる: ブックをすべて閉じて終了
-            window.FormClosing += (s, e) =>
+        }
+
+        /// <summary>
+        /// ウィンドウ (表示かハンドルを求められた時に作る)
+        /// </summary>
+        private OfficeWindow Window
+        {
+            get
             {
-                if (!bQuit)
+                if (window != null)
                 {
-                    workbooks.Close();
-                    e.Cancel = workbooks.Count > 0;
-                    bQuit = !e.Cancel;
+                    return window;
                 }
-            };
+                grid = new DataGridView { AllowUserToAddRows = false };
+                grid.CellEndEdit += Grid_CellEndEdit;
+                window = new OfficeWindow("Microsoft Excel", grid);
+                window.AddMenu("上書き保存(&S)", Keys.Control | Keys.S, () => ActiveBook?.Save());
+                window.AddMenu("閉じる(&C)", Keys.Control | Keys.W, () => ActiveBook?.Close(false, Type.Missing, Type.Missing));
+                window.AddMenu("終了(&X)", Keys.Control | Keys.Q, () => window.Close());
+                // ウィンドウを閉じる: ブックをすべて閉じて終了
+                window.FormClosing += (s, e) =>
+                {
+                    if (!bQuit)
+                    {
+                        workbooks.Close();
+                        e.Cancel = workbooks.Count > 0;
+                        bQuit = !e.Cancel;
+                    }
+                };
+                ShowSheet();
+                return window;
+            }
         }
 
         public Application Application => this;
@@ -43,11 +59,11 @@ namespace Microsoft.Office.Interop.Excel
         public bool DisplayAlerts { get; set; } = true;
 
         // オートメーションで起動した Excel は非表示
-        public bool Visible { get => !window.IsDisposed && window.Visible; set => window.Visible = value; }
+        public bool Visible { get => window != null && !window.IsDisposed && window.Visible; set => Window.Visible = value; }
 
         public bool UserControl { get; set; }
 
-        public int Hwnd => window.Hwnd;
+        public int Hwnd => bQuit ? 0 : Window.Hwnd;
 
         public CommandBars CommandBars => commandBars;
 
@@ -66,7 +82,7 @@ namespace Microsoft.Office.Interop.Excel
             }
             bQuit = true;
             workbooks.Close();
-            window.Dispose();
+            window?.Dispose();
         }
 
         public object ExecuteExcel4Macro(string String) => throw new NotImplementedException();
@@ -157,7 +173,7 @@ namespace Microsoft.Office.Interop.Excel
         /// </summary>
         internal void ShowSheet()
         {
-            if (window.IsDisposed)
+            if (window == null || window.IsDisposed)
             {
                 return;
             }

@@ -23,19 +23,20 @@ namespace Microsoft.Office.Interop.Excel
             this.app = app;
             this.FullName = fullName;
             this.bReadOnly = bReadOnly;
+            byte[] data = File.ReadAllBytes(fullName);
             try
             {
-                doc = SpreadsheetDocument.Open(new MemoryStream(File.ReadAllBytes(fullName)), true);
+                doc = SpreadsheetDocument.Open(new MemoryStream(data), true);
+                WorkbookPart wbp = doc.WorkbookPart;
+                sheets = wbp.Workbook.Sheets.Elements<X.Sheet>()
+                    .Select(s => new WorksheetClass(this, s.Name, (WorksheetPart)wbp.GetPartById(s.Id)))
+                    .ToList();
             }
-            catch (Exception ex) when (!(ex is IOException))
+            catch (Exception ex)
             {
                 throw new COMException(string.Format("'{0}' のファイル形式が正しくありません。{1}", Name, ex.Message), WorkbooksClass.XL_E_FAIL);
             }
-            WorkbookPart wbp = doc.WorkbookPart;
-            sheets = wbp.Workbook.Sheets.Elements<X.Sheet>()
-                .Select(s => new WorksheetClass(this, s.Name, (WorksheetPart)wbp.GetPartById(s.Id)))
-                .ToList();
-            uint nActive = wbp.Workbook.BookViews?.GetFirstChild<X.WorkbookView>()?.ActiveTab?.Value ?? 0;
+            uint nActive = doc.WorkbookPart.Workbook.BookViews?.GetFirstChild<X.WorkbookView>()?.ActiveTab?.Value ?? 0;
             ActiveWorksheet = sheets[(int)Math.Min(nActive, (uint)sheets.Count - 1)];
             Window = new WindowClass(this);
         }
