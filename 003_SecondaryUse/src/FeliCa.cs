@@ -7,8 +7,8 @@ using System.Net;
 using System.Reflection;
 using System.Windows.Forms;
 
-using MilaLio.DBService;
-using MilaLio.Stdlib;
+using SysKobo.DBService;
+using SysKobo.Stdlib;
 using UseDBAccess;
 
 namespace SecondaryUse {

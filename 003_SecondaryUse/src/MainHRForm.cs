@@ -8,10 +8,10 @@ using System.Media;
 using System.Net;
 using System.Reflection;
 using System.Windows.Forms;
-using MilaLio.Controls.DataGridMenu;
-using MilaLio.DBService;
-using MilaLio.Forms;
-using MilaLio.Stdlib;
+using SysKobo.Controls.DataGridMenu;
+using SysKobo.DBService;
+using SysKobo.Forms;
+using SysKobo.Stdlib;
 using UseDBAccess;
 
 namespace SecondaryUse

@@ -55,6 +55,8 @@ namespace SecondaryUse
                 if (Sta.RunGo)
                     Application.Run(new MainForm());
             }
+            else
+                Application.Run(new MainHRForm());
         }
 
         static void Association()

@@ -1,7 +1,7 @@
 using System;
-using MilaLio;
-using MilaLio.Forms;
-using MilaLio.Stdlib;
+using SysKobo;
+using SysKobo.Forms;
+using SysKobo.Stdlib;
 using System.Net;
 using System.Data;
 using System.Windows.Forms;
@@ -11,13 +11,13 @@ using System.Reflection;
 using System.Security.Principal;
 using Microsoft.Win32;
 using UseDBAccess;
-using MilaLio.DBService;
+using SysKobo.DBService;
 
 
 
 namespace SecondaryUse
 {
-    public partial class Login : MilaLio.Forms.formBase
+    public partial class Login : SysKobo.Forms.formBase
     {
         protected ErrorProvider errorProvider1;
         protected ContextMenuStrip contextMenuStrip1;
@@ -52,7 +52,7 @@ namespace SecondaryUse
         public bool IsAutoRan()
         {
             string[] stSql = new string[1];
-            MilaLio.Stdlib.errinfo.Clear();
+            SysKobo.Stdlib.errinfo.Clear();
 
             DataSet ds;
             DataRow dr;
@@ -96,7 +96,7 @@ namespace SecondaryUse
                 return true;
 
             string[] stSql = new string[1];
-            MilaLio.Stdlib.errinfo.Clear();
+            SysKobo.Stdlib.errinfo.Clear();
 
             bool bResult = false;
             Form frm = sender as Form;
@@ -175,7 +175,7 @@ namespace SecondaryUse
                 return true;
             }
             string str = "証明書がインストールされていません";
-            MilaLio.Stdlib.errinfo.SendSyslog(this, string.Empty, str);
+            SysKobo.Stdlib.errinfo.SendSyslog(this, string.Empty, str);
             MessageBox.Show(this, str, Tool.AppName);
             return false;
         }
@@ -240,7 +240,7 @@ namespace SecondaryUse
             {
                 return;
             }
-            ConfigINIFile(true, global::SecondaryUse.Properties.Resources.milalio);
+            ConfigINIFile(true, global::SecondaryUse.Properties.Resources.syskobo);
 
             Sta.strUninstAppName = System.IO.Path.GetFileNameWithoutExtension(
                                        System.IO.Path.GetFileNameWithoutExtension(
@@ -281,7 +281,7 @@ namespace SecondaryUse
                 if (bRwu && !Tool.KeyIsShiftCtrl(true))
                 {
                     if (iniFile.GetIniBool(this.Name, "strIniUser", true))
-                        Sta.strIniUser = MilaLio.DBService.Public.ps_user_id;
+                        Sta.strIniUser = SysKobo.DBService.Public.ps_user_id;
                     Rounding();
                     textBox1.Visible = false;
                     textBox2.Visible = false;
@@ -380,7 +380,7 @@ namespace SecondaryUse
                 Console.WriteLine(ex.Message);
             }
 
-            MilaLio.Stdlib.errinfo.Clear();
+            SysKobo.Stdlib.errinfo.Clear();
             errorProvider1.Clear();
             errinfo.SetError(errorProvider1, textBox1);//errorProvider1に表示
             errinfo.SetError(errorProvider1, textBox2);//errorProvider1に表示
@@ -395,12 +395,12 @@ namespace SecondaryUse
                 Public.ps_user_id = textBox1.Text;
                 Public.ps_user_pass = textBox2.Text;
                 if (iniFile.GetIniBool(this.Name, "strIniUser", true))
-                    Sta.strIniUser = MilaLio.DBService.Public.ps_user_id;
+                    Sta.strIniUser = SysKobo.DBService.Public.ps_user_id;
 
                 GetUserTermParam(this, Tool.KeyIsShiftCtrl(true));
                 if (!IsComStaff(this, 1))
                 {
-                    MilaLio.Stdlib.errinfo.MsgShow(this, "ログインに失敗しました。");
+                    SysKobo.Stdlib.errinfo.MsgShow(this, "ログインに失敗しました。");
                     textBox1.Focus();
                     return;
                 }
@@ -599,7 +599,7 @@ namespace SecondaryUse
         public void GetUserTermParam(object sender, bool bNoUser)
         {
             string[] stSql = new string[15];
-            MilaLio.Stdlib.errinfo.Clear();
+            SysKobo.Stdlib.errinfo.Clear();
 
             Form frm = sender as Form;
             try
@@ -754,7 +754,7 @@ namespace SecondaryUse
 
             // ユーザ設定
             if (iniFile.GetIniBool(this.Name, "strIniUser", true))
-                Sta.strIniUser = MilaLio.DBService.Public.ps_user_id;
+                Sta.strIniUser = SysKobo.DBService.Public.ps_user_id;
             if (string.IsNullOrEmpty(Public.ps_user_id))
             {
                 SetLogin();
@@ -881,7 +881,7 @@ namespace SecondaryUse
                 Sta.RunGo = false;
             }
         }
-        public void PrinterInfoRefresh(MilaLio.Controls.DataGridMenu.MenuParam mp)
+        public void PrinterInfoRefresh(SysKobo.Controls.DataGridMenu.MenuParam mp)
         {
             System.Drawing.Printing.PrinterSettings printer = new System.Drawing.Printing.PrinterSettings();
             for (int ix = 0; ix < mp.dgv.RowCount; ix++)
@@ -1154,7 +1154,7 @@ namespace SecondaryUse
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(192)))));
-            this.BackgroundImage = global::SecondaryUse.Properties.Resources.milalio;
+            this.BackgroundImage = global::SecondaryUse.Properties.Resources.syskobo;
             this.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
             this.ClientSize = new System.Drawing.Size(494, 449);
             this.ContextMenuStrip = this.contextMenuStrip1;

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using UseDBAccess;
-using MilaLio.DBService;
+using SysKobo.DBService;
 using System.Net;
 using System.Diagnostics.Eventing.Reader;
 using System.Linq;

@@ -113,15 +113,18 @@ namespace UseDBAccess
         {
             if (p == null || tabCon == null)
                 return;
-            TabPage pg = bTabDup ? null : MainFormTabFind(p.Text, tabCon);
-            if (pg == null)
+            if (p.Parent != tabCon)
             {
-                tabCon.TabPages.Add(p);
-                pg = p;
+                TabPage pg = bTabDup ? null : MainFormTabFind(p.Text, tabCon);
+                if (pg == null)
+                    tabCon.TabPages.Add(p);
+                else
+                {
+                    p.Dispose();
+                    p = pg;
+                }
             }
-            else
-                p.Dispose();
-            tabCon.SelectedTab = pg;
+            tabCon.SelectedTab = p;
         }
 
         /// <summary>
