@@ -5,14 +5,13 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.ComponentModel;
-using WeifenLuo.WinFormsUI.Docking;
 using UseDBAccess;
 using SysKobo.Stdlib;
 using SysKobo.DBService;
 
 namespace SecondaryUse.UForm
 {
-    class Form08 : USuccession.Succession03
+    class Form08 : UseDBAccess.USuccession.Succession03
     {
         private websqlcmd wSrv;		//webサービス
 		private bool bTermUpdate;
