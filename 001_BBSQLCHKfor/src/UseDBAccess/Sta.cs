@@ -39,7 +39,7 @@ namespace UseDBAccess
         public static string sqlGroupName = string.Empty;
         public static int nAdmin;
         public static string strRootFolder = string.Empty;      // エクスプローラーのルートフォルダ
-        public static string strAction1 = string.Empty;         // 許可フラグ（DBB_ACTION akbn 1 の idx 桁目が '1'）
+        public static string strAction1 = string.Empty;         // 許可フラグ（DBB_ACTION akbn 1 の idx 位置（0 始まり、Form09 と同じ）が '1'）
         public static string strAction2 = string.Empty;         // 許可フラグ（akbn 2）
         public static string g_WARDNAME = string.Empty;
         public static string geneno = string.Empty;
@@ -93,7 +93,7 @@ namespace UseDBAccess
         {
             string strFlag = Tool.atoi(Col(dr, "AKBN")) == 2 ? strAction2 : strAction1;
             int idx = Tool.atoi(Col(dr, "IDX"));
-            return 0 < idx && idx <= strFlag.Length && strFlag[idx - 1] == '1';
+            return 0 < idx && idx < strFlag.Length && strFlag[idx] == '1';
         }
 
         /// <summary>
