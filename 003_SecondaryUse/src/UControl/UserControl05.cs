@@ -11,11 +11,11 @@ using System.Security.Principal;
 using System.Runtime.InteropServices;
 using SecondaryUse.UForm;
 using UseDBAccess;
-using MilaLio;
-using MilaLio.DBService;
-using MilaLio.Controls;
-using MilaLio.Forms;
-using MilaLio.Stdlib;
+using SysKobo;
+using SysKobo.DBService;
+using SysKobo.Controls;
+using SysKobo.Forms;
+using SysKobo.Stdlib;
 using Microsoft.VisualBasic;
 
 namespace SecondaryUse.UControl
@@ -202,7 +202,7 @@ namespace SecondaryUse.UControl
                 return false;
             }
             //-- パラメータの取得
-            DataGridMenu.MenuParam param = new DataGridMenu.MenuParam( this.thisOwnerForms, tabCon, null,
+            SysKobo.Controls.DataGridMenu.MenuParam param = new SysKobo.Controls.DataGridMenu.MenuParam( this.thisOwnerForms, tabCon, null,
                 lp.strTitle, lp.strParam, lp.strOptions, this.toolLabel, 0, false );
             param.bHideOwner = lp.bHideMain;
             param.nImageNo = lp.nImageNo;
