@@ -218,18 +218,18 @@ CREATE TABLE L_LOGINLOG (
   LINCNT    INTEGER
 );
 
--- 文書データ
+-- 文書データ（列名は UserControl11 の書く小文字：Mono の DataGridView は列名の大文字・小文字を区別する）
 CREATE TABLE T_FILEDATA (
-  SID     INTEGER PRIMARY KEY,
-  TITLE   TEXT,
-  EXT     TEXT,
-  USER_ID TEXT,
-  FOLDER  TEXT,
-  TXT     TEXT,
-  DATABUF BLOB,
-  ADDDATE TEXT DEFAULT (datetime('now', 'localtime')),
-  DEL     INTEGER DEFAULT 0,
-  CLOSE   INTEGER DEFAULT 0
+  sid     INTEGER PRIMARY KEY,
+  title   TEXT,
+  ext     TEXT,
+  user_id TEXT,
+  folder  TEXT,
+  txt     TEXT,
+  databuf BLOB,
+  adddate TEXT DEFAULT (datetime('now', 'localtime')),
+  del     INTEGER DEFAULT 0,
+  close   INTEGER DEFAULT 0
 );
 
 -- パラメータの行

@@ -56,11 +56,12 @@ namespace SysKobo.Forms
             iniFile = new IniFileHandler(iniFileName);
         }
         /// <summary>
-        /// オーナーとタブコントロールの設定（タブページに埋め込む時）
+        /// オーナーとタブコントロールの設定（タブページに埋め込む時）。Owner もオーナーにする
         /// </summary>
         public void SetOwner(Form owner, TabControl tab)
         {
             thisOwnerForms = owner;
+            Owner = owner;
             tabCon = tab;
         }
         public void MessageInfo(string strMsg)

@@ -88,7 +88,7 @@ namespace SecondaryUse.UControl
 
         public string GetDSOFramerFile()
         {
-            string strf = string.Concat(SysKobo.Stdlib.Tool.GetAppPath(), this.gExeName);
+            string strf = System.IO.Path.Combine(SysKobo.Stdlib.Tool.GetAppPath(), this.gExeName.TrimStart('\\'));
             return strf;
         }
 
@@ -150,7 +150,7 @@ namespace SecondaryUse.UControl
                     lProcess.Add(pDsoFramer);
                 }
 
-                while (pDsoFramer.MainWindowHandle == IntPtr.Zero && pDsoFramer.HasExited == false)
+                while (pDsoFramer.MainWindowHandle == IntPtr.Zero && pDsoFramer.HasExited == false && Environment.OSVersion.Platform == PlatformID.Win32NT)
                 {
                     System.Threading.Thread.Sleep(1);
                     pDsoFramer.Refresh();
@@ -190,7 +190,7 @@ namespace SecondaryUse.UControl
             System.Runtime.Remoting.Channels.Ipc.IpcClientChannel ipcChannel = new System.Runtime.Remoting.Channels.Ipc.IpcClientChannel();
             if (ChannelServices.RegisteredChannels.Length < 1)
             {
-                ChannelServices.RegisterChannel(ipcChannel, true);
+                ChannelServices.RegisterChannel(ipcChannel, false);
             }
             else
             {
