@@ -11,6 +11,7 @@ using Xunit;
 namespace Tests
 {
     // Drives UseLib32.exe (mono, on the display of the test run) over IPC the way UserControl11 does.
+    [Collection("UseLib32")]
     public class UseLib32Tests
     {
         private readonly BlockingCollection<string> viewerLines = new BlockingCollection<string>();

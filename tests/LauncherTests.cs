@@ -1,0 +1,136 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.VisualBasic;
+using SecondaryUse;
+using SecondaryUse.UControl;
+using SysKobo.Controls.DataGridMenu;
+using SysKobo.DBService;
+using SysKobo.Forms;
+using SysKobo.Stdlib;
+using Xunit;
+
+namespace Tests
+{
+    // Forms need a display: run with xvfb-run. The document screen starts UseLib32.exe (one viewer at a time).
+    [Collection("UseLib32")]
+    public class LauncherTests
+    {
+        private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+
+        private static websqlcmd MainDB()
+        {
+            dbsvex.InitMainDBMS(null, true, "", "");
+            websqlcmd cmd = dbsvex.SetDataServer(null, "orcl_okitlhr", "");
+            Assert.False(dbsvex.IsServiceError(cmd), cmd.ws_errorMsg);
+            return cmd;
+        }
+
+        // 次に開くモーダルのダイアログ（InputBox）に text を入れて OK
+        private static void AnswerNextDialog(string text)
+        {
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                Form dlg = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+                if (dlg == null) return;
+                timer.Stop();
+                dlg.Controls.OfType<TextBox>().First().Text = text;
+                dlg.AcceptButton.PerformClick();
+            };
+            timer.Start();
+        }
+
+        [Fact]
+        public void LParamTakesTheUserIniOrTheLauncherRow()
+        {
+            string ini = Tool.GetIniFile("LauncherTests");
+            File.Delete(ini);
+            // ボタンへのドロップ・ボタンの編集で書くキー
+            var iniFile = new IniFileHandler(ini);
+            iniFile.WriteIniString("UserControl05", LParam.KeyName1[1] + "3", "/opt/tool/tool.exe");
+            iniFile.WriteIniString("UserControl05", LParam.KeyName1[3] + "3", "A.Class^B.Class");
+            var lp = new LParam();
+            lp.GetIniString(new Button { Tag = "3", Text = "ツール" }, "UserControl05", ini);
+
+            Assert.Equal("ツール", lp.strTitle);
+            Assert.Equal("/opt/tool/tool.exe", lp.strPrg);
+            Assert.Equal(new[] { "A.Class", "B.Class" }, lp.strClass);
+            Assert.Equal(string.Empty, lp.strWTitle[0]);
+
+            websqlcmd cmd = MainDB();
+            cmd.ExecuteNonQuery(new[] { "delete from DBB_LAUNCHER where SID = 139",
+                "insert into DBB_LAUNCHER (SID, TEXT, PRG, MENUTITLE, MENUPRG, WTITLE, TABDUP, HIDEMAIN) values (139, '帳票', 'app.dll', '日報^月報', 'a.exe^b.exe', '日報^', 1, 1)" });
+            DataRow dr = cmd.fill(new[] { "select a.* from DBB_LAUNCHER a where a.SID = 139" }).Tables[0].Rows[0];
+            lp = new LParam();
+            lp.GetMasterParam(dr);
+
+            Assert.Equal("帳票", lp.strTitle);
+            Assert.Equal(new[] { "日報", "月報" }, lp.strMTitle);
+            Assert.Equal("b.exe", lp.strMPrg[1]);
+            Assert.Equal(new[] { "日報", "" }, lp.strWTitle);
+            Assert.Equal(new[] { "" }, lp.strMethod);
+            Assert.Equal(1, lp.nTabDup);
+            Assert.True(lp.bHideMain);
+        }
+
+        [Fact]
+        public void DocumentsAreAddedAndFoundByTheirText()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "LauncherTests");
+            Directory.CreateDirectory(dir);
+            string file = Path.Combine(dir, "打合せ.txt");
+            File.WriteAllText(file, "出席者\r\n山田太郎");
+            websqlcmd cmd = MainDB();
+            // 利用者 000000 の文書はフォルダ「テスト」の一件だけ
+            cmd.ExecuteNonQuery(new[] { "delete from t_filedata where user_id = '000000' or sid = 990101",
+                "insert into t_filedata (sid, title, ext, user_id, folder, txt) values (990101, '既存', '.txt', '000000', 'テスト', '既存の文書')" });
+
+            using (var owner = new formBase())
+            {
+                var mp = new MenuParam(owner, new TabControl(), null, "文書", "", "useAppDB");
+                owner.form_Init(Tool.GetIniFile("LauncherTests"));
+                var doc = new UserControl11();
+                doc.form_Init(owner.iniFile.iniFileName);
+                doc.strAppDB = mp.strOptions;
+                doc.SetOwner(owner, mp.tabCon);
+                doc.TopLevel = false;
+                doc.Show();
+                mp.CreateTabPage(doc);
+                try
+                {
+                    var grid = (DataGridView)typeof(UserControl11).GetField("dataGridView1", Private).GetValue(doc);
+                    Assert.Single(grid.Rows.Cast<DataGridViewRow>());
+
+                    // ファイルのドロップ → 登録（テキストは xdoc2txt）
+                    var drop = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { file }), 0, 0, 0, DragDropEffects.All, DragDropEffects.All);
+                    typeof(Control).GetMethod("OnDragDrop", Private).Invoke(doc, new object[] { drop });
+                    Assert.Equal(2, grid.Rows.Count);
+                    Assert.Equal("出席者 山田太郎", cmd.ExecuteScalar("select txt from t_filedata where title = '打合せ' and user_id = '000000'"));
+
+                    // 検索（InputBox の文字で名称とテキストを検索）
+                    AnswerNextDialog("山田");
+                    typeof(UserControl11).GetMethod("検索ToolStripMenuItem_Click", Private).Invoke(doc, new object[] { null, EventArgs.Empty });
+                    Assert.Single(grid.Rows.Cast<DataGridViewRow>());
+                    Assert.Equal("打合せ", grid.Rows[0].Cells["名称"].Value);
+                }
+                finally
+                {
+                    doc.Close();
+                }
+            }
+        }
+
+        [Fact]
+        public void StrConvMakesHalfWidthKanaWideAndHiragana()
+        {
+            string wide = Strings.StrConv("ｶﾞｯｺｳ ﾊﾟﾝ A1", VbStrConv.Wide, 1041);
+
+            Assert.Equal("ガッコウ　パン　Ａ１", wide);
+            Assert.Equal("がっこう　ぱん　Ａ１", Strings.StrConv(wide, VbStrConv.Hiragana, 1041));
+        }
+    }
+}
