@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -29,19 +30,27 @@ namespace Tests
             return cmd;
         }
 
-        // 次に開くモーダルのダイアログ（InputBox）に text を入れて OK
-        private static void AnswerNextDialog(string text)
+        // モーダルのダイアログ：InputBox には answers を順に入れて OK、ほか（メッセージ）は題名を messages に残して閉じる
+        private static Timer AnswerDialogs(Queue<string> answers, List<string> messages)
         {
             var timer = new Timer { Interval = 200 };
             timer.Tick += (s, e) =>
             {
                 Form dlg = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
-                if (dlg == null) return;
-                timer.Stop();
-                dlg.Controls.OfType<TextBox>().First().Text = text;
-                dlg.AcceptButton.PerformClick();
+                TextBox text = dlg?.Controls.OfType<TextBox>().FirstOrDefault();
+                if (text != null && answers.Count > 0)
+                {
+                    text.Text = answers.Dequeue();
+                    dlg.AcceptButton.PerformClick();
+                }
+                else if (dlg != null)
+                {
+                    messages.Add(dlg.Text);
+                    dlg.Close();
+                }
             };
             timer.Start();
+            return timer;
         }
 
         [Fact]
@@ -89,17 +98,21 @@ namespace Tests
             cmd.ExecuteNonQuery(new[] { "delete from t_filedata where user_id = '000000' or sid = 990101",
                 "insert into t_filedata (sid, title, ext, user_id, folder, txt) values (990101, '既存', '.txt', '000000', 'テスト', '既存の文書')" });
 
+            var messages = new List<string>();
             using (var owner = new formBase())
+            using (AnswerDialogs(new Queue<string>(new[] { "山田" }), messages))
             {
                 var mp = new MenuParam(owner, new TabControl(), null, "文書", "", "useAppDB");
                 owner.form_Init(Tool.GetIniFile("LauncherTests"));
+                owner.Controls.Add(mp.tabCon);
+                owner.Show();
                 var doc = new UserControl11();
                 doc.form_Init(owner.iniFile.iniFileName);
                 doc.strAppDB = mp.strOptions;
                 doc.SetOwner(owner, mp.tabCon);
                 doc.TopLevel = false;
                 doc.Show();
-                mp.CreateTabPage(doc);
+                mp.tabCon.TabPages.Add(mp.CreateTabPage(doc));
                 try
                 {
                     var grid = (DataGridView)typeof(UserControl11).GetField("dataGridView1", Private).GetValue(doc);
@@ -112,10 +125,10 @@ namespace Tests
                     Assert.Equal("出席者 山田太郎", cmd.ExecuteScalar("select txt from t_filedata where title = '打合せ' and user_id = '000000'"));
 
                     // 検索（InputBox の文字で名称とテキストを検索）
-                    AnswerNextDialog("山田");
                     typeof(UserControl11).GetMethod("検索ToolStripMenuItem_Click", Private).Invoke(doc, new object[] { null, EventArgs.Empty });
                     Assert.Single(grid.Rows.Cast<DataGridViewRow>());
                     Assert.Equal("打合せ", grid.Rows[0].Cells["名称"].Value);
+                    Assert.Empty(messages);
                 }
                 finally
                 {
