@@ -95,8 +95,8 @@ namespace xdoc2txt
             var sb = new StringBuilder();
             using (var zip = ZipFile.OpenRead(file))
             {
-                var entries = zip.Entries.Where(e => e.FullName.StartsWith(part) && e.FullName.EndsWith(".xml") && !e.FullName.Contains("/_rels/"))
-                    .OrderBy(e => Regex.Match(e.FullName, @"\d+").Success ? int.Parse(Regex.Match(e.FullName, @"\d+").Value) : 0);
+                var entries = zip.Entries.Where(e => e.FullName.StartsWith(part) && e.FullName.EndsWith(".xml"))
+                    .OrderBy(e => int.TryParse(Regex.Match(e.FullName, @"\d+").Value, out int n) ? n : 0);
                 foreach (var entry in entries)
                 {
                     using (var s = entry.Open())
