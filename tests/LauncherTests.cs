@@ -4,8 +4,10 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Remoting;
 using System.Windows.Forms;
 using Microsoft.VisualBasic;
+using RemoteTranceObject;
 using SecondaryUse;
 using SecondaryUse.UControl;
 using SysKobo.Controls.DataGridMenu;
@@ -16,7 +18,13 @@ using Xunit;
 
 namespace Tests
 {
-    // Forms need a display: run with xvfb-run. The document screen starts UseLib32.exe (one viewer at a time).
+    // UseLib32.exe (one viewer, one IPC port) and the logged-in user are shared: these tests run alone.
+    [CollectionDefinition("UseLib32", DisableParallelization = true)]
+    public class UseLib32Collection
+    {
+    }
+
+    // Forms need a display: run with xvfb-run. The document screen starts UseLib32.exe.
     [Collection("UseLib32")]
     public class LauncherTests
     {
@@ -94,9 +102,10 @@ namespace Tests
             string file = Path.Combine(dir, "打合せ.txt");
             File.WriteAllText(file, "出席者\r\n山田太郎");
             websqlcmd cmd = MainDB();
-            // 利用者 000000 の文書はフォルダ「テスト」の一件だけ
-            cmd.ExecuteNonQuery(new[] { "delete from t_filedata where user_id = '000000' or sid = 990101",
-                "insert into t_filedata (sid, title, ext, user_id, folder, txt) values (990101, '既存', '.txt', '000000', 'テスト', '既存の文書')" });
+            // 利用者（ログインしていなければ 000000）の文書はフォルダ「テスト」の一件だけ
+            string suid = Tool.IsString(Public.ps_user_id, "000000");
+            cmd.ExecuteNonQuery(new[] { "delete from t_filedata where user_id = '" + suid + "' or sid = 990101",
+                "insert into t_filedata (sid, title, ext, user_id, folder, txt) values (990101, '既存', '.txt', '" + suid + "', 'テスト', '既存の文書')" });
 
             var messages = new List<string>();
             using (var owner = new formBase())
@@ -122,7 +131,7 @@ namespace Tests
                     var drop = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { file }), 0, 0, 0, DragDropEffects.All, DragDropEffects.All);
                     typeof(Control).GetMethod("OnDragDrop", Private).Invoke(doc, new object[] { drop });
                     Assert.Equal(2, grid.Rows.Count);
-                    Assert.Equal("出席者 山田太郎", cmd.ExecuteScalar("select txt from t_filedata where title = '打合せ' and user_id = '000000'"));
+                    Assert.Equal("出席者 山田太郎", cmd.ExecuteScalar("select txt from t_filedata where title = '打合せ' and user_id = '" + suid + "'"));
 
                     // 検索（InputBox の文字で名称とテキストを検索）
                     typeof(UserControl11).GetMethod("検索ToolStripMenuItem_Click", Private).Invoke(doc, new object[] { null, EventArgs.Empty });
@@ -132,6 +141,20 @@ namespace Tests
                 }
                 finally
                 {
+                    // ビューア（UseLib32）が受け付けてから閉じる：閉じる時の TERM で終わる
+                    var viewer = (ClassFileInfo)Activator.GetObject(typeof(ClassFileInfo), ClassFileInfo.ipcUrlName);
+                    for (int i = 0; i < 100; i++)
+                    {
+                        try
+                        {
+                            viewer.DataTrance(2, string.Empty, string.Empty);
+                            break;
+                        }
+                        catch (RemotingException)
+                        {
+                            System.Threading.Thread.Sleep(200);
+                        }
+                    }
                     doc.Close();
                 }
             }
