@@ -5,7 +5,6 @@ using System.Data.OracleClient;
 
 using SysKobo.DBService;
 using SysKobo.Stdlib;
-using SysKobo.ssha;
 
 namespace BBSQL_CHK_for.NET2
 {

@@ -8,8 +8,6 @@ using System.IO;                    //FileInfo使用
 using System.Windows.Forms;
 using System.Threading;
 using System.Management;            // ManagementBaseObject
-using OfficeWorker;                 // OLE
-using DBBrowser;                    // ADO/ADO.NET
 using SysKobo.Stdlib;               // IniFile
 using SysKobo.DBService;            // webservice
 using CryptographyConversion;       // des/md5
