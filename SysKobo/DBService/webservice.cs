@@ -1,8 +1,16 @@
 namespace SysKobo.DBService
 {
-    // skeleton: replaced by the database layer
+    /// <summary>
+    /// Web SQL サービスの URL
+    /// </summary>
     public static class webservice
     {
-        public static string SetDefaultUrlFile(string url, int n) { return url; }
+        /// <summary>
+        /// サービスの基本 URL にファイル名を付ける（1:データ、0:エラーログ）
+        /// </summary>
+        public static string SetDefaultUrlFile(string url, int n)
+        {
+            return url.TrimEnd('/') + (n == 1 ? "/websql" : "/errorlog");
+        }
     }
 }
