@@ -9,7 +9,7 @@ WEB=$HERE/../WebSqlService
 URL=http://127.0.0.1:18081/
 
 bash "$WEB/start.sh" >/dev/null
-PSQL="/usr/lib/postgresql/15/bin/psql -h 127.0.0.1 -p 5433 -U postgres -v ON_ERROR_STOP=1 -q"
+PSQL="env PGOPTIONS=-cclient_min_messages=warning /usr/lib/postgresql/15/bin/psql -h 127.0.0.1 -p 5433 -U postgres -v ON_ERROR_STOP=1 -q"
 if [ -z "$($PSQL -d postgres -tAc "select 1 from pg_database where datname='bbsql'")" ]; then
   $PSQL -d postgres -c "create database bbsql"
 fi
