@@ -18,12 +18,6 @@ using Xunit;
 
 namespace Tests
 {
-    // UseLib32.exe (one viewer, one IPC port) and the logged-in user are shared: these tests run alone.
-    [CollectionDefinition("UseLib32", DisableParallelization = true)]
-    public class UseLib32Collection
-    {
-    }
-
     // Forms need a display: run with xvfb-run. The document screen starts UseLib32.exe.
     [Collection("UseLib32")]
     public class LauncherTests
