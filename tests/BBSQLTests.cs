@@ -9,10 +9,10 @@ using Xunit;
 
 namespace Tests
 {
-    // The DB tests need stubs/OracleServer/start.sh to have run (database bbsql, web service at 18081).
+    // The DB tests need stubs/WebSqlService/start.sh to have run (database orcl, web service at 18080).
     public class BBSQLTests
     {
-        private const string OdbcDriver = "{PostgreSQL Unicode};Server=127.0.0.1;Port=5433;Database=bbsql;Uid=postgres";
+        private const string OdbcDriver = "{PostgreSQL Unicode};Server=127.0.0.1;Port=5433;Database=orcl;Uid=postgres";
         private const string Sql = "select e.empno, e.ename, d.dname, sum(s.amount) from emp e, dept d, sales s where e.deptno = d.deptno and s.empno = e.empno group by e.empno, e.ename, d.dname";
 
         // clsCommon is internal and frmMain.CheckSQL private
@@ -46,7 +46,7 @@ namespace Tests
         public void MonitorSqlRunsThroughEitherProviderAndJoinsThePieces(int nDBType, string strConn, string strProvider)
         {
             PutSessions();
-            new IniFileHandler(Tool.GetIniFile(UseDBAccess.Sta.strIniUser)).WriteIniString("bbsql", "cyberen", "http://127.0.0.1:18081");
+            new IniFileHandler(Tool.GetIniFile(UseDBAccess.Sta.strIniUser)).WriteIniString("bbsql", "cyberen", "http://127.0.0.1:18080");
 
             Assert.True(DB.OpenDB(strConn, nDBType), DB.GetException());
             Assert.Equal(strProvider, DB.GetException2());
@@ -63,7 +63,7 @@ namespace Tests
         [Fact]
         public void OdbcConnectionFailureIsReported()
         {
-            Assert.False(DB.OpenDB("Driver={PostgreSQL Unicode};Server=127.0.0.1;Port=1;Database=bbsql;Uid=postgres", 2));
+            Assert.False(DB.OpenDB("Driver={PostgreSQL Unicode};Server=127.0.0.1;Port=1;Database=orcl;Uid=postgres", 2));
             Assert.False(DB.IsOpen());
             Assert.Contains("port 1", DB.GetException());
         }

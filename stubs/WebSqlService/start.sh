@@ -20,7 +20,7 @@ PSQL="$PG/psql -h 127.0.0.1 -p 5433 -U postgres -v ON_ERROR_STOP=1 -q"
 if [ -z "$($PSQL -d postgres -tAc "select 1 from pg_database where datname='orcl'")" ]; then
   $PSQL -d postgres -c "create database orcl"
 fi
-$PSQL -d orcl -f "$HERE/oracle.sql"
+env PGOPTIONS=-cclient_min_messages=warning $PSQL -d orcl -f "$HERE/oracle.sql"
 
 if ! curl -sf $URL >/dev/null; then
   dotnet build "$HERE/WebSqlService.csproj" -v q -nologo >/dev/null

@@ -1,4 +1,4 @@
--- Sample rows for the Oracle server stand-in (stubs/OracleServer/vsession.sql): sessions 101 and 102
+-- Sample rows for the Oracle server stand-in (stubs/WebSqlService/oracle.sql): sessions 101 and 102
 -- run longer than 5 s (101's statement is in 3 pieces); 103 is shorter, 104 inactive, 105 of SYS.
 delete from v$sqltext;
 delete from v$session;
