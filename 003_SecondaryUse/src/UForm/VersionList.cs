@@ -1,4 +1,3 @@
-using SecondaryUse.UClass;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,0 +1,150 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Management;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using SysKobo.Stdlib;
+
+namespace UseDBAccess
+{
+    /// <summary>
+    /// メニューのアクション・グループ・メインフォームのタブ・システム一覧
+    /// </summary>
+    public static partial class Sta
+    {
+        #region グループ・権限
+        /// <summary>メニュー表示レベル</summary>
+        public static int MenuLevel;
+        /// <summary>利用者（端末）のSQLグループ</summary>
+        public static int m_ugroup;
+        public static string m_GroupName = string.Empty;
+        /// <summary>参照グループ選択（Form15）で選んだグループ</summary>
+        public static int utgroup;
+        public static string sqlGroupName = string.Empty;
+        /// <summary>管理レベル（DBB_GROUP.admin 以下のグループを扱える）</summary>
+        public static int nAdmin;
+        /// <summary>許可フラグ：DBB_ACTION.idx 位置（0 から）の '1'（action1：akbn 1、action2：akbn 2）</summary>
+        public static string action1 = string.Empty;
+        public static string action2 = string.Empty;
+        /// <summary>(0) dbb_action の行 (1) メニューのグループ</summary>
+        public static DataSet ActionSet;
+        #endregion
+
+        #region アクション
+        /// <summary>
+        /// メソッドの DBB_ACTION 行（METHOD が一致、OPTIONS も一致する行を優先）
+        /// [0] タイトル [1] イメージ番号 [2] akbn [3] idx（行が無ければ [0] メソッド名、[2] 空）
+        /// </summary>
+        public static string[] ActionMethod(string methodName, string options)
+        {
+            DataRow dr = null;
+            if (ActionSet != null && ActionSet.Tables.Count > 0)
+            {
+                var rows = ActionSet.Tables[0].Rows.Cast<DataRow>()
+                    .Where(r => string.Equals(r["METHOD"].ToString(), methodName, StringComparison.OrdinalIgnoreCase)).ToList();
+                dr = rows.FirstOrDefault(r => r["OPTIONS"].ToString() == (options ?? string.Empty)) ?? rows.FirstOrDefault();
+            }
+            if (dr == null)
+                return new[] { methodName, "0", string.Empty, string.Empty };
+            return new[] { dr["TITLE"].ToString(), dr["IMAGENO"].ToString(), dr["AKBN"].ToString(), dr["IDX"].ToString() };
+        }
+
+        /// <summary>
+        /// 実行しない（DBB_ACTION に無いか、利用者の許可フラグが無い）なら true
+        /// </summary>
+        public static bool IsNoActionExit(Form owner, string[] actionMethod)
+        {
+            string strAction = actionMethod[2] == "2" ? action2 : action1;
+            int idx = Tool.atoi(actionMethod[3]);
+            if (actionMethod[2].Length > 0 && idx < strAction.Length && strAction[idx] == '1')
+                return false;
+            errinfo.MsgSet(actionMethod[0] + " は実行できません。");
+            return true;
+        }
+        #endregion
+
+        #region メインフォームのタブ
+        /// <summary>
+        /// 起動済みのタブ（タイトルが同じ）を選んで返す、無ければ null
+        /// </summary>
+        public static TabPage MainFormTabFind(string title, TabControl tabCon)
+        {
+            if (tabCon == null) return null;
+            var page = tabCon.TabPages.Cast<TabPage>().FirstOrDefault(p => p.Text == title);
+            if (page != null)
+                tabCon.SelectedTab = page;
+            return page;
+        }
+
+        public static void MainFormTabAdd(TabPage p, TabControl tabCon)
+        {
+            MainFormTabAdd(p, tabCon, false);
+        }
+
+        /// <summary>
+        /// タブを追加して選ぶ（bDup：同じタイトルのタブを重複して起動する、false なら起動済みのタブを選ぶ）
+        /// </summary>
+        public static void MainFormTabAdd(TabPage p, TabControl tabCon, bool bDup)
+        {
+            if (p == null || tabCon == null) return;
+            var page = bDup ? null : MainFormTabFind(p.Text, tabCon);
+            if (page == null)
+            {
+                tabCon.TabPages.Add(p);
+                tabCon.SelectedTab = p;
+            }
+            else if (page != p)
+                p.Dispose();
+        }
+        #endregion
+
+        #region システム一覧
+        /// <summary>
+        /// コントロールパネルのアンインストールアプリ（strName：表示名に含む文字、空は全部）
+        /// </summary>
+        public static DataTable GetUninstallApp(Form owner, string strName)
+        {
+            var dt = new DataTable("UninstallApp");
+            foreach (string col in new[] { "表示名", "バージョン", "発行元", "インストール日", "アンインストール" })
+                dt.Columns.Add(col);
+            const string strKey = @"Software\Microsoft\Windows\CurrentVersion\Uninstall";
+            foreach (var root in new[] { Registry.LocalMachine.OpenSubKey(strKey), Registry.LocalMachine.OpenSubKey(@"Software\WOW6432Node\Microsoft\Windows\CurrentVersion\Uninstall"), Registry.CurrentUser.OpenSubKey(strKey) })
+            {
+                if (root == null) continue;
+                using (root)
+                {
+                    foreach (string name in root.GetSubKeyNames())
+                    {
+                        using (var app = root.OpenSubKey(name))
+                        {
+                            string strDisplay = app == null ? null : app.GetValue("DisplayName") as string;
+                            if (string.IsNullOrEmpty(strDisplay) || (Tool.IsNoEmpty(strName) && !strDisplay.Contains(strName)))
+                                continue;
+                            dt.Rows.Add(strDisplay, app.GetValue("DisplayVersion"), app.GetValue("Publisher"), app.GetValue("InstallDate"), app.GetValue("UninstallString"));
+                        }
+                    }
+                }
+            }
+            dt.DefaultView.Sort = "表示名";
+            return dt.DefaultView.ToTable();
+        }
+
+        /// <summary>
+        /// HotFix ID（Windows の更新プログラム）の一覧（WMI Win32_QuickFixEngineering）
+        /// </summary>
+        public static DataTable GetHotFixIDApp(Form owner)
+        {
+            var dt = new DataTable("HotFixID");
+            foreach (string col in new[] { "HotFixID", "説明", "インストール日", "インストール者" })
+                dt.Columns.Add(col);
+            using (var searcher = new ManagementObjectSearcher("select HotFixID, Description, InstalledOn, InstalledBy from Win32_QuickFixEngineering"))
+            {
+                foreach (ManagementBaseObject mo in searcher.Get())
+                    dt.Rows.Add(mo["HotFixID"], mo["Description"], mo["InstalledOn"], mo["InstalledBy"]);
+            }
+            return dt;
+        }
+        #endregion
+    }
+}
