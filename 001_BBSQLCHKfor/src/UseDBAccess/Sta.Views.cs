@@ -9,28 +9,10 @@ using SysKobo.Stdlib;
 namespace UseDBAccess
 {
     /// <summary>
-    /// メニューのアクション・グループ・メインフォームのタブ・システム一覧
+    /// メニューのアクション・システム一覧
     /// </summary>
     public static partial class Sta
     {
-        #region グループ・権限
-        /// <summary>メニュー表示レベル</summary>
-        public static int MenuLevel;
-        /// <summary>利用者（端末）のSQLグループ</summary>
-        public static int m_ugroup;
-        public static string m_GroupName = string.Empty;
-        /// <summary>参照グループ選択（Form15）で選んだグループ</summary>
-        public static int utgroup;
-        public static string sqlGroupName = string.Empty;
-        /// <summary>管理レベル（DBB_GROUP.admin 以下のグループを扱える）</summary>
-        public static int nAdmin;
-        /// <summary>許可フラグ：DBB_ACTION.idx 位置（0 から）の '1'（action1：akbn 1、action2：akbn 2）</summary>
-        public static string action1 = string.Empty;
-        public static string action2 = string.Empty;
-        /// <summary>(0) dbb_action の行 (1) メニューのグループ</summary>
-        public static DataSet ActionSet;
-        #endregion
-
         #region アクション
         /// <summary>
         /// メソッドの DBB_ACTION 行（METHOD が一致、OPTIONS も一致する行を優先）
@@ -55,47 +37,13 @@ namespace UseDBAccess
         /// </summary>
         public static bool IsNoActionExit(Form owner, string[] actionMethod)
         {
-            string strAction = actionMethod[2] == "2" ? action2 : action1;
-            int idx = Tool.atoi(actionMethod[3]);
-            if (actionMethod[2].Length > 0 && idx < strAction.Length && strAction[idx] == '1')
+            // akbn と idx の行
+            var dr = actionMethod[2].Length == 0 ? null : ActionSet.Tables[0].Rows.Cast<DataRow>()
+                .FirstOrDefault(r => r["AKBN"].ToString() == actionMethod[2] && r["IDX"].ToString() == actionMethod[3]);
+            if (dr != null && IsActionEnable(dr))
                 return false;
             errinfo.MsgSet(actionMethod[0] + " は実行できません。");
             return true;
-        }
-        #endregion
-
-        #region メインフォームのタブ
-        /// <summary>
-        /// 起動済みのタブ（タイトルが同じ）を選んで返す、無ければ null
-        /// </summary>
-        public static TabPage MainFormTabFind(string title, TabControl tabCon)
-        {
-            if (tabCon == null) return null;
-            var page = tabCon.TabPages.Cast<TabPage>().FirstOrDefault(p => p.Text == title);
-            if (page != null)
-                tabCon.SelectedTab = page;
-            return page;
-        }
-
-        public static void MainFormTabAdd(TabPage p, TabControl tabCon)
-        {
-            MainFormTabAdd(p, tabCon, false);
-        }
-
-        /// <summary>
-        /// タブを追加して選ぶ（bDup：同じタイトルのタブを重複して起動する、false なら起動済みのタブを選ぶ）
-        /// </summary>
-        public static void MainFormTabAdd(TabPage p, TabControl tabCon, bool bDup)
-        {
-            if (p == null || tabCon == null) return;
-            var page = bDup ? null : MainFormTabFind(p.Text, tabCon);
-            if (page == null)
-            {
-                tabCon.TabPages.Add(p);
-                tabCon.SelectedTab = p;
-            }
-            else if (page != p)
-                p.Dispose();
         }
         #endregion
 
