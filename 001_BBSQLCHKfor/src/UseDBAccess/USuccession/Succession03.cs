@@ -130,6 +130,8 @@ namespace UseDBAccess.USuccession
                     ViewHelper.ColumnsHide(col);
             }
             // 抽出条件は列毎（クリア）
+            if (DTable != null)
+                DTable.DefaultView.RowFilter = string.Empty;
             for (int i = 0; i < bc.Length; i++)
             {
                 bool bShow = DTable != null && i < DTable.Columns.Count && BaseGridView.Columns[DTable.Columns[i].ColumnName].Visible;
