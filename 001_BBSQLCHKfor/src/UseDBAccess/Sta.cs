@@ -12,7 +12,7 @@ namespace UseDBAccess
     /// <summary>
     /// 実行中の状態（DBB_PARAM、DBB_USER・DBB_TERM から設定）と共通処理
     /// </summary>
-    public static class Sta
+    public static partial class Sta
     {
         public static string strIniUser = string.Empty;         // ユーザーのiniファイル名
         public static string g_ACTION = string.Empty;           // コマンド引数のアクション
