@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Data.Common;
 using Microsoft.Win32;
-using Microsoft.Web.WebView2.Core;
 
 using SysKobo.Stdlib;
 using SysKobo.DBService;
@@ -18,7 +17,6 @@ using Application = System.Windows.Forms.Application;
 using static SysKobo.Controls.DataGridMenu.MenuForm;
 using UseDBAccess.USuccession;
 using DBBrowser;
-using WeifenLuo.WinFormsUI.Docking;
 using SecondaryUse.UForm;
 using System.Net.NetworkInformation;
 
@@ -933,7 +931,7 @@ namespace SecondaryUse
         public void information_kanjyaid_Load(MenuParam mp)
         {
             bool b1 = false;
-            using (var f = new SysKobo.Logon.Login())
+            using (var f = new SecondaryUse.Login())
             {
                 f.GetUserTermParam(mp.fOwner, false);
                 b1 = f.IsComStaff(mp.fOwner, 0);
@@ -963,7 +961,7 @@ namespace SecondaryUse
         public void YoyakuNote_Load(MenuParam mp)
         {
             bool b1 = false;
-            using (var f = new SysKobo.Logon.Login())
+            using (var f = new SecondaryUse.Login())
             {
                 f.GetUserTermParam(mp.fOwner, false);
                 b1 = f.IsComStaff(mp.fOwner, 0);
