@@ -292,8 +292,10 @@ INSERT INTO DBB_ACTION (AKBN, IDX, TITLE, MINDEX, GTITLE, VIDX, MODULE, CLASS, M
 INSERT INTO DBB_ACTION (AKBN, IDX, TITLE, MINDEX, GTITLE, VIDX, MODULE, CLASS, METHOD, PPARAM, OPTIONS, IMAGENO, INFORM) VALUES (2, 1, 'マスタ保守', 5, '管理', 50, 'SecondaryUse.exe', 'SecondaryUse.MainTabApp', 'MasterMaintenance', '', '', 4, 1);
 INSERT INTO DBB_ACTION (AKBN, IDX, TITLE, MINDEX, GTITLE, VIDX, MODULE, CLASS, METHOD, PPARAM, OPTIONS, IMAGENO, INFORM) VALUES (2, 2, 'アプリケーションSQLメンテナンス', 5, '管理', 51, 'SecondaryUse.exe', 'SecondaryUse.MainTabApp', 'APPSQLMaintenance', '', '', 4, 1);
 INSERT INTO DBB_ACTION (AKBN, IDX, TITLE, MINDEX, GTITLE, VIDX, MODULE, CLASS, METHOD, PPARAM, OPTIONS, IMAGENO, INFORM) VALUES (2, 3, 'アプリケーションSQLメンテナンス（別ウインドウ）', 5, '管理', 52, 'SecondaryUse.exe', 'SecondaryUse.MainTabApp', 'APPSQLMaintenanceTop', '', '', 4, 1);
-INSERT INTO DBB_ACTION (AKBN, IDX, TITLE, MINDEX, GTITLE, VIDX, MODULE, CLASS, METHOD, PPARAM, OPTIONS, IMAGENO, INFORM) VALUES (2, 4, '駅データの取り込み', 5, '管理', 53, 'SecondaryUse.exe', 'SecondaryUse.MainTabApp', 'EkiDataInport', '', '', 4, 1);
-INSERT INTO DBB_ACTION (AKBN, IDX, TITLE, MINDEX, GTITLE, VIDX, MODULE, CLASS, METHOD, PPARAM, OPTIONS, IMAGENO, INFORM) VALUES (2, 5, 'サンプルデータの取り込み', 5, '管理', 54, 'SecondaryUse.exe', 'SecondaryUse.MainTabApp', 'JpxDataInport', '', '', 4, 1);
+INSERT INTO DBB_ACTION (AKBN, IDX, TITLE, MINDEX, GTITLE, VIDX, MODULE, CLASS, METHOD, PPARAM, OPTIONS, IMAGENO, INFORM) VALUES (2, 4, '駅データの取り込み', 5, '管理', 53, 'SecondaryUse.exe', 'SecondaryUse.MainTabApp', 'EkiDataInport', '', 'M_EKI^@PersonalPath@\template\station.csv', 4, 1);
+INSERT INTO DBB_ACTION (AKBN, IDX, TITLE, MINDEX, GTITLE, VIDX, MODULE, CLASS, METHOD, PPARAM, OPTIONS, IMAGENO, INFORM) VALUES (2, 5, 'サンプルデータの取り込み', 5, '管理', 54, 'SecondaryUse.exe', 'SecondaryUse.MainTabApp', 'JpxDataInport', '', 'M_JPX^@PersonalPath@\template\data_j.csv', 4, 1);
+
+-- EkiDataInport/JpxDataInport の OPTIONS：読み込み先テーブル^テンプレート（CSV、1行目が列名）のURLまたはファイル
 
 -- メニュー表示レベル（Form09 のメニュー表示レベル、DBB_ACTION/DBB_JUMP の MLEVEL）
 INSERT INTO DBB_MLEVEL (SID, TXT, ADMIN) VALUES (0, '基本', 0);
