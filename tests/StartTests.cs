@@ -13,18 +13,18 @@ namespace Tests
     // Forms need a display: run with xvfb-run.
     public class StartTests
     {
-        // 000001: the README user (every action). 000002: ACTION1 has only idx 2 (お気に入り) and idx 100 (the test row).
+        // 000001: the README user (every action). 000002: ACTION1 has only idx 2 (お気に入り) and idx 99 (the test row); idx is the 0-based position in the flags, as Form09 writes them.
         static StartTests()
         {
             dbsvex.InitMainDBMS(null, true, "", "");
             websqlcmd cmd = dbsvex.SetDataServer(null, "NoCustom");
-            string all = new string('1', 100), some = "01" + new string('0', 97) + "1";
+            string all = new string('1', 100), some = "001" + new string('0', 96) + "1";
             cmd.ExecuteNonQuery(new[] {
                 "insert or replace into DBB_GROUP (SQL_GROUP, SQL_GROUP_NAME) values (1, '管理者')",
                 "insert or replace into T_STAFF (STAFFCODE, PASSWORD, KANJINAME) values ('000001', 'pass01', '管理 太郎'), ('000002', 'pass02', '利用 花子')",
                 "insert or replace into DBB_USER (USER_ID, SQL_GROUP, ACTION1, ACTION2) values ('000001', 1, '" + all + "', '" + all + "'), ('000002', 1, '" + some + "', '')",
                 "delete from DBB_ACTION where MINDEX = 99",
-                "insert into DBB_ACTION (AKBN, IDX, TITLE, MINDEX, GTITLE, VIDX, MODULE, CLASS, METHOD, PPARAM, OPTIONS) values (1, 100, 'テストの画面', 99, 'テスト', 990, '" +
+                "insert into DBB_ACTION (AKBN, IDX, TITLE, MINDEX, GTITLE, VIDX, MODULE, CLASS, METHOD, PPARAM, OPTIONS) values (1, 99, 'テストの画面', 99, 'テスト', 990, '" +
                     typeof(StartTests).Assembly.Location + "', 'Tests.StartTests+Handler', 'Open', 'p', 'o')" });
             Assert.False(dbsvex.IsServiceError(cmd), cmd.ws_errorMsg);
         }

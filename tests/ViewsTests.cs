@@ -297,8 +297,8 @@ namespace Tests
             dt.Rows.Add("2", "1", "別グループ", "MainDataView", "7", "4");
             Sta.ActionSet = new DataSet();
             Sta.ActionSet.Tables.Add(dt);
-            Sta.strAction1 = "1";
-            Sta.strAction2 = "0";
+            Sta.strAction1 = "01";
+            Sta.strAction2 = "00";
 
             string[] a1 = Sta.ActionMethod("MainDataView", "");
             Assert.Equal(new[] { "データビュー", "3" }, a1.Take(2));

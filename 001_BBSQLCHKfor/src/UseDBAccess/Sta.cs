@@ -93,7 +93,7 @@ namespace UseDBAccess
         {
             string strFlag = Tool.atoi(Col(dr, "AKBN")) == 2 ? strAction2 : strAction1;
             int idx = Tool.atoi(Col(dr, "IDX"));
-            return 0 < idx && idx <= strFlag.Length && strFlag[idx - 1] == '1';
+            return 0 <= idx && idx < strFlag.Length && strFlag[idx] == '1';
         }
 
         /// <summary>
