@@ -64,9 +64,9 @@ CREATE TABLE DBB_TERM (
   UPYMD      TEXT
 );
 
--- SQLグループ
+-- SQLグループ（SQL_GROUP・SID は TEXT：Form09 のコンボは値を文字列で選ぶ。Mono の SelectedValue は型を変換しない）
 CREATE TABLE DBB_GROUP (
-  SQL_GROUP      INTEGER PRIMARY KEY,
+  SQL_GROUP      TEXT PRIMARY KEY,
   SQL_GROUP_NAME TEXT,
   SQL_GROUP_INFO TEXT,
   FOLDER         TEXT,
@@ -75,7 +75,7 @@ CREATE TABLE DBB_GROUP (
 
 -- メニュー表示レベル
 CREATE TABLE DBB_MLEVEL (
-  SID   INTEGER PRIMARY KEY,
+  SID   TEXT PRIMARY KEY,
   TXT   TEXT,
   ADMIN INTEGER DEFAULT 0
 );
@@ -292,5 +292,15 @@ INSERT INTO DBB_ACTION (AKBN, IDX, TITLE, MINDEX, GTITLE, VIDX, MODULE, CLASS, M
 INSERT INTO DBB_ACTION (AKBN, IDX, TITLE, MINDEX, GTITLE, VIDX, MODULE, CLASS, METHOD, PPARAM, OPTIONS, IMAGENO, INFORM) VALUES (2, 1, 'マスタ保守', 5, '管理', 50, 'SecondaryUse.exe', 'SecondaryUse.MainTabApp', 'MasterMaintenance', '', '', 4, 1);
 INSERT INTO DBB_ACTION (AKBN, IDX, TITLE, MINDEX, GTITLE, VIDX, MODULE, CLASS, METHOD, PPARAM, OPTIONS, IMAGENO, INFORM) VALUES (2, 2, 'アプリケーションSQLメンテナンス', 5, '管理', 51, 'SecondaryUse.exe', 'SecondaryUse.MainTabApp', 'APPSQLMaintenance', '', '', 4, 1);
 INSERT INTO DBB_ACTION (AKBN, IDX, TITLE, MINDEX, GTITLE, VIDX, MODULE, CLASS, METHOD, PPARAM, OPTIONS, IMAGENO, INFORM) VALUES (2, 3, 'アプリケーションSQLメンテナンス（別ウインドウ）', 5, '管理', 52, 'SecondaryUse.exe', 'SecondaryUse.MainTabApp', 'APPSQLMaintenanceTop', '', '', 4, 1);
-INSERT INTO DBB_ACTION (AKBN, IDX, TITLE, MINDEX, GTITLE, VIDX, MODULE, CLASS, METHOD, PPARAM, OPTIONS, IMAGENO, INFORM) VALUES (2, 4, '駅データの取り込み', 5, '管理', 53, 'SecondaryUse.exe', 'SecondaryUse.MainTabApp', 'EkiDataInport', '', '', 4, 1);
-INSERT INTO DBB_ACTION (AKBN, IDX, TITLE, MINDEX, GTITLE, VIDX, MODULE, CLASS, METHOD, PPARAM, OPTIONS, IMAGENO, INFORM) VALUES (2, 5, 'サンプルデータの取り込み', 5, '管理', 54, 'SecondaryUse.exe', 'SecondaryUse.MainTabApp', 'JpxDataInport', '', '', 4, 1);
+INSERT INTO DBB_ACTION (AKBN, IDX, TITLE, MINDEX, GTITLE, VIDX, MODULE, CLASS, METHOD, PPARAM, OPTIONS, IMAGENO, INFORM) VALUES (2, 4, '駅データの取り込み', 5, '管理', 53, 'SecondaryUse.exe', 'SecondaryUse.MainTabApp', 'EkiDataInport', '', 'M_EKI^@PersonalPath@\template\station.csv', 4, 1);
+INSERT INTO DBB_ACTION (AKBN, IDX, TITLE, MINDEX, GTITLE, VIDX, MODULE, CLASS, METHOD, PPARAM, OPTIONS, IMAGENO, INFORM) VALUES (2, 5, 'サンプルデータの取り込み', 5, '管理', 54, 'SecondaryUse.exe', 'SecondaryUse.MainTabApp', 'JpxDataInport', '', 'M_JPX^@PersonalPath@\template\data_j.csv', 4, 1);
+
+-- EkiDataInport/JpxDataInport の OPTIONS：読み込み先テーブル^テンプレート（CSV、1行目が列名）のURLまたはファイル
+
+-- メニュー表示レベル（Form09 のメニュー表示レベル、DBB_ACTION/DBB_JUMP の MLEVEL）
+INSERT INTO DBB_MLEVEL (SID, TXT, ADMIN) VALUES (0, '基本', 0);
+INSERT INTO DBB_MLEVEL (SID, TXT, ADMIN) VALUES (1, '拡張', 0);
+INSERT INTO DBB_MLEVEL (SID, TXT, ADMIN) VALUES (9, 'すべて', 0);
+
+-- SQLグループ 0：ログインで登録される端末（DBB_TERM.SQL_GROUP '0000'）のグループ
+INSERT INTO DBB_GROUP (SQL_GROUP, SQL_GROUP_NAME, SQL_GROUP_INFO, FOLDER, ADMIN) VALUES (0, '標準', '新しい端末', '', 0);
