@@ -13,7 +13,7 @@ namespace Tests
     // Forms need a display: run with xvfb-run.
     public class StartTests
     {
-        // 000001: the README user (every action). 000002: ACTION1 has only idx 2 (お気に入り) and idx 99 (the test row); flag of idx n at position n, as Form09 writes it.
+        // 000001: the README user (every action). 000002: ACTION1 has only idx 2 (お気に入り) and idx 99 (the test row); idx is the 0-based position in the flags, as Form09 writes them.
         static StartTests()
         {
             dbsvex.InitMainDBMS(null, true, "", "");

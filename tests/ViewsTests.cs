@@ -297,7 +297,7 @@ namespace Tests
             dt.Rows.Add("2", "1", "別グループ", "MainDataView", "7", "4");
             Sta.ActionSet = new DataSet();
             Sta.ActionSet.Tables.Add(dt);
-            Sta.strAction1 = "01";   // idx の位置（Form09 が書く形）
+            Sta.strAction1 = "01";
             Sta.strAction2 = "00";
 
             string[] a1 = Sta.ActionMethod("MainDataView", "");
