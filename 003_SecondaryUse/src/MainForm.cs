@@ -75,8 +75,29 @@ namespace SecondaryUse
                                        toolStripStatusLabel1, Tool.atoi(dr["inform"].ToString()), false);
                 mp.nImageNo = Tool.atoi(dr["imageno"].ToString());
                 mp.MenuLevel = Sta.MenuLevel;
+                // 選択中のタブの一覧（DataGridMenu のデータ）
+                mp.dgv = GridOf(tabControl1.SelectedTab);
+                var dt = mp.dgv == null ? null : mp.dgv.DataSource as DataTable;
+                if (dt != null)
+                {
+                    mp.dSet = new DataSet();
+                    mp.dSet.Tables.Add(dt.DefaultView.ToTable());
+                }
                 Sta.MainFormTabAdd(DllMethod.CallMethod(this, dr, mp) as TabPage, tabControl1);
             }
+        }
+
+        private static DataGridView GridOf(Control c)
+        {
+            if (c == null || c is DataGridView)
+                return c as DataGridView;
+            foreach (Control child in c.Controls)
+            {
+                var dgv = GridOf(child);
+                if (dgv != null)
+                    return dgv;
+            }
+            return null;
         }
 
         /// <summary>

@@ -35,6 +35,7 @@ namespace UseDBAccess
                 dt.Columns.Add(col);
             if (string.IsNullOrEmpty(folder))
                 return dt;
+            folder = Tool.PathReplace(folder);
             if (!Directory.Exists(folder))
             {
                 errinfo.MsgShow(owner, "フォルダがありません。" + Environment.NewLine + folder);
