@@ -89,35 +89,29 @@ namespace Tests
         }
 
         [Fact]
-        public void DocumentsAreAddedAndFoundByTheirText()
+        public void DocumentsAreListedByFolderAddedAndFoundByTheirText()
         {
             string dir = Path.Combine(Path.GetTempPath(), "LauncherTests");
             Directory.CreateDirectory(dir);
             string file = Path.Combine(dir, "打合せ.txt");
             File.WriteAllText(file, "出席者\r\n山田太郎");
-            websqlcmd cmd = MainDB();
-            // 利用者（ログインしていなければ 000000）の文書はフォルダ「テスト」の一件だけ
-            string suid = Tool.IsString(Public.ps_user_id, "000000");
-            cmd.ExecuteNonQuery(new[] { "delete from t_filedata where user_id = '" + suid + "' or sid = 990101",
-                "insert into t_filedata (sid, title, ext, user_id, folder, txt) values (990101, '既存', '.txt', '" + suid + "', 'テスト', '既存の文書')" });
+            websqlcmd cmd = MaintTests.MainDB();
+            // 利用者 000001 の文書：フォルダ「会議」に二件、「テスト」に一件（フォルダの一覧は件数の多い順）
+            cmd.ExecuteNonQuery(new[] { "delete from t_filedata where user_id = '000001' or sid in (990101, 990102, 990103)",
+                "insert into t_filedata (sid, title, ext, user_id, folder, txt) values (990101, '既存', '.txt', '000001', 'テスト', '既存の文書'), " +
+                "(990102, '議事録1', '.txt', '000001', '会議', ''), (990103, '議事録2', '.txt', '000001', '会議', '')" });
 
             var messages = new List<string>();
-            using (var owner = new formBase())
+            using (var main = MaintTests.LogIn())
             using (AnswerDialogs(new Queue<string>(new[] { "山田" }), messages))
             {
-                var mp = new MenuParam(owner, new TabControl(), null, "文書", "", "useAppDB");
-                owner.form_Init(Tool.GetIniFile("LauncherTests"));
-                owner.Controls.Add(mp.tabCon);
-                owner.Show();
-                var doc = new UserControl11();
-                doc.form_Init(owner.iniFile.iniFileName);
-                doc.strAppDB = mp.strOptions;
-                doc.SetOwner(owner, mp.tabCon);
-                doc.TopLevel = false;
-                doc.Show();
-                mp.tabCon.TabPages.Add(mp.CreateTabPage(doc));
+                main.iniFile.WriteIniString("UserControl11", "SelectedIndex", "1");
+                var doc = (UserControl11)MaintTests.Choose(main, "文書");
                 try
                 {
+                    var folders = ((ToolStripComboBox)typeof(UserControl11).GetField("toolStripComboBox1", Private).GetValue(doc)).ComboBox;
+                    Assert.Equal(new[] { "会議", "テスト" }, folders.Items.Cast<DataRowView>().Select(r => r["folder"]));
+                    Assert.Equal("テスト", folders.Text);
                     var grid = (DataGridView)typeof(UserControl11).GetField("dataGridView1", Private).GetValue(doc);
                     Assert.Single(grid.Rows.Cast<DataGridViewRow>());
 
@@ -125,7 +119,7 @@ namespace Tests
                     var drop = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { file }), 0, 0, 0, DragDropEffects.All, DragDropEffects.All);
                     typeof(Control).GetMethod("OnDragDrop", Private).Invoke(doc, new object[] { drop });
                     Assert.Equal(2, grid.Rows.Count);
-                    Assert.Equal("出席者 山田太郎", cmd.ExecuteScalar("select txt from t_filedata where title = '打合せ' and user_id = '" + suid + "'"));
+                    Assert.Equal("出席者 山田太郎", cmd.ExecuteScalar("select txt from t_filedata where title = '打合せ' and user_id = '000001'"));
 
                     // 検索（InputBox の文字で名称とテキストを検索）
                     typeof(UserControl11).GetMethod("検索ToolStripMenuItem_Click", Private).Invoke(doc, new object[] { null, EventArgs.Empty });

@@ -18,7 +18,7 @@ namespace Tests
     // Forms need a display: run with xvfb-run. The handlers are chosen from MainForm's menu (DBB_ACTION rows of MainDB.sql).
     public class MaintTests
     {
-        private static websqlcmd MainDB()
+        internal static websqlcmd MainDB()
         {
             dbsvex.InitMainDBMS(null, true, "", "");
             websqlcmd cmd = dbsvex.SetDataServer(null, "orcl_okitlhr", "");
@@ -38,7 +38,7 @@ namespace Tests
         }
 
         // README の利用者 000001 でログインしたメイン画面
-        private static MainForm LogIn()
+        internal static MainForm LogIn()
         {
             Public.ps_user_id = "000001";
             Public.ps_user_pass = "pass01";
@@ -54,7 +54,7 @@ namespace Tests
         }
 
         // メニューの項目（DBB_ACTION の題名）を選ぶ
-        private static Control Choose(MainForm main, string title)
+        internal static Control Choose(MainForm main, string title)
         {
             main.MainMenuStrip.Items.Cast<ToolStripMenuItem>().SelectMany(g => g.DropDownItems.Cast<ToolStripItem>())
                 .Single(i => i.Text == title).PerformClick();

@@ -117,7 +117,11 @@ namespace UseDBAccess
             {
                 TabPage pg = bTabDup ? null : MainFormTabFind(p.Text, tabCon);
                 if (pg == null)
+                {
+                    // Mono はページを表示（Load）してから表示領域に合わせる：.NET と同じく先に合わせる
+                    p.Bounds = tabCon.DisplayRectangle;
                     tabCon.TabPages.Add(p);
+                }
                 else
                 {
                     p.Dispose();
