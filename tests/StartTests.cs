@@ -21,7 +21,7 @@ namespace Tests
             string all = new string('1', 100), some = "001" + new string('0', 96) + "1";
             cmd.ExecuteNonQuery(new[] {
                 "insert or replace into DBB_GROUP (SQL_GROUP, SQL_GROUP_NAME) values (1, '管理者')",
-                "insert or replace into T_STAFF (STAFFCODE, PASSWORD, KANJINAME) values ('000001', 'pass01', '管理 太郎'), ('000002', 'pass02', '利用 花子')",
+                "insert or replace into T_STAFF (STAFFCODE, PASSWORD, KANJINAME) values ('000001', 'pass01', '管理 太郎'), ('000002', 'pass02', '利用 花子'), ('000003', 'it''s', '引用 三郎')",
                 "insert or replace into DBB_USER (USER_ID, SQL_GROUP, ACTION1, ACTION2) values ('000001', 1, '" + all + "', '" + all + "'), ('000002', 1, '" + some + "', '')",
                 "delete from DBB_ACTION where MINDEX = 99",
                 "insert into DBB_ACTION (AKBN, IDX, TITLE, MINDEX, GTITLE, VIDX, MODULE, CLASS, METHOD, PPARAM, OPTIONS) values (1, 99, 'テストの画面', 99, 'テスト', 990, '" +
@@ -48,6 +48,10 @@ namespace Tests
             Assert.False(Login("000001", "wrong"));
             Assert.True(Login("000001", "pass01"));
             Assert.Equal("管理 太郎", Public.ps_user_name);
+            // 引用符は SQL の文字：条件を変えない
+            Assert.False(Login("000002", "' or 1=1--"));
+            Assert.True(Login("000003", "it's"));
+            Assert.Equal("引用 三郎", Public.ps_user_name);
         }
 
         public class Handler

@@ -116,6 +116,7 @@ namespace SecondaryUse
                             {
                                 stSql[0] = stSql[0].Replace("@@PASS@@", Tool.ToBase64String(Public.ps_user_pass));
                             }
+                            stSql[0] = stSql[0].Replace("@@ID@@", SqlEscape(Public.ps_user_id)).Replace("@@PASS@@", SqlEscape(Public.ps_user_pass));
                             stSql[0] = Tool.UserReplace(stSql[0]);
                             DataSet ds = wSrv.fill(stSql);
                             if (IsDBError(this, wSrv)) return false;
