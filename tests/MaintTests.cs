@@ -63,7 +63,7 @@ namespace Tests
         }
 
         // モーダルの画面（メッセージ・ダイアログ）が開いたら act（既定：題名を残して閉じる）
-        private static Timer OnDialog(List<string> titles, Func<Form, bool> act = null)
+        internal static Timer OnDialog(List<string> titles, Func<Form, bool> act = null)
         {
             var timer = new Timer { Interval = 200 };
             timer.Tick += (s, e) =>
@@ -272,6 +272,24 @@ namespace Tests
             Assert.Equal("2", cmd.ExecuteScalar("select count(*) from M_EKI"));
             Assert.Equal("五稜郭", Row(cmd, "select station_name from M_EKI where station_cd = '1110102'")[0]);
             Assert.Equal(4, titles.Count);   // フォームと「M_EKI に 2 件インポートしました。」が 2 回
+        }
+
+        [Fact]
+        public void ExplorerListsTheFoldersAndFilesOfTheGroupFolder()
+        {
+            websqlcmd cmd = MainDB();
+            string dir = Path.Combine(Path.GetTempPath(), "MaintTestsExplorer") + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(Path.Combine(dir, "報告書"));
+            File.WriteAllText(Path.Combine(dir, "メモ.txt"), "memo");
+            cmd.ExecuteNonQuery(new[] { "update DBB_GROUP set FOLDER = '" + dir + "' where SQL_GROUP = 1" });
+            var titles = new List<string>();
+            using (var main = LogIn())
+            using (OnDialog(titles))
+            {
+                var list = (ListView)Choose(main, "エクスプローラー");
+                Assert.Equal(new[] { "報告書", "メモ.txt" }, list.Items.Cast<ListViewItem>().Select(i => i.Text));
+            }
+            Assert.Empty(titles);
         }
 
         [Fact]

@@ -123,6 +123,40 @@ namespace Tests
         }
 
         [Fact]
+        public void SearchReplacePastesTheCodeImageAtTheCell()
+        {
+            string path = Path.Combine(dir, "label.xlsx");
+            using (SpreadsheetDocument doc = SpreadsheetDocument.Create(path, SpreadsheetDocumentType.Workbook))
+            {
+                WorkbookPart wbp = doc.AddWorkbookPart();
+                wbp.Workbook = new S.Workbook();
+                WorksheetPart wsp = wbp.AddNewPart<WorksheetPart>();
+                wsp.Worksheet = new S.Worksheet(new S.SheetData(new S.Row(Cell("B2", "<<QR_CODE>>")) { RowIndex = 2 }));
+                wbp.Workbook.AppendChild(new S.Sheets(new S.Sheet { Id = wbp.GetIdOfPart(wsp), SheetId = 1, Name = "Sheet1" }));
+            }
+            string jpg = Path.Combine(Tool.GetPersonalPath(), "QRCode", "QR_CODE.jpg");
+            File.Delete(jpg);
+
+            PrintInfo pi = new PrintInfo(new formBase());
+            ExcelControl ec = new ExcelControl(ref pi);
+            excel.Application app = new excel.Application();
+            excel._Worksheet ws = (excel._Worksheet)app.Workbooks.Open(path).ActiveSheet;
+            excel.Range range = ws["A1", "D10"];
+            var titles = new List<string>();
+            using (MaintTests.OnDialog(titles))
+                Assert.True(ec.SearchReplace(ref range, "QR_CODE", "https://example.jp/1001"));
+            Assert.Empty(titles);
+
+            // 画像はセルの内側（上・左 +2）に置かれ、セルの文字は消える
+            excel.Shape shape = ws.Shapes.Cast<excel.Shape>().Single();
+            Assert.Equal(Math.Round(ws["B2"].Top) + 2, Math.Round(shape.Top));
+            Assert.Equal(Math.Round(ws["B2"].Left) + 2, Math.Round(shape.Left));
+            Assert.Null(ws["B2"].Value);
+            Assert.True(File.Exists(jpg));
+            app.Quit();
+        }
+
+        [Fact]
         public void SearchReplaceFillsWordDocument()
         {
             string path = Path.Combine(dir, "letter.docx");

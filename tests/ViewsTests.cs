@@ -104,6 +104,10 @@ namespace Tests
                 // @@ID@@ は利用者（V002）、SQL_HIDE の列は隠す
                 Assert.Equal(new[] { "V001" }, Column(f.dataGridView1, "職員"));
                 Assert.Equal(new[] { "職員", "氏名" }, VisibleColumns(f.dataGridView1));
+                // コピー：表示の列だけ（隠した PASSWORD は入れない）
+                f.dataGridView1.SelectAll();
+                f.dataGridView1.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "コピー").PerformClick();
+                Assert.Equal("V001\t山田 太郎", Clipboard.GetText());
 
                 Assert.Equal(new[] { "職員照会  データはありません。" }, Messages(() => Item(f, "職員照会").PerformClick()));
             }

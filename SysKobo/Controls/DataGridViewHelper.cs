@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using SysKobo.Forms;
 using SysKobo.Stdlib;
@@ -34,9 +35,11 @@ namespace SysKobo.Controls
                 dgv.ContextMenuStrip.Items.Add(new ToolStripSeparator());
             dgv.ContextMenuStrip.Items.Add("コピー", null, (s, e) =>
             {
-                var data = dgv.GetClipboardContent();
-                if (data != null)
-                    Clipboard.SetDataObject(data);
+                // 表示の列の選択セルを表示順に（Mono の GetClipboardContent は非表示の列も入れる）
+                var rows = dgv.SelectedCells.Cast<DataGridViewCell>().Where(c => c.OwningColumn.Visible).GroupBy(c => c.RowIndex).OrderBy(g => g.Key);
+                string text = string.Join("\r\n", rows.Select(r => string.Join("\t", r.OrderBy(c => c.OwningColumn.DisplayIndex).Select(c => c.FormattedValue))));
+                if (text.Length > 0)
+                    Clipboard.SetText(text);
             });
         }
         /// <summary>

@@ -2,6 +2,7 @@
 // ExcelControl.CreateBarcode が Tool.LoadClass(…"UseVB.dll", "UseVB.MainTabApp") で読み込み、
 // CreateBarcodeToClipboard(MenuParam) を呼ぶ。バーコードは ZXing.Net で作る。
 using System.Drawing;
+using System.IO;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
 using SysKobo.Controls.DataGridMenu;
@@ -24,11 +25,17 @@ namespace UseVB
             };
             writer.Options.Hints[EncodeHintType.CHARACTER_SET] = "UTF-8";
 
-            using (Bitmap bmp = writer.Write(mp.strTitle))
+            // 画像はクリップボードが貼り付けの時に読む：破棄しない。保存先の '\' は Windows と同じくフォルダの区切り
+            Bitmap bmp = writer.Write(mp.strTitle);
+            bmp.Save(mp.strOptions.Replace('\\', Path.DirectorySeparatorChar), ImageFormat.Jpeg);
+            // Windows のアプリと同じく "PNG" 形式も置く（Mono のクリップボードは Bitmap を運ばない）
+            DataObject data = new DataObject(DataFormats.Bitmap, bmp);
+            using (MemoryStream ms = new MemoryStream())
             {
-                bmp.Save(mp.strOptions, ImageFormat.Jpeg);
-                Clipboard.SetImage(bmp);
+                bmp.Save(ms, ImageFormat.Png);
+                data.SetData("PNG", false, ms.ToArray());
             }
+            Clipboard.SetDataObject(data, true);
         }
     }
 }

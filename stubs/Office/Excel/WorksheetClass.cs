@@ -82,6 +82,11 @@ namespace Microsoft.Office.Interop.Excel
         public void Paste(object Destination, object Link)
         {
             System.Drawing.Image image = Clipboard.GetImage();
+            // Excel と同じく "PNG" 形式も読む（Mono のクリップボードは Bitmap を運ばない）
+            if (image == null && Clipboard.GetData("PNG") is byte[] png)
+            {
+                image = System.Drawing.Image.FromStream(new System.IO.MemoryStream(png));
+            }
             if (image == null)
             {
                 throw new COMException("Worksheet クラスの Paste メソッドが失敗しました。", WorkbooksClass.XL_E_FAIL);

@@ -96,7 +96,14 @@ namespace System.Windows.Forms
             shfi.szDisplayName = new string(Chr(0), 260);
             shfi.szTypeName    = new string(Chr(0), 80);
 
-            SHGetFileInfo(name, 0, ref shfi, (uint)Marshal.SizeOf(shfi), SHGFI_TYPENAME);
+            try
+            {
+                SHGetFileInfo(name, 0, ref shfi, (uint)Marshal.SizeOf(shfi), SHGFI_TYPENAME);
+            }
+            catch
+            {
+                return string.Empty;
+            }
 
             return shfi.szTypeName;
         }
