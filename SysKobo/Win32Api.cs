@@ -15,8 +15,6 @@ namespace SysKobo
 
         public enum InternetOpenType
         {
-            PRECONFIG = 0,
-            DIRECT = 1,
             PROXY = 3,
         }
 

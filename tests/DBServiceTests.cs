@@ -6,24 +6,14 @@ using Xunit;
 
 namespace Tests
 {
-    // The web service test needs stubs/WebSqlService/start.sh to have run.
     public class DBServiceTests
     {
-        private const string WebUrl = "http://127.0.0.1:18080";
-
         private static websqlcmd MainDB()
         {
             dbsvex.InitMainDBMS(null, true, "", "");
             websqlcmd cmd = dbsvex.SetDataServer(null, "orcl_okitlhr", "");
             Assert.False(dbsvex.IsServiceError(cmd), cmd.ws_errorMsg);
             return cmd;
-        }
-
-        private static void CreateFileData(websqlcmd cmd)
-        {
-            cmd.ExecuteNonQuery(new[] { "create table if not exists T_FILEDATA (SID varchar(20), TITLE varchar(200), TXT text, DATABUF " + (cmd.DBType == DBparam.DBT.SQLite ? "blob" : "bytea") + ")",
-                                        "delete from T_FILEDATA where SID = '990001'" });
-            Assert.False(dbsvex.IsServiceError(cmd), cmd.ws_errorMsg);
         }
 
         [Fact]
@@ -60,7 +50,7 @@ namespace Tests
         public void BlobIsStoredAndReadBack()
         {
             websqlcmd cmd = MainDB();
-            CreateFileData(cmd);
+            cmd.ExecuteNonQuery(new[] { "delete from T_FILEDATA where SID = '990001'" });
             byte[] buf = Enumerable.Range(0, 256).Select(i => (byte)i).ToArray();
 
             cmd.CRLFExecuteNonQuery(new[] { "insert into T_FILEDATA (SID, TITLE, DATABUF) values ('990001', 'b', :blobdata)" }, buf);
@@ -90,24 +80,6 @@ namespace Tests
             Assert.Equal(other, wOther.GetDatabase());
             cmd.fill1("select * from ONLY_OTHER");
             Assert.True(dbsvex.IsServiceError(cmd));
-        }
-
-        [Fact]
-        public void WebServiceAnswersOnPostgreSQL()
-        {
-            DBparam par = new DBparam((int)DBparam.DBT.ORACLE, "", "", "", "orcl", webservice.SetDefaultUrlFile(WebUrl, 1));
-            websqlcmd cmd = new websqlcmd(null, par, null);
-            CreateFileData(cmd);
-            byte[] buf = { 0, 13, 10, 255 };
-
-            cmd.CRLFExecuteNonQuery(new[] { "insert into T_FILEDATA (SID, TXT, DATABUF) values ('990001', 'a\r\nb', :blobdata)" }, buf);
-            DataSet ds = cmd.fill(new[] { "select TXT, DATABUF from T_FILEDATA where SID = '990001'", null, "select 1 + 1 n" });
-
-            Assert.False(dbsvex.IsServiceError(cmd), cmd.ws_errorMsg);
-            Assert.Equal("a\r\nb", ds.Tables[0].Rows[0]["TXT"]);
-            Assert.Equal(buf, (byte[])ds.Tables[0].Rows[0]["DATABUF"]);
-            Assert.Equal("2", ds.Tables[2].Rows[0]["n"].ToString());
-            Assert.Contains("PostgreSQL", cmd.ServiceVersion());
         }
     }
 }

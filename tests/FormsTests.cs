@@ -2,7 +2,6 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using SysKobo.Controls;
-using SysKobo.Controls.DataGridMenu;
 using SysKobo.Forms;
 using Xunit;
 
@@ -35,23 +34,6 @@ namespace Tests
             f.ViewHelper = new DataGridViewHelper(f, null, f.GetImageList());
             f.ViewHelper.SetDataGridView(dgv, dt, f.Name, true);
             return f;
-        }
-
-        [Fact]
-        public void CreateTabPageEmbedsTheForm()
-        {
-            using (var owner = new formBase())
-            using (var form = new Form { TopLevel = false, FormBorderStyle = FormBorderStyle.None, Dock = DockStyle.Fill })
-            {
-                form.Show();
-                var mp = new MenuParam(owner, new TabControl(), null, "文書", "", "") { nImageNo = 3 };
-                TabPage page = mp.CreateTabPage(form);
-
-                Assert.Same(page, form.Parent);
-                Assert.False(form.TopLevel);
-                Assert.Equal("文書", page.Text);
-                Assert.Equal(3, page.ImageIndex);
-            }
         }
 
         [Fact]

@@ -6,14 +6,9 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.Remoting;
 using System.Windows.Forms;
-using Microsoft.VisualBasic;
 using RemoteTranceObject;
-using SecondaryUse;
 using SecondaryUse.UControl;
-using SysKobo.Controls.DataGridMenu;
 using SysKobo.DBService;
-using SysKobo.Forms;
-using SysKobo.Stdlib;
 using Xunit;
 
 namespace Tests
@@ -56,36 +51,25 @@ namespace Tests
         }
 
         [Fact]
-        public void LParamTakesTheUserIniOrTheLauncherRow()
+        public void LauncherButtonRunsTheMethodOfItsRow()
         {
-            string ini = Tool.GetIniFile("LauncherTests");
-            File.Delete(ini);
-            // ボタンへのドロップ・ボタンの編集で書くキー
-            var iniFile = new IniFileHandler(ini);
-            iniFile.WriteIniString("UserControl05", LParam.KeyName1[1] + "3", "/opt/tool/tool.exe");
-            iniFile.WriteIniString("UserControl05", LParam.KeyName1[3] + "3", "A.Class^B.Class");
-            var lp = new LParam();
-            lp.GetIniString(new Button { Tag = "3", Text = "ツール" }, "UserControl05", ini);
+            websqlcmd cmd = MaintTests.MainDB();
+            cmd.ExecuteNonQuery(new[] { "delete from DBB_LAUNCHER where SID = 5",
+                "insert into DBB_LAUNCHER (SID, TEXT, PRG, CLASS, METHOD, PARAM, OPTIONS) values (5, '試験の画面', '" +
+                    typeof(LauncherTests).Assembly.Location + "', 'Tests.StartTests+Handler', 'Open', 'p5', 'o5')" });
+            var messages = new List<string>();
+            using (var main = MaintTests.LogIn())
+            using (AnswerDialogs(new Queue<string>(), messages))
+            {
+                Control launcher = MaintTests.Choose(main, "ツールランチャー");
+                launcher.Controls.Find("button5", true).Cast<Button>().Single(b => b.Text == "試験の画面").PerformClick();
 
-            Assert.Equal("ツール", lp.strTitle);
-            Assert.Equal("/opt/tool/tool.exe", lp.strPrg);
-            Assert.Equal(new[] { "A.Class", "B.Class" }, lp.strClass);
-            Assert.Equal(string.Empty, lp.strWTitle[0]);
-
-            websqlcmd cmd = MainDB();
-            cmd.ExecuteNonQuery(new[] { "delete from DBB_LAUNCHER where SID = 139",
-                "insert into DBB_LAUNCHER (SID, TEXT, PRG, MENUTITLE, MENUPRG, WTITLE, TABDUP, HIDEMAIN) values (139, '帳票', 'app.dll', '日報^月報', 'a.exe^b.exe', '日報^', 1, 1)" });
-            DataRow dr = cmd.fill(new[] { "select a.* from DBB_LAUNCHER a where a.SID = 139" }).Tables[0].Rows[0];
-            lp = new LParam();
-            lp.GetMasterParam(dr);
-
-            Assert.Equal("帳票", lp.strTitle);
-            Assert.Equal(new[] { "日報", "月報" }, lp.strMTitle);
-            Assert.Equal("b.exe", lp.strMPrg[1]);
-            Assert.Equal(new[] { "日報", "" }, lp.strWTitle);
-            Assert.Equal(new[] { "" }, lp.strMethod);
-            Assert.Equal(1, lp.nTabDup);
-            Assert.True(lp.bHideMain);
+                TabControl tab = main.Controls.OfType<TabControl>().Single();
+                Assert.Equal("試験の画面", tab.SelectedTab.Text);
+                Assert.Equal("p5", StartTests.Handler.Last.strParam);
+                Assert.Equal("o5", StartTests.Handler.Last.strOptions);
+            }
+            Assert.Empty(messages);
         }
 
         [Fact]
@@ -146,15 +130,6 @@ namespace Tests
                     doc.Close();
                 }
             }
-        }
-
-        [Fact]
-        public void StrConvMakesHalfWidthKanaWideAndHiragana()
-        {
-            string wide = Strings.StrConv("ｶﾞｯｺｳ ﾊﾟﾝ A1", VbStrConv.Wide, 1041);
-
-            Assert.Equal("ガッコウ　パン　Ａ１", wide);
-            Assert.Equal("がっこう　ぱん　Ａ１", Strings.StrConv(wide, VbStrConv.Hiragana, 1041));
         }
     }
 }

@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Data.Common;
 using Microsoft.Win32;
+using Microsoft.Web.WebView2.Core;
 
 using SysKobo.Stdlib;
 using SysKobo.DBService;

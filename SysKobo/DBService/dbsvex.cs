@@ -134,7 +134,10 @@ namespace SysKobo.DBService
             return IsServiceError(cmd) ? new DataTable() : ds.Tables[0];
         }
 
-        private static string Col(DataRow dr, string name)
+        /// <summary>
+        /// 行の列の文字（列が無ければ空）
+        /// </summary>
+        public static string Col(DataRow dr, string name)
         {
             return dr.Table.Columns.Contains(name) ? dr[name].ToString() : string.Empty;
         }

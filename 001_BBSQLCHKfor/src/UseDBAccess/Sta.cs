@@ -74,16 +74,16 @@ namespace UseDBAccess
         /// </summary>
         public static void SetRunninngStatus(DataRow dr)
         {
-            m_ugroup = Tool.atoi(Col(dr, "SQL_GROUP"));
-            m_GroupName = Col(dr, "SQL_GROUP_NAME");
+            m_ugroup = Tool.atoi(dbsvex.Col(dr, "SQL_GROUP"));
+            m_GroupName = dbsvex.Col(dr, "SQL_GROUP_NAME");
             utgroup = m_ugroup;
             sqlGroupName = m_GroupName;
-            strRootFolder = Tool.PathReplace(Col(dr, "FOLDER"));
-            MenuLevel = Tool.atoi(Col(dr, "MLEVEL"));
-            nAdmin = Tool.atoi(Col(dr, "ADMIN"));
-            strAction1 = Col(dr, "ACTION1");
-            strAction2 = Col(dr, "ACTION2");
-            lincnt = Tool.atoi(Col(dr, "LINCNT")) + 1;
+            strRootFolder = Tool.PathReplace(dbsvex.Col(dr, "FOLDER"));
+            MenuLevel = Tool.atoi(dbsvex.Col(dr, "MLEVEL"));
+            nAdmin = Tool.atoi(dbsvex.Col(dr, "ADMIN"));
+            strAction1 = dbsvex.Col(dr, "ACTION1");
+            strAction2 = dbsvex.Col(dr, "ACTION2");
+            lincnt = Tool.atoi(dbsvex.Col(dr, "LINCNT")) + 1;
         }
 
         /// <summary>
@@ -91,8 +91,8 @@ namespace UseDBAccess
         /// </summary>
         public static bool IsActionEnable(DataRow dr)
         {
-            string strFlag = Tool.atoi(Col(dr, "AKBN")) == 2 ? strAction2 : strAction1;
-            int idx = Tool.atoi(Col(dr, "IDX"));
+            string strFlag = Tool.atoi(dbsvex.Col(dr, "AKBN")) == 2 ? strAction2 : strAction1;
+            int idx = Tool.atoi(dbsvex.Col(dr, "IDX"));
             return 0 <= idx && idx < strFlag.Length && strFlag[idx] == '1';
         }
 
@@ -164,11 +164,6 @@ namespace UseDBAccess
             return string.Format("{0} NAME:{1} WARD:{2}({3}) PROFESSION:{4} BRANCH:{5} DEPARTMENT:{6} GENENO:{7}",
                 ToString2(), Public.ps_user_name, Public.ps_wardcode, g_WARDNAME,
                 Public.ps_professioncode, Public.ps_mainbranch, Public.ps_department, geneno);
-        }
-
-        private static string Col(DataRow dr, string name)
-        {
-            return dr.Table.Columns.Contains(name) ? dr[name].ToString() : string.Empty;
         }
     }
 }

@@ -27,7 +27,6 @@ namespace SecondaryUse.UForm
         private ToolStripButton toolStripButton2;
         private ToolStripButton toolStripButton3;
         private ToolStripButton toolStripButton4;
-        private ToolStripButton toolStripButton5;
         private ToolStripButton toolStripButton6;
         private SplitContainer splitContainer1;
         private SplitContainer splitContainer2;
@@ -186,10 +185,6 @@ namespace SecondaryUse.UForm
                 SetStatus(string.Format("{0}  {1} 件", textBox3.Text, ds.Tables[0].Rows.Count));
             }
         }
-        private void toolStripButton5_Click(object sender, EventArgs e)
-        {
-            GetSQLList(textBox1.Text);
-        }
         private void toolStripButton6_Click(object sender, EventArgs e)
         {
             CloseTapPage(this);
@@ -210,7 +205,6 @@ namespace SecondaryUse.UForm
             this.toolStripButton2 = new ToolStripButton();
             this.toolStripButton3 = new ToolStripButton();
             this.toolStripButton4 = new ToolStripButton();
-            this.toolStripButton5 = new ToolStripButton();
             this.toolStripButton6 = new ToolStripButton();
             this.splitContainer1 = new SplitContainer();
             this.splitContainer2 = new SplitContainer();
@@ -251,7 +245,6 @@ namespace SecondaryUse.UForm
                 this.toolStripButton2,
                 this.toolStripButton3,
                 this.toolStripButton4,
-                this.toolStripButton5,
                 this.toolStripButton6});
             this.toolStrip1.Location = new Point(0, 0);
             this.toolStrip1.Name = "toolStrip1";
@@ -270,9 +263,6 @@ namespace SecondaryUse.UForm
             this.toolStripButton4.Text = "実行";
             this.toolStripButton4.ToolTipText = "SQLを実行して結果を表示";
             this.toolStripButton4.Click += new EventHandler(this.toolStripButton4_Click);
-            this.toolStripButton5.Name = "toolStripButton5";
-            this.toolStripButton5.Text = "最新の情報に更新";
-            this.toolStripButton5.Click += new EventHandler(this.toolStripButton5_Click);
             this.toolStripButton6.Alignment = ToolStripItemAlignment.Right;
             this.toolStripButton6.Name = "toolStripButton6";
             this.toolStripButton6.Text = CloseButtonText;

@@ -11,13 +11,12 @@ namespace SecondaryUse.UForm
 {
     /// <summary>
     /// ビューフォーム（別ウインドウ、またはタブページ）
-    /// iniファイル（form_Init）の [ViewForm] SQL の結果を DBMS（接続名、既定 orcl_okitlhr）から表示する
+    /// iniファイル（form_Init）の [ViewForm] SQL の結果を orcl_okitlhr から表示する
     /// </summary>
     internal class ViewForm : formViewBase
     {
         private IContainer components = null;
         private ToolStrip toolStrip1;
-        private ToolStripButton toolStripButton1;
         private ToolStripButton toolStripButton2;
         private DataGridView dataGridView1;
         private StatusStrip statusStrip1;
@@ -48,7 +47,7 @@ namespace SecondaryUse.UForm
                 return;
             }
             using (new CCursor(this))
-            using (var wSrv = dbsvex.SetDataServer(this, iniFile.GetIniString(Name, "DBMS", "orcl_okitlhr")))
+            using (var wSrv = dbsvex.SetDataServer(this, "orcl_okitlhr"))
             {
                 if (IsDBError(this, wSrv)) return;
                 var ds = wSrv.fill(wsql);
@@ -56,10 +55,6 @@ namespace SecondaryUse.UForm
                 ViewHelper.SetDataGridView(dataGridView1, ds.Tables[0], Name, true);
                 SetStatus(string.Format("{0}  {1} 件", Text, ds.Tables[0].Rows.Count));
             }
-        }
-        private void toolStripButton1_Click(object sender, EventArgs e)
-        {
-            GetDataGridView();
         }
         private void toolStripButton2_Click(object sender, EventArgs e)
         {
@@ -76,7 +71,6 @@ namespace SecondaryUse.UForm
         private void InitializeComponent()
         {
             this.toolStrip1 = new ToolStrip();
-            this.toolStripButton1 = new ToolStripButton();
             this.toolStripButton2 = new ToolStripButton();
             this.dataGridView1 = new DataGridView();
             this.statusStrip1 = new StatusStrip();
@@ -89,15 +83,11 @@ namespace SecondaryUse.UForm
             // toolStrip1
             // 
             this.toolStrip1.Items.AddRange(new ToolStripItem[] {
-                this.toolStripButton1,
                 this.toolStripButton2});
             this.toolStrip1.Location = new Point(0, 0);
             this.toolStrip1.Name = "toolStrip1";
             this.toolStrip1.Size = new Size(640, 25);
             this.toolStrip1.TabIndex = 0;
-            this.toolStripButton1.Name = "toolStripButton1";
-            this.toolStripButton1.Text = "最新の情報に更新";
-            this.toolStripButton1.Click += new EventHandler(this.toolStripButton1_Click);
             this.toolStripButton2.Alignment = ToolStripItemAlignment.Right;
             this.toolStripButton2.Name = "toolStripButton2";
             this.toolStripButton2.Text = CloseButtonText;

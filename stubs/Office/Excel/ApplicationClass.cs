@@ -149,13 +149,6 @@ namespace Microsoft.Office.Interop.Excel
             OfficeWindow.Sink(() => WorkbookAfterSave?.Invoke(wb, bSuccess));
         }
 
-        internal bool OnBeforePrint(WorkbookClass wb)
-        {
-            bool bCancel = false;
-            OfficeWindow.Sink(() => WorkbookBeforePrint?.Invoke(wb, ref bCancel));
-            return !bCancel;
-        }
-
         internal void OnSheetChange(WorksheetClass sheet, RangeClass target)
         {
             OfficeWindow.Sink(() => SheetChange?.Invoke(sheet, target));

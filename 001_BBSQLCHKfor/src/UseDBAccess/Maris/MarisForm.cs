@@ -28,7 +28,6 @@ namespace UseDBAccess.Maris
         private IContainer components = null;
         private ToolStrip toolStrip1;
         private ToolStripButton toolStripButton1;
-        private ToolStripButton toolStripButton2;
         private ToolStripButton toolStripButton3;
         private DataGridView dataGridView1;
         public StatusStrip statusStrip1;
@@ -131,10 +130,6 @@ namespace UseDBAccess.Maris
                 errinfo.MsgShow(this, ex);
             }
         }
-        private void toolStripButton2_Click(object sender, EventArgs e)
-        {
-            GetSqlFiles();
-        }
         private void toolStripButton3_Click(object sender, EventArgs e)
         {
             CloseTapPage(this);
@@ -151,7 +146,6 @@ namespace UseDBAccess.Maris
         {
             this.toolStrip1 = new ToolStrip();
             this.toolStripButton1 = new ToolStripButton();
-            this.toolStripButton2 = new ToolStripButton();
             this.toolStripButton3 = new ToolStripButton();
             this.dataGridView1 = new DataGridView();
             this.statusStrip1 = new StatusStrip();
@@ -165,7 +159,6 @@ namespace UseDBAccess.Maris
             // 
             this.toolStrip1.Items.AddRange(new ToolStripItem[] {
                 this.toolStripButton1,
-                this.toolStripButton2,
                 this.toolStripButton3});
             this.toolStrip1.Location = new Point(0, 0);
             this.toolStrip1.Name = "toolStrip1";
@@ -178,12 +171,6 @@ namespace UseDBAccess.Maris
             this.toolStripButton1.Text = "実行";
             this.toolStripButton1.ToolTipText = "一覧のSQLファイルを順に実行";
             this.toolStripButton1.Click += new EventHandler(this.toolStripButton1_Click);
-            // 
-            // toolStripButton2
-            // 
-            this.toolStripButton2.Name = "toolStripButton2";
-            this.toolStripButton2.Text = "最新の情報に更新";
-            this.toolStripButton2.Click += new EventHandler(this.toolStripButton2_Click);
             // 
             // toolStripButton3
             // 

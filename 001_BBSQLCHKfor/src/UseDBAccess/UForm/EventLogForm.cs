@@ -19,7 +19,6 @@ namespace UseDBAccess.UForm
         private IContainer components = null;
         private ToolStrip toolStrip1;
         private ToolStripComboBox toolStripComboBox1;
-        private ToolStripButton toolStripButton1;
         private ToolStripButton toolStripButton2;
         private DataGridView dataGridView1;
         private StatusStrip statusStrip1;
@@ -87,10 +86,6 @@ namespace UseDBAccess.UForm
         {
             GetEntries();
         }
-        private void toolStripButton1_Click(object sender, EventArgs e)
-        {
-            GetEntries();
-        }
         private void toolStripButton2_Click(object sender, EventArgs e)
         {
             CloseTapPage(this);
@@ -107,7 +102,6 @@ namespace UseDBAccess.UForm
         {
             this.toolStrip1 = new ToolStrip();
             this.toolStripComboBox1 = new ToolStripComboBox();
-            this.toolStripButton1 = new ToolStripButton();
             this.toolStripButton2 = new ToolStripButton();
             this.dataGridView1 = new DataGridView();
             this.statusStrip1 = new StatusStrip();
@@ -121,7 +115,6 @@ namespace UseDBAccess.UForm
             // 
             this.toolStrip1.Items.AddRange(new ToolStripItem[] {
                 this.toolStripComboBox1,
-                this.toolStripButton1,
                 this.toolStripButton2});
             this.toolStrip1.Location = new Point(0, 0);
             this.toolStrip1.Name = "toolStrip1";
@@ -134,12 +127,6 @@ namespace UseDBAccess.UForm
             this.toolStripComboBox1.Name = "toolStripComboBox1";
             this.toolStripComboBox1.Size = new Size(160, 25);
             this.toolStripComboBox1.SelectedIndexChanged += new EventHandler(this.toolStripComboBox1_SelectedIndexChanged);
-            // 
-            // toolStripButton1
-            // 
-            this.toolStripButton1.Name = "toolStripButton1";
-            this.toolStripButton1.Text = "最新の情報に更新";
-            this.toolStripButton1.Click += new EventHandler(this.toolStripButton1_Click);
             // 
             // toolStripButton2
             // 
