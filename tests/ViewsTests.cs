@@ -6,76 +6,56 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using SecondaryUse;
 using SysKobo.DBService;
-using SysKobo.Forms;
+using SysKobo.Stdlib;
 using UseDBAccess;
 using UseDBAccess.USuccession;
 using Xunit;
 
 namespace Tests
 {
-    // The data views of MainTabApp, joined as its handlers join them. Forms need a display: run with xvfb-run.
+    // The data views of MainTabApp, opened from MainForm's menu as user 000001 (MaintTests). Forms need a display: run with xvfb-run.
     public class ViewsTests
     {
         static readonly string Dir = Path.Combine(Path.GetTempPath(), "SysKoboViewsTests");
+        static readonly FieldInfo MsgText = typeof(MessageBox).GetNestedType("MessageBoxForm", BindingFlags.NonPublic).GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
 
-        // SQLグループ 96：SQL 9601（@@ID@@ と隠す列）、9602（キー {0}）、9603（削除済み）
+        // 利用者のグループ 1：SQL 9611（@@ID@@ と隠す列）、9612（キー {0}）、9613（削除済み）。グループ 97：9614
         static ViewsTests()
         {
-            dbsvex.InitMainDBMS(null, true, "", "");
-            websqlcmd cmd = dbsvex.SetDataServer(null, "orcl_okitlhr");
+            websqlcmd cmd = MaintTests.MainDB();
             cmd.ExecuteNonQuery(new[] {
-                "insert or replace into DBB_GROUP (SQL_GROUP, SQL_GROUP_NAME) values (96, 'ビュー試験')",
+                "insert or replace into DBB_GROUP (SQL_GROUP, SQL_GROUP_NAME) values (97, 'ビュー試験')",
                 "insert or replace into T_STAFF (STAFFCODE, PASSWORD, KANJINAME, DEPARTMENT) values ('V001', 'p1', '山田 太郎', '総務課'), ('V002', 'p2', '鈴木 花子', '医事課')",
-                "insert or replace into DBB_SQL values (9601, 96, '職員一覧', 'select STAFFCODE 職員, KANJINAME 氏名, PASSWORD from T_STAFF where STAFFCODE like ''V%'' and STAFFCODE <> ''@@ID@@'' order by STAFFCODE', 'PASSWORD', 0)",
-                "insert or replace into DBB_SQL values (9602, 96, '職員照会', 'select KANJINAME 氏名, DEPARTMENT 所属 from T_STAFF where STAFFCODE = ''{0}''', '所属', 0)",
-                "insert or replace into DBB_SQL values (9603, 96, '削除済み', 'select 1', '', 1)" });
+                "delete from DBB_SQL where SQL_NO between 9611 and 9619",
+                "insert into DBB_SQL values (9611, 1, '職員一覧', 'select STAFFCODE 職員, KANJINAME 氏名, PASSWORD from T_STAFF where STAFFCODE = ''@@ID@@''', 'PASSWORD', 0)",
+                "insert into DBB_SQL values (9612, 1, '職員照会', 'select KANJINAME 氏名, DEPARTMENT 所属 from T_STAFF where STAFFCODE = ''{0}''', '所属', 0)",
+                "insert into DBB_SQL values (9613, 1, '削除済み', 'select 1', '', 1)",
+                "insert into DBB_SQL values (9614, 97, '医事課の職員', 'select KANJINAME 氏名 from T_STAFF where DEPARTMENT = ''医事課'' and STAFFCODE like ''V%''', '', 0)" });
             Assert.False(dbsvex.IsServiceError(cmd), cmd.ws_errorMsg);
             if (Directory.Exists(Dir))
                 Directory.Delete(Dir, true);
             Directory.CreateDirectory(Dir);
         }
 
-        // MainTabApp と同じ組み立て（ini は試験毎）
-        private static T View<T>(string ini) where T : Succession03, new()
+        // モーダルはメッセージなら本文、ほかは題名を残す。act が扱わなければ閉じる
+        private static Timer OnDialog(List<string> messages, Func<Form, bool> act = null)
         {
-            var f = new T { ShowInTaskbar = false };
-            f.form_Init(Path.Combine(Dir, ini));
-            f.SetDBMS(dbsvex.SetDBParam(f, "orcl_okitlhr"), dbsvex.SetDBParam(f, "errorlog"));
-            f.SetReplaceParams("V002", "", "", "", "");
-            f.BaseGridView = f.dataGridView1;
-            return f;
-        }
-
-        // モーダルのメッセージを閉じて本文を集める
-        private static List<string> Messages(Action action)
-        {
-            var list = new List<string>();
-            FieldInfo text = typeof(MessageBox).GetNestedType("MessageBoxForm", BindingFlags.NonPublic).GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-            using (var timer = new Timer { Interval = 100 })
+            return MaintTests.OnDialog(new List<string>(), dlg =>
             {
-                timer.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().DeclaringType == typeof(MessageBox)).ToList())
-                    {
-                        list.Add((string)text.GetValue(f));
-                        f.Close();
-                    }
-                };
-                timer.Start();
-                action();
-            }
-            return list;
+                bool msg = dlg.GetType().DeclaringType == typeof(MessageBox);
+                messages.Add(msg ? (string)MsgText.GetValue(dlg) : dlg.Text);
+                return !msg && act != null && act(dlg);
+            });
         }
 
-        private static ToolStripItem Item(Form f, string text)
+        private static ToolStripItem Item(Control f, string text)
         {
             var items = f.Controls.OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).ToList();
             return items.Concat(items.OfType<ToolStripDropDownItem>().SelectMany(d => d.DropDownItems.Cast<ToolStripItem>())).First(i => i.Text == text);
         }
 
-        private static IEnumerable<string> MenuTitles(Form f)
+        private static IEnumerable<string> MenuTitles(Control f)
         {
             return f.Controls.OfType<ToolStrip>().SelectMany(t => t.Items.OfType<ToolStripDropDownButton>()).Single().DropDownItems.Cast<ToolStripItem>().Select(i => i.Text);
         }
@@ -91,73 +71,61 @@ namespace Tests
         }
 
         [Fact]
-        public void MainDataViewRunsTheChosenSqlOfTheGroup()
+        public void DataViewRunsTheGroupsSqlAndFavoriteShowsTheMarkedOnes()
         {
-            using (var f = View<Succession02>("main.ini"))
+            var messages = new List<string>();
+            using (var main = MaintTests.LogIn())
+            using (OnDialog(messages))
             {
-                f.sqlGroup = "96";
-                f.Show();
-                f.ShowFavoriteMenu();
-                Assert.Equal(new[] { "職員一覧", "職員照会" }, MenuTitles(f));
+                main.iniFile.WriteIniString("Favorite", "SQL_NO", string.Empty);
+                Assert.Null(MaintTests.Choose(main, "お気に入り"));
+                Assert.Equal(new[] { "お気に入りはありません。" }, messages);
 
+                var f = (Succession02)MaintTests.Choose(main, "データビュー");
+                Assert.Equal(new[] { "職員一覧", "職員照会" }, MenuTitles(f));   // 削除済みは出さない
                 Item(f, "職員一覧").PerformClick();
-                // @@ID@@ は利用者（V002）、SQL_HIDE の列は隠す
-                Assert.Equal(new[] { "V001" }, Column(f.dataGridView1, "職員"));
+                // @@ID@@ は利用者、SQL_HIDE の列は隠す
+                Assert.Equal(new[] { "000001" }, Column(f.dataGridView1, "職員"));
                 Assert.Equal(new[] { "職員", "氏名" }, VisibleColumns(f.dataGridView1));
                 // コピー：表示の列だけ（隠した PASSWORD は入れない）
                 f.dataGridView1.SelectAll();
                 f.dataGridView1.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "コピー").PerformClick();
-                Assert.Equal("V001\t山田 太郎", Clipboard.GetText());
+                Assert.Equal("000001\t管理 太郎", Clipboard.GetText());
 
-                Assert.Equal(new[] { "職員照会  データはありません。" }, Messages(() => Item(f, "職員照会").PerformClick()));
-            }
-        }
-
-        [Fact]
-        public void FavoriteDataViewShowsTheFavoritesMarkedInTheGroupView()
-        {
-            using (var f4 = View<Succession04>("favorite.ini"))
-            {
-                int n = 0;
-                Assert.Equal(new[] { "お気に入りはありません。" }, Messages(() => n = f4.IsFavorite()));
-                Assert.Equal(1, n);
-            }
-            using (var f = View<Succession02>("favorite.ini"))
-            {
-                f.sqlGroup = "96";
-                f.Show();
-                f.ShowFavoriteMenu();
-                Messages(() => Item(f, "職員照会").PerformClick());
+                Item(f, "職員照会").PerformClick();
+                Assert.Equal("職員照会  データはありません。", messages.Last());
                 Item(f, "お気に入り").PerformClick();
+                Assert.Equal("9612", main.iniFile.GetIniString("Favorite", "SQL_NO", string.Empty));
+
+                Assert.Equal(new[] { "職員照会" }, MenuTitles(MaintTests.Choose(main, "お気に入り")));
             }
-            using (var f4 = View<Succession04>("favorite.ini"))
-            {
-                Assert.Equal(2, f4.IsFavorite());
-                f4.Show();
-                f4.ShowFavoriteMenu();
-                Assert.Equal(new[] { "職員照会" }, MenuTitles(f4));
-            }
+            Assert.Equal(2, messages.Count);
         }
 
         [Fact]
-        public void SelectGroupsDataViewChoosesAGroupWithSql()
+        public void SelectGroupsDataViewShowsTheSqlOfTheChosenGroup()
         {
-            Sta.nAdmin = 0;
-            Sta.m_ugroup = 1;
-            Type t = typeof(MainForm).Assembly.GetType("SecondaryUse.UForm.Form15");
-            using (var f = (formViewBase)Activator.CreateInstance(t))
+            var messages = new List<string>();
+            string count = null;
+            using (var main = MaintTests.LogIn())
+            using (OnDialog(messages, dlg =>
+                {
+                    var dgv = dlg.Controls.OfType<DataGridView>().Single();
+                    dgv.CurrentCell = dgv.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["グループNO"].Value.ToString() == "97").Cells[0];
+                    count = dgv.CurrentRow.Cells["SQL数"].Value.ToString();
+                    Item(dlg, "選択").PerformClick();
+                    return true;
+                }))
             {
-                f.form_Init(Path.Combine(Dir, "group.ini"));
-                f.Show();
-                var dgv = f.Controls.OfType<DataGridView>().Single();
-                dgv.CurrentCell = dgv.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["グループNO"].Value.ToString() == "96").Cells[0];
-                Assert.Equal("2", dgv.CurrentRow.Cells["SQL数"].Value.ToString());
-
-                Item(f, "選択").PerformClick();
-                Assert.Equal(DialogResult.OK, f.DialogResult);
-                Assert.Equal(96, Sta.utgroup);
-                Assert.Equal("ビュー試験", Sta.sqlGroupName);
+                var f = (Succession02)MaintTests.Choose(main, "グループを選んでデータビュー");
+                Assert.Equal("ビュー試験", f.Parent.Text);
+                Assert.Equal(97, Sta.utgroup);
+                Assert.Equal(new[] { "医事課の職員" }, MenuTitles(f));
+                Item(f, "医事課の職員").PerformClick();
+                Assert.Equal(new[] { "鈴木 花子" }, Column(f.dataGridView1, "氏名"));
             }
+            Assert.Equal("1", count);
+            Assert.Single(messages);   // Form15
         }
 
         [Fact]
@@ -166,18 +134,21 @@ namespace Tests
             string sql = Path.Combine(Dir, "LocalSQL");
             Directory.CreateDirectory(sql);
             File.WriteAllText(Path.Combine(sql, "医事課.sql"), "select KANJINAME 氏名 from T_STAFF where DEPARTMENT = '医事課' and STAFFCODE like 'V%'");
-            using (var f = View<Succession01>("local.ini"))
+            // メイン画面の ini（LogIn は Sta.strIniUser を変えない）：フォルダはメイン画面の Load で読む
+            new IniFileHandler(Tool.GetIniFile(Sta.strIniUser)).WriteIniString("PublicSQL", "Path", sql);
+            var messages = new List<string>();
+            using (var main = MaintTests.LogIn())
+            using (OnDialog(messages))
             {
-                f.SqlDirectory = sql;
-                f.Show();
+                var f = (Succession01)MaintTests.Choose(main, "ローカルファイルSQL");
                 Item(f, "医事課").PerformClick();
                 Assert.Equal(new[] { "鈴木 花子" }, Column(f.dataGridView1, "氏名"));
+                Assert.Empty(messages);
+
+                Directory.Delete(sql, true);
+                MaintTests.Choose(main, "ローカルファイルSQL");
             }
-            using (var f = View<Succession01>("local.ini"))
-            {
-                f.SqlDirectory = Path.Combine(Dir, "NoSQL");
-                Assert.Equal(new[] { "SQLフォルダがありません。" + Environment.NewLine + f.SqlDirectory }, Messages(() => f.Show()));
-            }
+            Assert.Equal(new[] { "SQLフォルダがありません。" + Environment.NewLine + sql }, messages);
         }
 
         [Fact]
@@ -198,48 +169,66 @@ namespace Tests
             using (var fs = File.Create(book))
                 wb.Write(fs);
 
-            DataSet ds;
-            using (var wf = new InportExcelClass())
-                ds = wf.InportExcel(null, book, Dir);
-            Assert.Equal(book, ds.Tables[0].Namespace);
-            Assert.Equal("売上", ds.Tables[0].TableName);
-
-            // ShowformViewXML4：DisplayIndex（mp.strParam）の列が先頭、抽出は CTRL+F のボタン
-            using (var f = View<Succession03>("excel.ini"))
+            var messages = new List<string>();
+            using (var main = MaintTests.LogIn())
+            using (OnDialog(messages, dlg =>
+                {
+                    // Mono のファイルダイアログ：ファイル名を入れて「開く」
+                    dlg.Controls.OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = book;
+                    dlg.AcceptButton.PerformClick();
+                    return true;
+                }))
             {
-                f.DTable = ds.Tables[0];
-                f.strInportTableName = book;
-                f.Show();
+                var f = (Succession03)MaintTests.Choose(main, "Excelファイルを開く");
+                Assert.Equal("sales", f.Parent.Text);
+                Assert.Equal("売上", f.DTable.TableName);
+                // DisplayIndex（ShowformViewXML4 の mp.strParam）の列が先頭、抽出は CTRL+F のボタン
                 f.DisplayIndex("金額");
                 Assert.Equal(new[] { "金額", "月" }, VisibleColumns(f.dataGridView1));
                 Assert.Equal(new[] { "1000", "2500", "3500" }, Column(f.dataGridView1, "金額"));
-
                 f.Controls.OfType<SplitContainer>().Single().Panel1.Controls["bc1"].Text = "月";
                 Item(f, "抽出").PerformClick();
                 Assert.Equal(new[] { "1月", "2月" }, Column(f.dataGridView1, "月"));
+
+                // データテーブルを表示：選んだタブの表（抽出後）を新しいタブに
+                var table = (Succession03)MaintTests.Choose(main, "データテーブルを表示");
+                Assert.NotSame(f, table);
+                Assert.Equal(new[] { "1000", "2500" }, Column(table.dataGridView1, "金額"));
             }
+            Assert.Single(messages);   // ファイルダイアログ
         }
 
         [Fact]
         public void DataInquiryRunsTheSqlNumberWithTheKeys()
         {
-            var wBrowser = dbsvex.SetDataServer(null, "orcl_okitlhr", "");
-            var wTarget = dbsvex.SetDataServer(null, "orcl_okitlhr", "");
-            var dbaccess = new DBAccess(null, wBrowser, wTarget);
-            DataSet ds = dbaccess.GetTargetDataParam2(null, 9602, new[] { "V001" });
-            Assert.False(dbaccess.pDBAError, dbaccess.pDBErrorMsg);
-            Assert.Equal("山田 太郎", ds.Tables[0].Rows[0]["氏名"]);
-            Assert.Equal("select KANJINAME 氏名, DEPARTMENT 所属 from T_STAFF where STAFFCODE = 'V0''1'", dbaccess.wBrowserSQLData2(null, 9602, new[] { "V0'1" }));
-
-            using (var f = View<Succession03>("inquiry.ini"))
+            // DBB_ACTION の OPTIONS：接続^SQL番号^題名^キー…
+            websqlcmd cmd = MaintTests.MainDB();
+            const string row = "from DBB_ACTION where METHOD = 'DataInquiry' and TITLE = '職員照会'";
+            cmd.ExecuteNonQuery(new[] { "delete " + row,
+                "insert into DBB_ACTION (AKBN, IDX, TITLE, MINDEX, GTITLE, VIDX, MODULE, CLASS, METHOD, PPARAM, OPTIONS, INFORM) values " +
+                "(1, 6, '職員照会', 1, 'データ', 15, 'SecondaryUse.exe', 'SecondaryUse.MainTabApp', 'DataInquiry', '', 'orcl_okitlhr^9612^^V001', 1)" });
+            var messages = new List<string>();
+            try
             {
-                f.DTable = ds.Tables[0];
-                f.HideColumes = dbaccess.hidecolumes;
-                f.Show();
-                Assert.Equal(new[] { "氏名" }, VisibleColumns(f.dataGridView1));
+                using (var main = MaintTests.LogIn())
+                using (OnDialog(messages))
+                {
+                    var f = (Succession03)MaintTests.Choose(main, "職員照会");
+                    Assert.Equal("職員照会 - V001", f.Text);
+                    Assert.Equal(new[] { "山田 太郎" }, Column(f.dataGridView1, "氏名"));
+                    Assert.Equal(new[] { "氏名" }, VisibleColumns(f.dataGridView1));
+                }
             }
+            finally
+            {
+                cmd.ExecuteNonQuery(new[] { "delete " + row });
+            }
+            Assert.Empty(messages);
 
-            foreach (int sqlNo in new[] { 9603, 9699 })
+            // キーの引用符は SQL の文字、削除済み・無い SQL番号はエラー
+            var dbaccess = new DBAccess(null, cmd, cmd);
+            Assert.Equal("select KANJINAME 氏名, DEPARTMENT 所属 from T_STAFF where STAFFCODE = 'V0''1'", dbaccess.wBrowserSQLData2(null, 9612, new[] { "V0'1" }));
+            foreach (int sqlNo in new[] { 9613, 9699 })
             {
                 dbaccess.GetTargetDataParam2(null, sqlNo, new[] { "V001" });
                 Assert.True(dbaccess.pDBAError);
@@ -258,8 +247,11 @@ namespace Tests
             }
             try
             {
-                DataTable dt = Sta.GetUninstallApp(null, "ビュー試験");
-                Assert.Equal("1.2.3", dt.Rows.Cast<DataRow>().Single()["バージョン"]);
+                using (var main = MaintTests.LogIn())
+                {
+                    var grid = ((Succession03)MaintTests.Choose(main, "アンインストールアプリ一覧")).dataGridView1;
+                    Assert.Equal("1.2.3", grid.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["表示名"].Value.ToString() == "ビュー試験アプリ").Cells["バージョン"].Value);
+                }
             }
             finally
             {
@@ -270,25 +262,25 @@ namespace Tests
         [Fact]
         public void VersionListShowsTheFolderOrAllBelowIt()
         {
-            string ver = Path.Combine(Dir, "ver");
-            Directory.CreateDirectory(Path.Combine(ver, "sub"));
-            File.Copy(typeof(DBAccess).Assembly.Location, Path.Combine(ver, "sub", "UseDBAccess.dll"), true);
-            File.WriteAllText(Path.Combine(ver, "readme.txt"), "text");
+            // PPARAM @ExecutablePath@：試験の bin（x64 の下に libSkiaSharp.dll）
+            using (var main = MaintTests.LogIn())
+            {
+                var top = ((Succession03)MaintTests.Choose(main, "バージョン一覧")).dataGridView1;
+                var dll = top.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["ファイル名"].Value.ToString() == "UseDBAccess.dll");
+                Assert.Equal(typeof(DBAccess).Assembly.GetName().Version.ToString(), dll.Cells["ファイルバージョン"].Value);
+                Assert.DoesNotContain("libSkiaSharp.dll", Column(top, "ファイル名"));
 
-            Assert.Equal(new[] { "readme.txt" }, Column(FileVersionInfo.GetViewVersion(null, ver), "ファイル名"));
-            DataTable all = FileVersionInfo.GetViewVersionAll(null, ver);
-            Assert.Equal(new[] { "readme.txt", "UseDBAccess.dll" }, Column(all, "ファイル名"));
-            Assert.Equal(typeof(DBAccess).Assembly.GetName().Version.ToString(), all.Rows[1]["ファイルバージョン"]);
+                var all = ((Succession03)MaintTests.Choose(main, "バージョン一覧（全て）")).dataGridView1;
+                Assert.Contains("x64", all.Rows.Cast<DataGridViewRow>().Where(r => r.Cells["ファイル名"].Value.ToString() == "libSkiaSharp.dll").Select(r => Path.GetFileName(r.Cells["フォルダ"].Value.ToString())));
+            }
 
             string none = Path.Combine(Dir, "nofolder");
-            DataTable dt = null;
-            Assert.Equal(new[] { "フォルダがありません。" + Environment.NewLine + none }, Messages(() => dt = FileVersionInfo.GetViewVersion(null, none)));
+            var messages = new List<string>();
+            DataTable dt;
+            using (OnDialog(messages))
+                dt = FileVersionInfo.GetViewVersion(null, none);
+            Assert.Equal(new[] { "フォルダがありません。" + Environment.NewLine + none }, messages);
             Assert.Equal(0, dt.Rows.Count);
-        }
-
-        private static string[] Column(DataTable dt, string col)
-        {
-            return dt.Rows.Cast<DataRow>().Select(r => r[col].ToString()).ToArray();
         }
 
         [Fact]
