@@ -22,32 +22,15 @@ namespace SecondaryUse.UForm
         public DataTable dTable;
         /// <summary>検索文字</summary>
         public string dFindTxt = string.Empty;
-        private TextBox txtFolder;
-        private TextBox txtFind;
 
         public Office2Txt()
         {
-            txtFolder = new TextBox { Location = new Point(100, 12), Size = new Size(330, 19) };
-            txtFind = new TextBox { Location = new Point(100, 40), Size = new Size(330, 19) };
-            var btnFolder = new Button { Text = "参照", Location = new Point(436, 10), Size = new Size(60, 23) };
-            btnFolder.Click += btnFolder_Click;
-            var btnOK = new Button { Text = "検索", Location = new Point(340, 72), Size = new Size(75, 23) };
-            btnOK.Click += btnOK_Click;
-            var btnCancel = new Button { Text = "キャンセル", DialogResult = DialogResult.Cancel, Location = new Point(421, 72), Size = new Size(75, 23) };
-            Controls.AddRange(new Control[] {
-                new Label { Text = "フォルダ", Location = new Point(12, 15), AutoSize = true }, txtFolder, btnFolder,
-                new Label { Text = "検索文字", Location = new Point(12, 43), AutoSize = true }, txtFind, btnOK, btnCancel });
-            AcceptButton = btnOK;
-            CancelButton = btnCancel;
-            ClientSize = new Size(508, 107);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
-            Name = "Office2Txt";
-            Text = "ファイルの全文検索";
-            Load += (s, e) => txtFolder.Text = iniFile.GetIniString(Name, "Folder", Tool.GetPersonalPath());
+            InitializeComponent();
+        }
+
+        private void Office2Txt_Load(object sender, EventArgs e)
+        {
+            textBox1.Text = iniFile.GetIniString(Name, "Folder", Tool.GetPersonalPath());
         }
 
         private static string Getxdoc2txtFile()
@@ -98,9 +81,9 @@ namespace SecondaryUse.UForm
         {
             using (var fbd = new FolderBrowserDialog())
             {
-                fbd.SelectedPath = txtFolder.Text;
+                fbd.SelectedPath = textBox1.Text;
                 if (fbd.ShowDialog(this) != DialogResult.OK) return;
-                txtFolder.Text = fbd.SelectedPath;
+                textBox1.Text = fbd.SelectedPath;
             }
         }
 
@@ -115,13 +98,13 @@ namespace SecondaryUse.UForm
                 errinfo.MsgShow(this, Getxdoc2txtFile() + " ファイルがありません。");
                 return;
             }
-            if (!Directory.Exists(txtFolder.Text))
+            if (!Directory.Exists(textBox1.Text))
             {
                 errinfo.MsgShow(this, "フォルダがありません。");
                 return;
             }
-            iniFile.WriteIniString(Name, "Folder", txtFolder.Text);
-            dFindTxt = txtFind.Text;
+            iniFile.WriteIniString(Name, "Folder", textBox1.Text);
+            dFindTxt = textBox2.Text;
             dTable = new DataTable("Office2Txt");
             dTable.Columns.Add("名称");
             dTable.Columns.Add("フォルダ");
@@ -130,7 +113,7 @@ namespace SecondaryUse.UForm
             dTable.Columns.Add("テキスト");
             using (new CCursor(this))
             {
-                foreach (string sfile in Directory.GetFiles(txtFolder.Text, "*", SearchOption.AllDirectories))
+                foreach (string sfile in Directory.GetFiles(textBox1.Text, "*", SearchOption.AllDirectories))
                 {
                     string stxt = xdoc2txt2exe(sfile, true, string.Empty, true);
                     int n = stxt.IndexOf(dFindTxt, StringComparison.OrdinalIgnoreCase);
@@ -146,5 +129,107 @@ namespace SecondaryUse.UForm
             }
             DialogResult = DialogResult.OK;
         }
+
+        private void InitializeComponent()
+        {
+            this.label1 = new System.Windows.Forms.Label();
+            this.textBox1 = new System.Windows.Forms.TextBox();
+            this.button1 = new System.Windows.Forms.Button();
+            this.label2 = new System.Windows.Forms.Label();
+            this.textBox2 = new System.Windows.Forms.TextBox();
+            this.button2 = new System.Windows.Forms.Button();
+            this.button3 = new System.Windows.Forms.Button();
+            this.SuspendLayout();
+            // 
+            // label1
+            // 
+            this.label1.AutoSize = true;
+            this.label1.Location = new System.Drawing.Point(12, 15);
+            this.label1.Name = "label1";
+            this.label1.Size = new System.Drawing.Size(53, 12);
+            this.label1.TabIndex = 0;
+            this.label1.Text = "フォルダ";
+            // 
+            // textBox1
+            // 
+            this.textBox1.Location = new System.Drawing.Point(100, 12);
+            this.textBox1.Name = "textBox1";
+            this.textBox1.Size = new System.Drawing.Size(330, 19);
+            this.textBox1.TabIndex = 1;
+            // 
+            // button1
+            // 
+            this.button1.Location = new System.Drawing.Point(436, 10);
+            this.button1.Name = "button1";
+            this.button1.Size = new System.Drawing.Size(60, 23);
+            this.button1.TabIndex = 2;
+            this.button1.Text = "参照";
+            this.button1.Click += new System.EventHandler(this.btnFolder_Click);
+            // 
+            // label2
+            // 
+            this.label2.AutoSize = true;
+            this.label2.Location = new System.Drawing.Point(12, 43);
+            this.label2.Name = "label2";
+            this.label2.Size = new System.Drawing.Size(53, 12);
+            this.label2.TabIndex = 3;
+            this.label2.Text = "検索文字";
+            // 
+            // textBox2
+            // 
+            this.textBox2.Location = new System.Drawing.Point(100, 40);
+            this.textBox2.Name = "textBox2";
+            this.textBox2.Size = new System.Drawing.Size(330, 19);
+            this.textBox2.TabIndex = 4;
+            // 
+            // button2
+            // 
+            this.button2.Location = new System.Drawing.Point(340, 72);
+            this.button2.Name = "button2";
+            this.button2.Size = new System.Drawing.Size(75, 23);
+            this.button2.TabIndex = 5;
+            this.button2.Text = "検索";
+            this.button2.Click += new System.EventHandler(this.btnOK_Click);
+            // 
+            // button3
+            // 
+            this.button3.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.button3.Location = new System.Drawing.Point(421, 72);
+            this.button3.Name = "button3";
+            this.button3.Size = new System.Drawing.Size(75, 23);
+            this.button3.TabIndex = 6;
+            this.button3.Text = "キャンセル";
+            // 
+            // Office2Txt
+            // 
+            this.AcceptButton = this.button2;
+            this.CancelButton = this.button3;
+            this.ClientSize = new System.Drawing.Size(508, 107);
+            this.Controls.Add(this.label1);
+            this.Controls.Add(this.textBox1);
+            this.Controls.Add(this.button1);
+            this.Controls.Add(this.label2);
+            this.Controls.Add(this.textBox2);
+            this.Controls.Add(this.button2);
+            this.Controls.Add(this.button3);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
+            this.MaximizeBox = false;
+            this.MinimizeBox = false;
+            this.Name = "Office2Txt";
+            this.ShowInTaskbar = false;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.Text = "ファイルの全文検索";
+            this.Load += new System.EventHandler(this.Office2Txt_Load);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+
+        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.TextBox textBox1;
+        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.TextBox textBox2;
+        private System.Windows.Forms.Button button2;
+        private System.Windows.Forms.Button button3;
     }
 }
