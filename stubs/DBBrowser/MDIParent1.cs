@@ -1,7 +1,7 @@
-// Stand-in for DBBrowser, another product of the maker (a database browser).
-// SecondaryUse.exe started with an argument containing "DBBROWSER" runs its MDI parent window
-// (Program.Main: Application.Run(new MDIParent1())); clsCommon.cs and MainTabApp.cs only name the
-// namespace DBBrowser. This is that window, empty: the browser itself is not part of this product.
+// DBBrowser (メーカーの別製品、データベースのブラウザー) の代わり。
+// SecondaryUse.exe は "DBBROWSER" を含む引数で起動すると、その MDI 親ウィンドウを実行する
+// (Program.Main: Application.Run(new MDIParent1()))。clsCommon.cs と MainTabApp.cs は
+// 名前空間 DBBrowser を書くだけ。これはそのウィンドウで、中は空: ブラウザー本体はこの製品に含まれない。
 using System.Drawing;
 using System.Windows.Forms;
 

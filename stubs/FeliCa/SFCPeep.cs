@@ -1,10 +1,10 @@
-// Stand-in for SFCPeep.exe, the program that reads a FeliCa card on the card reader.
-// SecondaryUse's FeliCa login (FeliCa.cs, FeliCaPolling2) runs "@ExecutablePath@\Contents\FeliCa\SFCPeep.exe -i"
-// in a loop and reads the first line of its output, "<kind>:<id>\r\n"; kind "ERR" means no card.
-// There is no reader here: a card is on it while the file "card" beside this program
-// (bin/Contents/FeliCa/card) exists; its first line is the card's IDm (16 hex digits). A test or run
-// writes the file to place a card and deletes it to take the card off. The output is "IDm:<IDm>".
-// Without a card it waits one polling period (1 s), as a reader does, then answers "ERR:no card".
+// SFCPeep.exe (カードリーダーに置いた FeliCa カードを読むプログラム) の代わり。
+// SecondaryUse の FeliCa ログイン (FeliCa.cs, FeliCaPolling2) は "@ExecutablePath@\Contents\FeliCa\SFCPeep.exe -i"
+// を繰り返し実行し、出力の 1 行目 "<種類>:<id>\r\n" を読む。種類 "ERR" はカードなし。
+// ここにリーダーはない: このプログラムの隣のファイル "card" (bin/Contents/FeliCa/card) がある間、
+// カードが置かれている。その 1 行目がカードの IDm (16 桁の 16 進数)。テストや実行では、このファイルを
+// 書いてカードを置き、消してカードを外す。出力は "IDm:<IDm>"。
+// カードがなければ、リーダーと同じく 1 回のポーリング間隔 (1 秒) 待ってから "ERR:no card" と答える。
 using System;
 using System.IO;
 using System.Linq;
@@ -19,7 +19,7 @@ namespace SFCPeep
         {
             if (!args.Contains("-i"))
                 return Answer("ERR", "usage: SFCPeep -i");
-            // FeliCa.cs starts this program by a path written with '\'; Mono keeps it so in the location
+            // FeliCa.cs は '\' で書いたパスでこのプログラムを起動する。Mono は Location にもそのまま残す
             string dir = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location.Replace('\\', Path.DirectorySeparatorChar));
             string card = Path.Combine(dir, "card");
             if (!File.Exists(card))
@@ -33,7 +33,7 @@ namespace SFCPeep
             return Answer("IDm", idm);
         }
 
-        // FeliCa.cs cuts the line at "\r"
+        // FeliCa.cs は "\r" で行を切る
         static int Answer(string kind, string text)
         {
             Console.Write(kind + ":" + text + "\r\n");

@@ -1,6 +1,6 @@
-// Stand-in for Microsoft.VisualBasic.Interaction (Microsoft.VisualBasic.dll, not shipped by Debian's Mono).
-// Only InputBox, which SecondaryUse (UserControl05, UserControl11) calls: the same modal dialog
-// (prompt, text box, OK / キャンセル) returning the text, or "" when cancelled.
+// Microsoft.VisualBasic.Interaction (Microsoft.VisualBasic.dll、Debian の Mono にない) の代わり。
+// SecondaryUse (UserControl05, UserControl11) が呼ぶ InputBox だけ: 同じモーダルのダイアログ
+// (プロンプト、テキストボックス、OK / キャンセル) で、入力文字列を返す (キャンセルなら "")。
 using System.Drawing;
 using System.Windows.Forms;
 

@@ -1,6 +1,6 @@
-// Stand-in for Microsoft.VisualBasic.Strings (Microsoft.VisualBasic.dll, not shipped by Debian's Mono).
-// Only StrConv with VbStrConv.Wide and VbStrConv.Hiragana, which OfficeWorker's DocRepList calls
-// (half-width kana to full-width hiragana), doing the same mapping as Windows' LCMapString.
+// Microsoft.VisualBasic.Strings (Microsoft.VisualBasic.dll、Debian の Mono にない) の代わり。
+// OfficeWorker の DocRepList が呼ぶ StrConv の VbStrConv.Wide と VbStrConv.Hiragana だけ
+// (半角カナ→全角ひらがな)。変換は Windows の LCMapString と同じ。
 using System;
 using System.Text;
 

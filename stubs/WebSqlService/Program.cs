@@ -1,14 +1,14 @@
-// Stand-in for the maker's database web service (the Oracle server's web SQL front end).
-// SysKobo.DBService.websqlcmd posts the SQL of a DBparam that has a Url here; this service runs it on
-// PostgreSQL, which stands in for the Oracle server, and answers with the DataSet.
-// Protocol (both ends are in this repository):
-//   GET  (any path)  text: service and server version (websqlcmd.ServiceVersion)
-//   POST (any path)  DataSet XML with schema: table "request" (method "fill" or "execute", blob),
-//                    table "sql" (text: one row per statement, null kept).
-//                    200: DataSet XML with schema, table i is the result of statement i ("fill");
-//                    500: the error text. "execute" runs the statements in one transaction and
-//                    binds blob to :blobdata. Line breaks are written as character references.
-// Usage: dotnet WebSqlService.dll "<Npgsql connection string>" http://127.0.0.1:18080/
+// メーカーのデータベース Web サービス (Oracle サーバーの Web SQL の窓口) の代わり。
+// SysKobo.DBService.websqlcmd は、Url がここの DBparam の SQL を POST する。このサービスはそれを
+// Oracle サーバーの代わりの PostgreSQL で実行し、DataSet で答える。
+// プロトコル (両端ともこのリポジトリにある):
+//   GET  (パスは任意)  テキスト: サービスとサーバーのバージョン (websqlcmd.ServiceVersion)
+//   POST (パスは任意)  スキーマ付きの DataSet XML: テーブル "request" (method "fill" か "execute"、blob)、
+//                      テーブル "sql" (text: 一文に一行、null はそのまま)。
+//                      200: スキーマ付きの DataSet XML、テーブル i は文 i の結果 ("fill")。
+//                      500: エラーの文字列。"execute" は文を一つのトランザクションで実行し、
+//                      blob を :blobdata にバインドする。改行は文字参照で書く。
+// 使い方: dotnet WebSqlService.dll "<Npgsql の接続文字列>" http://127.0.0.1:18080/
 using System;
 using System.Data;
 using System.IO;

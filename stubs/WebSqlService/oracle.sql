@@ -1,7 +1,7 @@
--- Part of the stand-in for the Oracle server (stubs/WebSqlService) that BBSQL_CHK_for monitors: the
--- dynamic views v$session and v$sqltext that the monitor's SQL (clsCommon.GetSQL) reads unchanged, as
--- tables of the PostgreSQL database orcl. sysdate is a column here (in Oracle a function); v$sqltext
--- holds each statement in pieces of 64 characters, numbered by piece. Rows: rows.sql or your own.
+-- BBSQL_CHK_for が監視する Oracle サーバーの代わり (stubs/WebSqlService) の一部: 監視の SQL
+-- (clsCommon.GetSQL) がそのまま読む動的ビュー v$session と v$sqltext を、PostgreSQL のデータベース
+-- orcl のテーブルにする。sysdate はここでは列 (Oracle では関数)。v$sqltext は各文を 64 文字ずつに
+-- 分けて持ち、piece で番号を振る。行: rows.sql か、自分で入れる。
 create table if not exists v$session (
   sid            integer,
   schemaname     varchar(30),

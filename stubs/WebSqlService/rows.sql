@@ -1,5 +1,5 @@
--- Sample rows for the Oracle server stand-in (stubs/WebSqlService/oracle.sql): sessions 101 and 102
--- run longer than 5 s (101's statement is in 3 pieces); 103 is shorter, 104 inactive, 105 of SYS.
+-- Oracle サーバーの代わり (stubs/WebSqlService/oracle.sql) のサンプル行: セッション 101 と 102 は
+-- 5 秒より長く実行中 (101 の文は 3 つの piece)。103 はそれより短く、104 は非アクティブ、105 は SYS。
 delete from v$sqltext;
 delete from v$session;
 insert into v$session (sid, schemaname, status, terminal, program, last_call_et, sql_address, sql_hash_value) values (101, 'SCOTT', 'ACTIVE', 'WS-KEIRI01', 'SecondaryUse.exe', 42, '00000000A1B2C3D4', 2937465129);

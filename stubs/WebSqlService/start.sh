@@ -1,8 +1,8 @@
 #!/bin/bash
-# Starts the stand-in for the maker's database web service: a throwaway PostgreSQL cluster (standing
-# in for the Oracle server) and WebSqlService in front of it. Idempotent: what already runs is kept.
-# Run as root. PostgreSQL: 127.0.0.1:5433, database orcl; service: http://127.0.0.1:18080/
-# Files: /tmp/websqlservice (data, pg.log, websql.log).
+# メーカーのデータベース Web サービスの代わりを起動する: 使い捨ての PostgreSQL クラスター (Oracle
+# サーバーの代わり) と、その前に立つ WebSqlService。何度実行してもよい: 既に動いているものはそのまま。
+# root で実行する。PostgreSQL: 127.0.0.1:5433、データベース orcl。サービス: http://127.0.0.1:18080/
+# ファイル: /tmp/websqlservice (data, pg.log, websql.log)。
 set -e
 HERE=$(cd "$(dirname "$0")" && pwd)
 D=/tmp/websqlservice

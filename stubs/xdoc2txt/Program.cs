@@ -1,8 +1,8 @@
-// Stand-in for xdoc2txt.exe (a Windows program that writes the text of a document to standard output),
-// run by SecondaryUse's UForm.Office2Txt as `xdoc2txt -8 <file>`: -8 writes UTF-8 (else Shift_JIS).
-// Text of the file types that UserControl11 stores: Excel .xls/.xlsx/.xlsm (ExcelDataReader),
-// Word .docx/.docm and PowerPoint .pptx (their XML parts), .pdf (PdfPig), .htm/.html (tags removed),
-// .txt/.ini. Images and the binary .doc/.ppt give no text (no served package reads them).
+// xdoc2txt.exe (文書のテキストを標準出力に書く Windows のプログラム) の代わり。
+// SecondaryUse の UForm.Office2Txt が `xdoc2txt -8 <file>` で実行する: -8 は UTF-8 で書く (ないと Shift_JIS)。
+// UserControl11 が保存する種類のファイルのテキスト: Excel .xls/.xlsx/.xlsm (ExcelDataReader)、
+// Word .docx/.docm と PowerPoint .pptx (その XML パーツ)、.pdf (PdfPig)、.htm/.html (タグを除く)、
+// .txt/.ini。画像とバイナリの .doc/.ppt はテキストなし (読めるパッケージが提供されていない)。
 using System;
 using System.Collections.Generic;
 using System.IO;
