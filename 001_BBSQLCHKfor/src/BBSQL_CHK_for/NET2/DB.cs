@@ -3,7 +3,7 @@ using System.Data;
 namespace BBSQL_CHK_for.NET2
 {
 	/// <summary>
-	/// 監視先DB（0:ODP → OracleDB、2:ODBC → ODBCEx）
+	/// 監視先DB（DB_CONNECT 0:ODP → OracleDB、1以上:ODBC → ODBCEx。intDBType は 0:ODP、0以外:ODBC）
 	/// </summary>
 	public static class DB
 	{
