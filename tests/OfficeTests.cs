@@ -83,21 +83,27 @@ namespace Tests
         private static S.Cell Cell(string reference, string text) =>
             new S.Cell { CellReference = reference, DataType = S.CellValues.InlineString, InlineString = new S.InlineString(new S.Text(text)) };
 
-        [Fact]
-        public void RangeReplaceFillsCells()
+        // 行 rows のシート一枚のブック
+        private string Book(string name, params S.Row[] rows)
         {
-            string path = Path.Combine(dir, "form.xlsx");
+            string path = Path.Combine(dir, name);
             using (SpreadsheetDocument doc = SpreadsheetDocument.Create(path, SpreadsheetDocumentType.Workbook))
             {
                 WorkbookPart wbp = doc.AddWorkbookPart();
                 wbp.Workbook = new S.Workbook();
                 WorksheetPart wsp = wbp.AddNewPart<WorksheetPart>();
-                wsp.Worksheet = new S.Worksheet(
-                    new S.SheetData(
-                        new S.Row(Cell("A1", "<<患者氏名>>"), Cell("B1", "<<患者かな>>")) { RowIndex = 1 },
-                        new S.Row(Cell("A2", "No.<<患者番号>>"), Cell("B2", "<<和暦生年月日>>")) { RowIndex = 2 }));
+                wsp.Worksheet = new S.Worksheet(new S.SheetData(rows));
                 wbp.Workbook.AppendChild(new S.Sheets(new S.Sheet { Id = wbp.GetIdOfPart(wsp), SheetId = 1, Name = "Sheet1" }));
             }
+            return path;
+        }
+
+        [Fact]
+        public void RangeReplaceFillsCells()
+        {
+            string path = Book("form.xlsx",
+                new S.Row(Cell("A1", "<<患者氏名>>"), Cell("B1", "<<患者かな>>")) { RowIndex = 1 },
+                new S.Row(Cell("A2", "No.<<患者番号>>"), Cell("B2", "<<和暦生年月日>>")) { RowIndex = 2 });
 
             DataTable table = new DataTable();
             foreach (string col in new[] { "kanjyaid", "name", "kana", "sex", "birthday", "tel", "keitai", "profession", "yubin", "adddate1", "adddate2", "info" })
@@ -125,15 +131,7 @@ namespace Tests
         [Fact]
         public void SearchReplacePastesTheCodeImageAtTheCell()
         {
-            string path = Path.Combine(dir, "label.xlsx");
-            using (SpreadsheetDocument doc = SpreadsheetDocument.Create(path, SpreadsheetDocumentType.Workbook))
-            {
-                WorkbookPart wbp = doc.AddWorkbookPart();
-                wbp.Workbook = new S.Workbook();
-                WorksheetPart wsp = wbp.AddNewPart<WorksheetPart>();
-                wsp.Worksheet = new S.Worksheet(new S.SheetData(new S.Row(Cell("B2", "<<QR_CODE>>")) { RowIndex = 2 }));
-                wbp.Workbook.AppendChild(new S.Sheets(new S.Sheet { Id = wbp.GetIdOfPart(wsp), SheetId = 1, Name = "Sheet1" }));
-            }
+            string path = Book("label.xlsx", new S.Row(Cell("B2", "<<QR_CODE>>")) { RowIndex = 2 });
             string jpg = Path.Combine(Tool.GetPersonalPath(), "QRCode", "QR_CODE.jpg");
             File.Delete(jpg);
 
