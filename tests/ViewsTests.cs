@@ -169,33 +169,40 @@ namespace Tests
             using (var fs = File.Create(book))
                 wb.Write(fs);
 
+            // DBB_ACTION の OPTIONS のブックを開く（ファイルダイアログなし）
+            websqlcmd cmd = MaintTests.MainDB();
+            const string action = "from DBB_ACTION where METHOD = 'OpenExcelFile' and TITLE = '売上の表'";
+            cmd.ExecuteNonQuery(new[] { "delete " + action,
+                "insert into DBB_ACTION (AKBN, IDX, TITLE, MINDEX, GTITLE, VIDX, MODULE, CLASS, METHOD, PPARAM, OPTIONS, INFORM) values " +
+                "(1, 8, '売上の表', 2, 'ファイル', 20, 'SecondaryUse.exe', 'SecondaryUse.MainTabApp', 'OpenExcelFile', '', '" + book + "', 1)" });
             var messages = new List<string>();
-            using (var main = MaintTests.LogIn())
-            using (OnDialog(messages, dlg =>
-                {
-                    // Mono のファイルダイアログ：ファイル名を入れて「開く」
-                    dlg.Controls.OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = book;
-                    dlg.AcceptButton.PerformClick();
-                    return true;
-                }))
+            try
             {
-                var f = (Succession03)MaintTests.Choose(main, "Excelファイルを開く");
-                Assert.Equal("sales", f.Parent.Text);
-                Assert.Equal("売上", f.DTable.TableName);
-                // DisplayIndex（ShowformViewXML4 の mp.strParam）の列が先頭、抽出は CTRL+F のボタン
-                f.DisplayIndex("金額");
-                Assert.Equal(new[] { "金額", "月" }, VisibleColumns(f.dataGridView1));
-                Assert.Equal(new[] { "1000", "2500", "3500" }, Column(f.dataGridView1, "金額"));
-                f.Controls.OfType<SplitContainer>().Single().Panel1.Controls["bc1"].Text = "月";
-                Item(f, "抽出").PerformClick();
-                Assert.Equal(new[] { "1月", "2月" }, Column(f.dataGridView1, "月"));
+                using (var main = MaintTests.LogIn())
+                using (OnDialog(messages))
+                {
+                    var f = (Succession03)MaintTests.Choose(main, "売上の表");
+                    Assert.Equal("sales", f.Parent.Text);
+                    Assert.Equal("売上", f.DTable.TableName);
+                    // DisplayIndex（ShowformViewXML4 の mp.strParam）の列が先頭、抽出は CTRL+F のボタン
+                    f.DisplayIndex("金額");
+                    Assert.Equal(new[] { "金額", "月" }, VisibleColumns(f.dataGridView1));
+                    Assert.Equal(new[] { "1000", "2500", "3500" }, Column(f.dataGridView1, "金額"));
+                    f.Controls.OfType<SplitContainer>().Single().Panel1.Controls["bc1"].Text = "月";
+                    Item(f, "抽出").PerformClick();
+                    Assert.Equal(new[] { "1月", "2月" }, Column(f.dataGridView1, "月"));
 
-                // データテーブルを表示：選んだタブの表（抽出後）を新しいタブに
-                var table = (Succession03)MaintTests.Choose(main, "データテーブルを表示");
-                Assert.NotSame(f, table);
-                Assert.Equal(new[] { "1000", "2500" }, Column(table.dataGridView1, "金額"));
+                    // データテーブルを表示：選んだタブの表（抽出後）を新しいタブに
+                    var table = (Succession03)MaintTests.Choose(main, "データテーブルを表示");
+                    Assert.NotSame(f, table);
+                    Assert.Equal(new[] { "1000", "2500" }, Column(table.dataGridView1, "金額"));
+                }
             }
-            Assert.Single(messages);   // ファイルダイアログ
+            finally
+            {
+                cmd.ExecuteNonQuery(new[] { "delete " + action });
+            }
+            Assert.Empty(messages);
         }
 
         [Fact]
