@@ -129,6 +129,14 @@ namespace Tests
 
                 Find<TextBox>(f, "textBox2").Text = "保守 一郎";
                 Find<ListBox>(f, "listBox1").SetSelected(0, true);
+                // グループなし：登録できない（メッセージ）、画面は閉じない
+                int group = Find<ComboBox>(f, "comboBox1").SelectedIndex;
+                Find<ComboBox>(f, "comboBox1").SelectedIndex = -1;
+                Find<Button>(f, "button40").PerformClick();
+                Assert.Equal(DialogResult.None, f.DialogResult);
+                Assert.Single(titles);
+                titles.Clear();
+                Find<ComboBox>(f, "comboBox1").SelectedIndex = group;
                 Find<Button>(f, "button40").PerformClick();
                 Assert.Equal(DialogResult.OK, f.DialogResult);
             }
@@ -144,7 +152,15 @@ namespace Tests
                 Assert.True(Find<ListBox>(f, "listBox1").GetSelected(0));
                 Find<TextBox>(f, "textBox3").Text = "経営企画";
                 Find<ComboBox>(f, "comboBox3").SelectedValue = "9";
+                int group = Find<ComboBox>(f, "comboBox1").SelectedIndex;
+                Find<ComboBox>(f, "comboBox1").SelectedIndex = -1;
                 Find<Button>(f, "button40").PerformClick();
+                Assert.Equal(DialogResult.None, f.DialogResult);
+                Assert.Single(titles);
+                titles.Clear();
+                Find<ComboBox>(f, "comboBox1").SelectedIndex = group;
+                Find<Button>(f, "button40").PerformClick();
+                Assert.Equal(DialogResult.OK, f.DialogResult);
             }
             dr = Row(cmd, "select * from DBB_USER where USER_ID = '990001'");
             Assert.Equal("経営企画", dr["DEPARTMENT"]);
@@ -279,17 +295,32 @@ namespace Tests
         {
             websqlcmd cmd = MainDB();
             string dir = Path.Combine(Path.GetTempPath(), "MaintTestsExplorer") + Path.DirectorySeparatorChar;
-            Directory.CreateDirectory(Path.Combine(dir, "報告書"));
+            Directory.CreateDirectory(Path.Combine(dir, "報告書", "下書き"));
             File.WriteAllText(Path.Combine(dir, "メモ.txt"), "memo");
+            DateTime time = File.GetLastWriteTime(Path.Combine(dir, "メモ.txt"));
             cmd.ExecuteNonQuery(new[] { "update DBB_GROUP set FOLDER = '" + dir + "' where SQL_GROUP = 1" });
             var titles = new List<string>();
             using (var main = LogIn())
-            using (OnDialog(titles))
+            using (OnDialog(titles, dlg => { dlg.DialogResult = DialogResult.Yes; return true; }))
             {
                 var list = (ListView)Choose(main, "エクスプローラー");
                 Assert.Equal(new[] { "報告書", "メモ.txt" }, list.Items.Cast<ListViewItem>().Select(i => i.Text));
+                Assert.Equal(time.ToShortDateString() + " " + time.ToShortTimeString(), list.Items[1].SubItems[3].Text);
+                Assert.Empty(titles);
+
+                // 同じ名前のファイルのドロップ：コピーしないでメッセージ
+                var drop = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { Path.Combine(dir, "メモ.txt") }), 0, 0, 0, DragDropEffects.All, DragDropEffects.All);
+                typeof(Control).GetMethod("OnDragDrop", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(list, new object[] { drop });
+                Assert.Equal(2, list.Items.Count);
+                Assert.Single(titles);
+
+                // フォルダの削除（確認に「はい」）
+                list.Items[0].Selected = true;
+                list.ContextMenuStrip.Items["削除"].PerformClick();
+                Assert.Equal(new[] { "メモ.txt" }, list.Items.Cast<ListViewItem>().Select(i => i.Text));
             }
-            Assert.Empty(titles);
+            Assert.Equal("ファイルの削除の確認", titles.Last());
+            Assert.False(Directory.Exists(Path.Combine(dir, "報告書")));
         }
 
         [Fact]

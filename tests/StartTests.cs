@@ -1,8 +1,12 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using SecondaryUse;
 using SysKobo.Controls.DataGridMenu;
 using SysKobo.DBService;
+using SysKobo.Stdlib;
 using Xunit;
 
 // The session (Public, Sta) is static: tests that log in must not run beside others that set it.
@@ -52,6 +56,23 @@ namespace Tests
             Assert.False(Login("000002", "' or 1=1--"));
             Assert.True(Login("000003", "it's"));
             Assert.Equal("引用 三郎", Public.ps_user_name);
+
+            // 照合の済んだ後、ログイン画面に別の利用者を入れる：その利用者で照合し直す
+            using (var ini = new IniFileHandler())
+            {
+                ini.SetIniFile(Tool.GetIniFile("Config"));
+                ini.WriteIniString(Tool.AppName, "NoCertificate", "True");
+            }
+            var titles = new List<string>();
+            using (MaintTests.OnDialog(titles))
+            using (var login = new Login())
+            {
+                login.form_Init(Tool.GetIniFile("StartTests"));
+                login.Controls.Find("textBox1", true)[0].Text = "000002";
+                login.Controls.Find("textBox2", true)[0].Text = "wrong";
+                typeof(Login).GetMethod("btnDataPunch_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(login, new object[] { null, EventArgs.Empty });
+            }
+            Assert.Single(titles);   // ログインに失敗しました。
         }
 
         public class Handler

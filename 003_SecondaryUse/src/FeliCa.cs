@@ -220,6 +220,7 @@ namespace SecondaryUse {
             try {
                 Public.ps_user_id = textBox1.Text;
                 Public.ps_user_pass = textBox2.Text;
+                Public.ps_user_name = string.Empty;   // 入力した利用者で照合し直す
                 if( iniFile.GetIniBool( Name, "strIniUser", true ) ) {
                     Sta.strIniUser = Public.ps_user_id;
                 }

@@ -99,10 +99,10 @@ namespace SecondaryUse
 				"account1",
 				"account2",
 				"closetimer",
-				"closetimer",
 				"lmenu",
 				"limage",
 				"portalurl",
+				string.Empty,
 				"UninstApp",
 				"DockPanel"
 					};

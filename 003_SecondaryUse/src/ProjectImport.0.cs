@@ -395,6 +395,7 @@ namespace SecondaryUse
             {
                 Public.ps_user_id = textBox1.Text;
                 Public.ps_user_pass = textBox2.Text;
+                Public.ps_user_name = string.Empty;   // 入力した利用者で照合し直す
                 if (iniFile.GetIniBool(this.Name, "strIniUser", true))
                     Sta.strIniUser = SysKobo.DBService.Public.ps_user_id;
 

@@ -409,8 +409,18 @@ namespace SecondaryUse.UControl
             {
                 return;
             }
+            int nQueryItem = this.nPageItem;
             int ret = UseDBAccess.Sta.dbb_param( this.gdSet.Tables[1] );
             this.nPageItem = ret < 0 ? this.nPageItem : ret;
+            if ( this.nPageItem > nQueryItem )
+            {
+                // 既定より多いボタン数：その数でランチャーの情報を読み直す
+                this.gdSet = this.GetLauncherData( this.wSrv );
+                if ( this.gdSet == null )
+                {
+                    return;
+                }
+            }
             //-- ランチャーの情報取得
             this.UserControl5_Init();
             UserBrowserNavigate( iniFile.GetIniString( strAppName, "URL", Tool.IsString( constURL, UseDBAccess.Sta.PortalURL ) ) );

@@ -355,6 +355,7 @@ namespace SecondaryUse.UForm
             catch (Exception err)
             {
                 errinfo.MsgShow(this, err);
+                return false;
             }
             return true;
         }
@@ -409,6 +410,7 @@ namespace SecondaryUse.UForm
             catch (Exception err)
             {
                 errinfo.MsgShow(this, err);
+                return false;
             }
             return true;
         }

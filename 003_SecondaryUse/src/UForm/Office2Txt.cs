@@ -88,6 +88,28 @@ namespace SecondaryUse.UForm
         }
 
         /// <summary>
+        /// フォルダ（サブフォルダを含む）のファイル：一覧できないフォルダは飛ばす
+        /// </summary>
+        private static System.Collections.Generic.IEnumerable<string> GetFiles(string strFolder)
+        {
+            string[] sFiles, sFolders;
+            try
+            {
+                sFiles = Directory.GetFiles(strFolder);
+                sFolders = Directory.GetDirectories(strFolder);
+            }
+            catch (UnauthorizedAccessException)
+            {
+                yield break;
+            }
+            foreach (string sfile in sFiles)
+                yield return sfile;
+            foreach (string sfolder in sFolders)
+                foreach (string sfile in GetFiles(sfolder))
+                    yield return sfile;
+        }
+
+        /// <summary>
         /// フォルダ（サブフォルダを含む）のファイルから、検索文字を含むファイルの一覧
         /// </summary>
         private void btnOK_Click(object sender, EventArgs e)
@@ -113,7 +135,7 @@ namespace SecondaryUse.UForm
             dTable.Columns.Add("テキスト");
             using (new CCursor(this))
             {
-                foreach (string sfile in Directory.GetFiles(textBox1.Text, "*", SearchOption.AllDirectories))
+                foreach (string sfile in GetFiles(textBox1.Text))
                 {
                     string stxt = xdoc2txt2exe(sfile, true, string.Empty, true);
                     int n = stxt.IndexOf(dFindTxt, StringComparison.OrdinalIgnoreCase);

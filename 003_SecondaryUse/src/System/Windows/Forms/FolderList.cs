@@ -272,7 +272,7 @@ namespace System.Windows.Forms
 
             if (!TimeZone.CurrentTimeZone.IsDaylightSavingTime(ftm))
             {
-                sitems[3] = formatDate(ftm.AddHours(9));
+                sitems[3] = formatDate(ftm);   // LastWriteTime は現地時刻
             }
             else
             {
@@ -661,7 +661,10 @@ namespace System.Windows.Forms
                 {
                     string strDeleteFileName = CurrentForder + item.Text;
 
-                    File.Delete(strDeleteFileName);
+                    if (Directory.Exists(strDeleteFileName))
+                        Directory.Delete(strDeleteFileName, true);   // フォルダは中身ごと
+                    else
+                        File.Delete(strDeleteFileName);
 
                     item.Remove();
                 }
@@ -768,9 +771,16 @@ namespace System.Windows.Forms
                 {
                     string FileName = CurrentForder + Path.GetFileName(path);
 
-                    File.Copy(path,  FileName);
+                    try
+                    {
+                        File.Copy(path,  FileName);
 
-                    ItemAdd(FileName);
+                        ItemAdd(FileName);
+                    }
+                    catch (Exception exp)
+                    {
+                        errinfo.MsgShow(Owner, exp.Message);
+                    }
                 }
             }
         }
