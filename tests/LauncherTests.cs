@@ -54,20 +54,27 @@ namespace Tests
         public void LauncherButtonRunsTheMethodOfItsRow()
         {
             websqlcmd cmd = MaintTests.MainDB();
-            cmd.ExecuteNonQuery(new[] { "delete from DBB_LAUNCHER where SID = 5",
+            // タブ毎のボタン数 25：最後のタブのボタン（SID 160）も読む
+            cmd.ExecuteNonQuery(new[] { "delete from DBB_LAUNCHER where SID in (5, 160)", "update DBB_PARAM set VALUE1 = 25 where PKEY = 'lmenu_cnt'",
                 "insert into DBB_LAUNCHER (SID, TEXT, PRG, CLASS, METHOD, PARAM, OPTIONS) values (5, '試験の画面', '" +
-                    typeof(LauncherTests).Assembly.Location + "', 'Tests.StartTests+Handler', 'Open', 'p5', 'o5')" });
+                    typeof(LauncherTests).Assembly.Location + "', 'Tests.StartTests+Handler', 'Open', 'p5', 'o5'), (160, '最後のタブ', '', '', '', '', '')" });
             var messages = new List<string>();
             using (var main = MaintTests.LogIn())
             using (AnswerDialogs(new Queue<string>(), messages))
+            try
             {
                 Control launcher = MaintTests.Choose(main, "ツールランチャー");
+                Assert.Equal("最後のタブ", launcher.Controls.Find("button160", true).Single().Text);
                 launcher.Controls.Find("button5", true).Cast<Button>().Single(b => b.Text == "試験の画面").PerformClick();
 
                 TabControl tab = main.Controls.OfType<TabControl>().Single();
                 Assert.Equal("試験の画面", tab.SelectedTab.Text);
                 Assert.Equal("p5", StartTests.Handler.Last.strParam);
                 Assert.Equal("o5", StartTests.Handler.Last.strOptions);
+            }
+            finally
+            {
+                cmd.ExecuteNonQuery(new[] { "update DBB_PARAM set VALUE1 = 20 where PKEY = 'lmenu_cnt'" });
             }
             Assert.Empty(messages);
         }
@@ -82,8 +89,8 @@ namespace Tests
             websqlcmd cmd = MaintTests.MainDB();
             // 利用者 000001 の文書：フォルダ「会議」に二件、「テスト」に一件（フォルダの一覧は件数の多い順）
             cmd.ExecuteNonQuery(new[] { "delete from t_filedata where user_id = '000001' or sid in (990101, 990102, 990103)",
-                "insert into t_filedata (sid, title, ext, user_id, folder, txt) values (990101, '既存', '.txt', '000001', 'テスト', '既存の文書'), " +
-                "(990102, '議事録1', '.txt', '000001', '会議', ''), (990103, '議事録2', '.txt', '000001', '会議', '')" });
+                "insert into t_filedata (sid, title, ext, user_id, folder, txt, databuf) values (990101, '報告 12/11', '.txt', '000001', 'テスト', '既存の文書', X'3132'), " +
+                "(990102, '議事録1', '.txt', '000001', '会議', '', null), (990103, '議事録2', '.txt', '000001', '会議', '', null)" });
 
             var messages = new List<string>();
             using (var main = MaintTests.LogIn())
@@ -98,6 +105,10 @@ namespace Tests
                     Assert.Equal("テスト", folders.Text);
                     var grid = (DataGridView)typeof(UserControl11).GetField("dataGridView1", Private).GetValue(doc);
                     Assert.Single(grid.Rows.Cast<DataGridViewRow>());
+                    // 開く：名称の「/」はファイル名の文字（データのフォルダに書く）
+                    grid.CurrentCell = grid.Rows[0].Cells["名称"];
+                    typeof(UserControl11).GetMethod("dataGridView1_DoubleClick", Private).Invoke(doc, new object[] { null, EventArgs.Empty });
+                    Assert.Empty(messages);
 
                     // ファイルのドロップ → 登録（テキストは xdoc2txt）
                     var drop = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { file }), 0, 0, 0, DragDropEffects.All, DragDropEffects.All);

@@ -75,6 +75,17 @@ namespace Tests
             Assert.Single(titles);   // ログインに失敗しました。
         }
 
+        [Fact]
+        public void CommandLineActionReadsTheLauncherAndPortalParameters()
+        {
+            UseDBAccess.Sta.LManu = UseDBAccess.Sta.PortalURL = string.Empty;
+            using (var hr = new MainHRForm())
+                hr.VersionCheck("ACTION");
+            Assert.Equal("業務^文書^ツール^Web^システム^管理^その他", UseDBAccess.Sta.LManu);
+            Assert.Equal("0^1^2^3^4^5^6", UseDBAccess.Sta.LImage);
+            Assert.Equal("about:blank", UseDBAccess.Sta.PortalURL);
+        }
+
         public class Handler
         {
             public static MenuParam Last;

@@ -842,7 +842,7 @@ namespace SecondaryUse.UControl
 
                 try
                 {
-                    string sfile = sdataDir + "\\" + System.IO.Path.GetFileName(stitle.Replace('\\', '/')) + DateTime.Now.ToString("_yyyyMMddHHmmss") + sext;
+                    string sfile = sdataDir + "\\" + stitle.Replace('\\', '_').Replace('/', '_') + DateTime.Now.ToString("_yyyyMMddHHmmss") + sext;
 
                     string[] sSQL = { "select DATABUF from t_filedata " };
                     sSQL[0] += " where sid = '" + sid + "'";
@@ -1053,7 +1053,7 @@ namespace SecondaryUse.UControl
                     System.IO.Directory.CreateDirectory(sdataDir);
                 }
 
-                string sfile = sdataDir + "\\" + System.IO.Path.GetFileName(sname.Replace('\\', '/')) + sext;
+                string sfile = sdataDir + "\\" + sname.Replace('\\', '_').Replace('/', '_') + sext;
                 string[] sSQL = { "select DATABUF from t_filedata " };
                 sSQL[0] += " where sid = '" + sid + "'";
                 DataSet ds = wSrv.fill(sSQL);
@@ -1132,7 +1132,7 @@ namespace SecondaryUse.UControl
                     System.IO.Directory.CreateDirectory(sdataDir);
                 }
 
-                string sfile = sdataDir + "\\" + System.IO.Path.GetFileName(sname.Replace('\\', '/')) + sext;
+                string sfile = sdataDir + "\\" + sname.Replace('\\', '_').Replace('/', '_') + sext;
 
                 string[] sSQL = { "select DATABUF from t_filedata " };
                 sSQL[0] += " where sid = '" + sid + "'";
