@@ -108,7 +108,7 @@ namespace SecondaryUse {
             string strApp = FeliCaPolling( strapp1 );
             if( strApp != string.Empty ) {
                 System.Console.WriteLine( strApp );
-                strApp = strApp.Substring( 0, strApp.IndexOf( "\r" ) );
+                strApp = strApp.Split( '\r', '\n' )[0];
                 var a = strApp.Split( ' ' );
                 if( 2 < a.Length ) {
                     Sta.strFeliCaKey = felica[nIndex];
@@ -136,7 +136,7 @@ namespace SecondaryUse {
 
             string strApp = FeliCaPolling( strapp1, "-i" );
             if( strApp != string.Empty ) {
-                strApp = strApp.Substring( 0, strApp.IndexOf( "\r" ) );
+                strApp = strApp.Split( '\r', '\n' )[0];
                 var a = strApp.Split( ':' );
                 if( 1 < a.Length ) {
                     if( a[0] == "ERR" ) {
@@ -177,10 +177,12 @@ namespace SecondaryUse {
             psi.RedirectStandardOutput = true;
 
             //起動する
-            System.Diagnostics.Process p = System.Diagnostics.Process.Start(psi);
+            using (System.Diagnostics.Process p = System.Diagnostics.Process.Start(psi)) {
 
             //出力を読み取る
             sout = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            }
             } catch( Exception err ) {
                 Console.WriteLine( err.Message );
                 errinfo.MsgShow( this, err );

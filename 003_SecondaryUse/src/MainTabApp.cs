@@ -455,13 +455,13 @@ namespace SecondaryUse
             }
             var appTitle = Tool.IsString(strSQL[2], mp.strTitle);
 
-            var wBROWER = SysKobo.DBService.dbsvex.SetDataServer(this, "orcl_okitlhr", "");
+            using var wBROWER = SysKobo.DBService.dbsvex.SetDataServer(this, "orcl_okitlhr", "");
             if (dbsvex.IsServiceError(wBROWER))
             {
                 errinfo.MsgShow(mp.fOwner, wBROWER);
                 return;
             }
-            var wTARGET = SysKobo.DBService.dbsvex.SetDataServer(this, strSQL[0], "");
+            using var wTARGET = SysKobo.DBService.dbsvex.SetDataServer(this, strSQL[0], "");
             if (dbsvex.IsServiceError(wTARGET))
             {
                 errinfo.MsgShow(mp.fOwner, wTARGET);

@@ -466,7 +466,7 @@ namespace SecondaryUse
             if (dbsvex.IsServiceError(wSrv2))
                 errinfo.WarningLog(this, wSrv2, MethodBase.GetCurrentMethod().Name);
 
-            websqlcmd wSrv = dbsvex.SetDataServer(this, "orcl_okitlhr");
+            using websqlcmd wSrv = dbsvex.SetDataServer(this, "orcl_okitlhr");
             if (dbsvex.IsServiceError(wSrv))
                 errinfo.WarningLog(this, wSrv, MethodBase.GetCurrentMethod().Name);
 
@@ -514,7 +514,7 @@ namespace SecondaryUse
                     if (dbsvex.IsServiceError(wSrv2))
                         errinfo.WarningLog(this, wSrv2, MethodBase.GetCurrentMethod().Name);
 
-                    websqlcmd wSrv = dbsvex.SetDataServer(this, "orcl_okitlhr");
+                    using websqlcmd wSrv = dbsvex.SetDataServer(this, "orcl_okitlhr");
                     if (dbsvex.IsServiceError(wSrv))
                         errinfo.WarningLog(this, wSrv, MethodBase.GetCurrentMethod().Name);
 

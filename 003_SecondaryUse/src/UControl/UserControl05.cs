@@ -57,16 +57,16 @@ namespace SecondaryUse.UControl
                 Label la = new Label();
                 tp[i].Controls.Add( la );
                 la.Location = new Point( 6, 12 );
-                la.Text = iniFile.GetIniString( strAppName, "TABPAGE" + i, strTxtList[i] );
+                la.Text = iniFile.GetIniString( strAppName, "TABPAGE" + i, i < strTxtList.Length ? strTxtList[i] : string.Empty );
                 la.Size = new Size( 210, 27 );
                 la.AutoSize = true;
                 la.Name = "label" + i;
                 la.Font = new Font( "MS UI Gothic", 14.25F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(128)) );
                 la.Tag = la.Name;
-                if ( strTxtList.Length >= i )
+                if ( strTxtList.Length > i )
                 {
                     tp[i].Text = la.Text;
-                    tp[i].ImageIndex = iniFile.GetIniInt( strAppName, "TABIMAGE" + i, Tool.atoi( strImgList[i] ) );
+                    tp[i].ImageIndex = iniFile.GetIniInt( strAppName, "TABIMAGE" + i, Tool.atoi( i < strImgList.Length ? strImgList[i] : string.Empty ) );
                 }
 
             }
@@ -1030,12 +1030,13 @@ namespace SecondaryUse.UControl
 
         private void タブの名前変更ToolStripMenuItem_Click( object sender, EventArgs e )
         {
-            string title = iniFile.GetIniString( strAppName, "TABPAGE" + tabControl1.SelectedIndex, tabControl1.SelectedTab.Text );
+            int nTab = Array.IndexOf( tp, tabControl1.SelectedTab );   // 空のタブを除く前の番号（読み込みと同じ）
+            string title = iniFile.GetIniString( strAppName, "TABPAGE" + nTab, tabControl1.SelectedTab.Text );
             string s = Interaction.InputBox( "タブ名称を入力してください。", this.thisOwnerForms.Text, title );
             if ( s == string.Empty ) return;
             if ( title != s )
             {
-                iniFile.WriteIniString( strAppName, "TABPAGE" + tabControl1.SelectedIndex, s );
+                iniFile.WriteIniString( strAppName, "TABPAGE" + nTab, s );
                 tabControl1.SelectedTab.Text = s;
             }
         }

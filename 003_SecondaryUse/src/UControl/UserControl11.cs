@@ -280,7 +280,7 @@ namespace SecondaryUse.UControl
                 toolStripComboBox1.ComboBox.DataSource = ds.Tables[0];
 
                 int ind = toolStripComboBox1.ComboBox.FindString(sfolder);
-                if (ind > 0)
+                if (sfolder != string.Empty && ind >= 0)
                 {
                     toolStripComboBox1.ComboBox.Text = sfolder;
                 }

@@ -255,7 +255,7 @@ namespace SecondaryUse.UForm
 					// CTRL+Fボタンが発行
                     toolStripButton3.PerformClick();
 
-	             	if ( dataGridView1.RowCount > crow )
+	             	if ( crow >= 0 && dataGridView1.RowCount > crow )
 						dataGridView1.FirstDisplayedScrollingRowIndex = crow;
                 }
             }
@@ -317,7 +317,7 @@ namespace SecondaryUse.UForm
 						// CTRL+Fボタンが発行
                         toolStripButton3.PerformClick();
 
-						if ( dataGridView1.RowCount > crow )
+						if ( crow >= 0 && dataGridView1.RowCount > crow )
 							dataGridView1.FirstDisplayedScrollingRowIndex = crow;
                     }
                 }
@@ -331,6 +331,7 @@ namespace SecondaryUse.UForm
 		private void 無効ToolStripMenuItem_Click(object sender, EventArgs e) 
         {
             string[] wsql = new string[1];
+            if ( dataGridView1.CurrentCell == null ) return;   // 行の選択なし
 
 			try 
 			{
@@ -373,6 +374,7 @@ namespace SecondaryUse.UForm
 		private void 有効ToolStripMenuItem_Click(object sender, EventArgs e) 
         {
             string[] wsql = new string[1];
+            if ( dataGridView1.CurrentCell == null ) return;   // 行の選択なし
 
 			try 
 			{

@@ -79,6 +79,9 @@ namespace System.Windows.Forms
         [DllImport("shell32.dll", CharSet = CharSet.Auto)]
         private static extern IntPtr SHGetFileInfo(string pszPath, uint dwFileAttributes, ref SHFILEINFO psfi, uint cbSizeFileInfo, uint uFlags);
 
+        [DllImport("user32.dll")]
+        private static extern bool DestroyIcon(IntPtr hIcon);
+
 
         private ImageList imageList;
         private ImageList LargeImage;
@@ -128,6 +131,7 @@ namespace System.Windows.Forms
                     LargeImage.Images.Add(FileName, icon);
                     SmallImage.Images.Add(FileName, icon);
                     icon.Dispose();
+                    DestroyIcon(shfi.hIcon);   // FromHandle のアイコンは Dispose で解放されない
                     return 1;
                 }
             }
