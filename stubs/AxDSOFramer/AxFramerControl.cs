@@ -82,7 +82,7 @@ namespace AxDSOFramer
         }
 
         /// <summary>
-        /// 状態の変更を書き出し、画面スレッドで描き直す (別スレッドから呼ばれる)
+        /// 状態の変更を書き出し、画面スレッドで描き直す
         /// </summary>
         private void Changed(string strAction)
         {

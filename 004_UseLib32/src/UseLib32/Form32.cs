@@ -105,6 +105,8 @@ namespace UseLib32
                 Console.WriteLine(ex.ToString());
                 SysKobo.Stdlib.errinfo.SendSyslogFormat(this, m_ProductName, ex.ToString());
                 SysKobo.Stdlib.errinfo.WarningLog(this, ex, "");
+                // 要求を受けられないので終了
+                Close();
             }
         }
 
@@ -112,6 +114,12 @@ namespace UseLib32
         {
             try
             {
+                // IPC の受信はリモート処理のスレッドで呼ばれるので、画面のスレッドで処理する
+                if (InvokeRequired)
+                {
+                    Invoke(new ClassFileInfo.CallEventHandler(m_msg_OnTrance), e);
+                    return;
+                }
                 SysKobo.Stdlib.errinfo.SendSyslogFormat(this, e.Mode.ToString(), e.FileName);
                 switch (e.Mode)
                 {
@@ -161,7 +169,7 @@ namespace UseLib32
                 {
                     Workbooks wbs = objApp.Workbooks;
 
-                    if (1 < wbs.Count)
+                    if (0 < wbs.Count)
                     {
                         Workbook wb = wbs[1];
                         Marshal.ReleaseComObject(wb);
@@ -254,6 +262,7 @@ namespace UseLib32
                             axFramerControl1.Close();
                             OpenDocumentExcel(fileName);
                             axFramerControl1.Open(fileName, true);
+                            this.m_FileName = fileName;
                             break;
                     }
                 }
