@@ -38,7 +38,7 @@ namespace SysKobo
             {
                 return IsWindowApi(hWnd);
             }
-            catch (EntryPointNotFoundException)
+            catch (Exception ex) when (ex is EntryPointNotFoundException || ex is DllNotFoundException)
             {
                 return System.Windows.Forms.Control.FromHandle(hWnd) != null;
             }

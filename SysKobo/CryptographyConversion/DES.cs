@@ -12,6 +12,11 @@ namespace CryptographyConversion
     public static class DES
     {
         /// <summary>
+        /// 取り込んだ DES 鍵
+        /// </summary>
+        public static byte[] Key { get; private set; }
+
+        /// <summary>
         /// 利用者の鍵ファイル（個人用フォルダの DES.key）の合言葉から MD5 で DES 鍵を作って取り込む。
         /// 鍵ファイルがない・空・弱い鍵のときは false（接続先のパスワードを読ませない）
         /// </summary>
@@ -29,6 +34,7 @@ namespace CryptographyConversion
                     byte[] key = new byte[8];
                     Array.Copy(md5.ComputeHash(Encoding.UTF8.GetBytes(strPhrase)), key, key.Length);
                     des.Key = key;
+                    Key = key;
                 }
                 return true;
             }

@@ -160,7 +160,7 @@ namespace SysKobo.Stdlib
         /// </summary>
         public static int atoi(string str)
         {
-            return (int)atol(str);
+            return (int)Math.Max(int.MinValue, Math.Min(int.MaxValue, atol(str)));
         }
 
         public static long atol(string str)
