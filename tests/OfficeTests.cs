@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using DocumentFormat.OpenXml;
@@ -28,13 +29,16 @@ namespace Tests
             Directory.CreateDirectory(dir);
         }
 
-        private string MakePdf(string name, int nPages)
+        // owner: 変更を禁じるパスワード（開くのには要らない）
+        private string MakePdf(string name, int nPages, string owner = null)
         {
             string path = Path.Combine(dir, name);
             iTextSharp.text.Document doc = new iTextSharp.text.Document(iTextSharp.text.PageSize.A4);
             using (FileStream fs = new FileStream(path, FileMode.Create))
             {
-                iTextSharp.text.pdf.PdfWriter.GetInstance(doc, fs);
+                iTextSharp.text.pdf.PdfWriter writer = iTextSharp.text.pdf.PdfWriter.GetInstance(doc, fs);
+                if (owner != null)
+                    writer.SetEncryption(null, System.Text.Encoding.ASCII.GetBytes(owner), iTextSharp.text.pdf.PdfWriter.AllowPrinting, iTextSharp.text.pdf.PdfWriter.STANDARD_ENCRYPTION_128);
                 doc.Open();
                 for (int i = 1; i <= nPages; i++)
                 {
@@ -80,6 +84,41 @@ namespace Tests
             Assert.Equal(90, nRotation);
         }
 
+        // 同じ名前の古い、より大きなファイルは残さずに置き換える
+        [Fact]
+        public void PdfSplitAndRotationReplaceALargerOldFile()
+        {
+            formBase form = new formBase();
+            PrintInfo pi = new PrintInfo(form);
+            CommonControl cc = new WordControl(ref pi);
+            string two = MakePdf("old.pdf", 2);
+            string tag = Guid.NewGuid().ToString("N");
+            string page = Path.Combine(Tool.GetPersonalPath(), "OutPdf", "old_" + tag + "_0001.pdf");
+            string rotated = Path.Combine(Tool.GetPersonalPath(), "OutPdf", "old_" + tag + ".pdf");
+            Directory.CreateDirectory(Path.GetDirectoryName(page));
+            File.WriteAllBytes(page, new byte[100000]);
+            File.WriteAllBytes(rotated, new byte[100000]);
+
+            Assert.True(cc.PdfSplit(form, new List<string> { two }, tag));
+            Assert.EndsWith("%%EOF", File.ReadAllText(page).TrimEnd());
+            Assert.Equal(rotated, cc.PdfRotation(form, new List<string> { two }, tag, 90));
+            Assert.EndsWith("%%EOF", File.ReadAllText(rotated).TrimEnd());
+        }
+
+        // 変更を禁じた PDF は回転できない：後にファイルが続いても結果は空
+        [Fact]
+        public void PdfRotationGivesNoFileAfterAFailure()
+        {
+            formBase form = new formBase();
+            PrintInfo pi = new PrintInfo(form);
+            CommonControl cc = new WordControl(ref pi);
+            List<string> list = new List<string> { MakePdf("locked.pdf", 1, "owner"), MakePdf("next.pdf", 1) };
+            var titles = new List<string>();
+            using (MaintTests.OnDialog(titles))
+                Assert.Equal(string.Empty, cc.PdfRotation(form, list, Guid.NewGuid().ToString("N"), 90));
+            Assert.Single(titles);
+        }
+
         private static S.Cell Cell(string reference, string text) =>
             new S.Cell { CellReference = reference, DataType = S.CellValues.InlineString, InlineString = new S.InlineString(new S.Text(text)) };
 
@@ -98,6 +137,18 @@ namespace Tests
             return path;
         }
 
+        // SetRowData の読む列の患者一人
+        private static DataRow Patient(string birthday)
+        {
+            DataTable table = new DataTable();
+            foreach (string col in new[] { "kanjyaid", "name", "kana", "sex", "birthday", "tel", "keitai", "profession", "yubin", "adddate1", "adddate2", "info" })
+            {
+                table.Columns.Add(col);
+            }
+            table.Rows.Add("1001", "山田太郎", "ﾔﾏﾀﾞ ﾀﾛｳ", "男", birthday, "", "", "", "", "", "", "");
+            return table.Rows[0];
+        }
+
         [Fact]
         public void RangeReplaceFillsCells()
         {
@@ -105,15 +156,8 @@ namespace Tests
                 new S.Row(Cell("A1", "<<患者氏名>>"), Cell("B1", "<<患者かな>>")) { RowIndex = 1 },
                 new S.Row(Cell("A2", "No.<<患者番号>>"), Cell("B2", "<<和暦生年月日>>")) { RowIndex = 2 });
 
-            DataTable table = new DataTable();
-            foreach (string col in new[] { "kanjyaid", "name", "kana", "sex", "birthday", "tel", "keitai", "profession", "yubin", "adddate1", "adddate2", "info" })
-            {
-                table.Columns.Add(col);
-            }
-            table.Rows.Add("1001", "山田太郎", "ﾔﾏﾀﾞ ﾀﾛｳ", "男", "1980/01/15", "", "", "", "", "", "", "");
-
             DocRepList drl = new DocRepList(new formBase());
-            drl.SetRowData(table.Rows[0]);
+            drl.SetRowData(Patient("1980/01/15"));
 
             excel.Application app = new excel.Application();
             excel.Workbook wb = app.Workbooks.Open(path);
@@ -126,6 +170,46 @@ namespace Tests
             Assert.Equal("No.1001", ws["A2"].Value);
             Assert.Equal("昭和55年01月15日", ws["B2"].Value);
             app.Quit();
+        }
+
+        // 生年月日が空：和暦の生年月日も空（今日の日付にしない）
+        [Fact]
+        public void RangeReplaceLeavesAnEmptyBirthdayBlank()
+        {
+            string path = Book("blank.xlsx", new S.Row(Cell("A1", "<<和暦生年月日>>"), Cell("B1", "<<記号生年月日>>")) { RowIndex = 1 });
+            DocRepList drl = new DocRepList(new formBase());
+            drl.SetRowData(Patient(""));
+
+            excel.Application app = new excel.Application();
+            excel._Worksheet ws = (excel._Worksheet)app.Workbooks.Open(path).ActiveSheet;
+            excel.Range range = ws["A1", "D10"];
+            drl.RangeReplace(ref range, false);
+
+            Assert.Null(ws["A1"].Value);
+            Assert.Null(ws["B1"].Value);
+            app.Quit();
+        }
+
+        // 開くアプリがファイルを起動中のアプリに渡してすぐ終わる（Mono では実行できるファイルがそのアプリ）：OfficeWorker は待たずに終わる
+        [Theory]
+        [InlineData("slide.pptx")]
+        [InlineData("memo.foo")]
+        public void OfficeWorkerEndsWhenTheOpenerHandsTheFileOn(string name)
+        {
+            string file = Path.Combine(dir, name);
+            File.WriteAllText(file, "#!/bin/sh\nexit 0\n");
+            Process.Start("chmod", "+x " + file).WaitForExit();
+
+            ProcessStartInfo psi = new ProcessStartInfo("mono", string.Format("OfficeWorker.exe {0} {1}", Process.GetCurrentProcess().ProcessName, file));
+            psi.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            psi.UseShellExecute = false;
+            using (Process p = Process.Start(psi))
+            {
+                if (!p.WaitForExit(60000))
+                    p.Kill();
+                Assert.Equal(0, p.ExitCode);
+            }
         }
 
         [Fact]

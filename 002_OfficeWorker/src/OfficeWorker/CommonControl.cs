@@ -38,13 +38,11 @@ namespace OfficeWorker
                     Directory.CreateDirectory(dir);
                 }
 
-                // 拡張子の取得
-                String strExt = Path.GetExtension(strFileName);
-
                 // PDFのフォーマット
                 var strFormat = string.Format("_{0}_{2}_{1}.pdf", strParam, System.DateTime.Now.ToString("yyyyMMddHHmmssfffff"), _printInfo.strPName);
 
-                var _name = Path.GetFileName(strFileName).Replace(strExt, strFormat);
+                // 拡張子を除いた名前に付ける
+                var _name = Path.GetFileNameWithoutExtension(strFileName) + strFormat;
 
                 // 結果ファイル名
                 strTargetFile = Path.Combine(dir, _name);
@@ -214,7 +212,7 @@ namespace OfficeWorker
                                 document = new iTextSharp.text.Document(reader.GetPageSize(i));
 
                                 //データ専用のPDFWriterを用意
-                                pdfWriter = iTextSharp.text.pdf.PdfWriter.GetInstance(document, new FileStream(strFileOutName, FileMode.OpenOrCreate));
+                                pdfWriter = iTextSharp.text.pdf.PdfWriter.GetInstance(document, new FileStream(strFileOutName, FileMode.Create));
                                 pdfWriter.Open();
 
                                 //document読み込み准備
@@ -340,7 +338,7 @@ namespace OfficeWorker
                         {
 
 
-                            using (FileStream fs = new FileStream(strDestinationPdffile, FileMode.OpenOrCreate))
+                            using (FileStream fs = new FileStream(strDestinationPdffile, FileMode.Create))
                             {
                                 iTextSharp.text.pdf.PdfStamper stamper = new iTextSharp.text.pdf.PdfStamper(reader, fs);
                                 stamper.Close();
@@ -362,6 +360,9 @@ namespace OfficeWorker
                             bSuccessFlag = false;
                         }
                     }
+
+                    // 失敗ならば読み込みを閉じて脱出
+                    if (!bSuccessFlag) { reader.Close(); break; }
                 }
             }
 

@@ -127,7 +127,11 @@ namespace OfficeWorker
 				}
 			}
 			string result = defPrinter;
-			object value = Registry.CurrentUser.CreateSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion\\Devices\\").GetValue(strPName);
+			object value;
+			using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion\\Devices\\"))
+			{
+				value = key.GetValue(strPName);
+			}
 			if (value != null)
 			{
 				string[] array = ((string)value).Split(',');
@@ -271,7 +275,7 @@ namespace OfficeWorker
 			string text = s;
 			if (string.IsNullOrEmpty(text))
 			{
-				text = $"{DateTime.Today.ToString("ggyy年MM月dd日", obj)}";
+				return string.Empty;
 			}
 			else
 			{

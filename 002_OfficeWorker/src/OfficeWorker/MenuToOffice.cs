@@ -173,7 +173,11 @@ namespace OfficeWorker
 				}
 			}
 			string result = defPrinter;
-			object value = Registry.CurrentUser.CreateSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion\\Devices\\").GetValue(strPName);
+			object value;
+			using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion\\Devices\\"))
+			{
+				value = key.GetValue(strPName);
+			}
 			if (value != null)
 			{
 				string[] array = ((string)value).Split(',');

@@ -124,8 +124,7 @@ namespace OfficeWorker
         enApp IsExtension(string fileName)
         {
             enApp ret = enApp.non;
-            System.IO.FileInfo fileInfo = new System.IO.FileInfo(fileName);
-            string ext = fileInfo.Extension;
+            string ext = System.IO.Path.GetExtension(fileName);
             switch (ext.ToLower())
             {
                 case ".xlsx":
@@ -541,6 +540,12 @@ namespace OfficeWorker
                 case enApp.pp:
                     using (System.Diagnostics.Process p = System.Diagnostics.Process.Start(strFile))
                     {
+                        // 起動中のアプリに渡したとき（プロセスが無いか既に終了）は待たない
+                        if (p == null || p.HasExited)
+                        {
+                            Close();
+                            break;
+                        }
                         p.WaitForInputIdle();
                         if(!p.HasExited)
                         {
@@ -556,6 +561,12 @@ namespace OfficeWorker
                 default:
                     using (System.Diagnostics.Process p = System.Diagnostics.Process.Start(strFile))
                     {
+                        // 起動中のアプリに渡したとき（プロセスが無いか既に終了）は待たない
+                        if (p == null || p.HasExited)
+                        {
+                            Close();
+                            break;
+                        }
                         p.WaitForInputIdle();
                         if (p.HasExited)
                         {
