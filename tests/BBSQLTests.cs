@@ -68,6 +68,30 @@ namespace Tests
             Assert.Contains("port 1", DB.GetException());
         }
 
+        [Fact]
+        public void MonitorSqlErrorIsReported()
+        {
+            // v$session のないデータベース：監視SQLが失敗する
+            Assert.True(DB.OpenDB("Driver=" + OdbcDriver.Replace("Database=orcl", "Database=postgres"), 2), DB.GetException());
+            CheckSQLResult result = (CheckSQLResult)Call(typeof(frmMain), "CheckSQL", null, (string)Call(clsCommon, "GetSQL", 5), "key");
+
+            Assert.False(DB.IsOpen());
+            Assert.Null(result.alSQL);
+            Assert.Contains("v$sqltext", result.ex.Message);
+        }
+
+        [Fact]
+        public void OdbcCommandsRunInTheOpenTransaction()
+        {
+            ODBCEx odbc = new ODBCEx();
+            Assert.True(odbc.OpenDB("Driver=" + OdbcDriver), odbc.m_strException);
+            Assert.True(odbc.BeginTransaction());
+            Assert.Equal("1", Convert.ToString(odbc.sqlExecuteScalar("select 1")));
+            Assert.Equal(1, odbc.GetDataSet("select 1").Tables[0].Rows.Count);
+            Assert.True(odbc.Rollback());
+            odbc.CloseDB();
+        }
+
         [Theory]
         [InlineData("5", true)]
         [InlineData("0", true)]

@@ -62,6 +62,7 @@ namespace UseDBAccess
                     PRINTER_ATTRIBUTE attributes = (PRINTER_ATTRIBUTE)(pInfo.Attributes & 0xFFFFE5BF);   // 属性
 
                     // デバイス情報から IPアドレス情報を取り出す
+                    printeripaddress = string.Empty;
                     foreach (PRINT_INFO devInfo in devInfos)
                     {
                         if (devInfo.Name == printerName)    // プリンタ名称が一致した場合
@@ -85,7 +86,7 @@ namespace UseDBAccess
                               , (h == true) ? "横" : "縦"                                           // 原稿の向き
                               , pInfo.cJobs                                                         // ドキュメント
                               , pInfo.pServerName                                                   // 共有
-                              , pInfo.pPortName.ToString()                                          // ポート
+                              , pInfo.pPortName                                                     // ポート
                               , isDuplex ?  "○" : string.Empty                                     // 両面
                               , pInfo.pDriverName                                                   // モデル
                               , printeripaddress                                                    // IPアドレス
@@ -364,14 +365,14 @@ namespace UseDBAccess
                 {
                     info = new SysKobo.PRINT_INFO();
                     info.Name = mo["Name"].ToString();
-                    info.Caption = mo["Caption"].ToString();
+                    info.Caption = Convert.ToString(mo["Caption"]);
                     info.CreationClassName = mo["CreationClassName"].ToString();
                     info.DeviceID = mo["DeviceID"].ToString();
-                    info.DriverName = mo["DriverName"].ToString();
+                    info.DriverName = Convert.ToString(mo["DriverName"]);
                     info.SystemName = mo["SystemName"].ToString();
                     info.SystemCreationClassName = mo["SystemCreationClassName"].ToString();
-                    info.Status = mo["Status"].ToString();
-                    info.PortName = mo["PortName"].ToString();
+                    info.Status = Convert.ToString(mo["Status"]);
+                    info.PortName = Convert.ToString(mo["PortName"]);
                     GetPrinterIPAddress(info.PortName, out info.ipAddress);
                     pdeviceInfos.Add(info);
                 }

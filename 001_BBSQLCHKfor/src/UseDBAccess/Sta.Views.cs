@@ -87,9 +87,11 @@ namespace UseDBAccess
             foreach (string col in new[] { "HotFixID", "説明", "インストール日", "インストール者" })
                 dt.Columns.Add(col);
             using (var searcher = new ManagementObjectSearcher("select HotFixID, Description, InstalledOn, InstalledBy from Win32_QuickFixEngineering"))
+            using (ManagementObjectCollection moc = searcher.Get())
             {
-                foreach (ManagementBaseObject mo in searcher.Get())
-                    dt.Rows.Add(mo["HotFixID"], mo["Description"], mo["InstalledOn"], mo["InstalledBy"]);
+                foreach (ManagementBaseObject mo in moc)
+                    using (mo)
+                        dt.Rows.Add(mo["HotFixID"], mo["Description"], mo["InstalledOn"], mo["InstalledBy"]);
             }
             return dt;
         }

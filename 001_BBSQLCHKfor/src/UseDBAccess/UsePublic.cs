@@ -53,7 +53,10 @@ namespace UseDBAccess
                 try
                 {
                     foreach (Process p in Process.GetProcessesByName(name))
+                    {
                         p.Kill();
+                        p.WaitForExit();    // 終わってからフォルダを消す
+                    }
                     string dir = Path.Combine(Tool.GetPersonalPath(), name);
                     if (Directory.Exists(dir))
                         Directory.Delete(dir, true);
@@ -172,6 +175,11 @@ namespace UseDBAccess
                     catch (Exception)
                     {
                         // 終了した、または調べられないプロセス
+                    }
+                    finally
+                    {
+                        if (p != parent)
+                            p.Dispose();
                     }
                 }
                 Thread.Sleep(nWait);

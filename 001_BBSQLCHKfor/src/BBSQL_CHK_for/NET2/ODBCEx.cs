@@ -135,10 +135,10 @@ namespace BBSQL_CHK_for.NET2
 
 					return 2;
 				}
-				catch
+				catch(Exception e2)
 				{
-					m_strException=m_strException + "Rollback:" + e.Message;
-					m_strException2=e.Source;
+					m_strException=m_strException + "Rollback:" + e2.Message;
+					m_strException2=e2.Source;
 
 					return 0;
 				}
@@ -181,7 +181,7 @@ namespace BBSQL_CHK_for.NET2
 				System.Data.Odbc.OdbcCommand odbcCmd;
 				System.Data.Odbc.OdbcDataReader odbcDr;
 
-				odbcCmd=new System.Data.Odbc.OdbcCommand(strSQL,m_odbcDB);
+				odbcCmd=new System.Data.Odbc.OdbcCommand(strSQL,m_odbcDB,m_odbcTransaction);
 				odbcDr=odbcCmd.ExecuteReader();
 
 				return odbcDr;
@@ -203,10 +203,13 @@ namespace BBSQL_CHK_for.NET2
 			{
 				System.Data.Odbc.OdbcCommand odbcCmd;
 
-				odbcCmd=new System.Data.Odbc.OdbcCommand(strSQL,m_odbcDB);
-				object retval = odbcCmd.ExecuteScalar();
+				odbcCmd=new System.Data.Odbc.OdbcCommand(strSQL,m_odbcDB,m_odbcTransaction);
+				using(odbcCmd)
+				{
+					object retval = odbcCmd.ExecuteScalar();
 
-				return retval;
+					return retval;
+				}
 			}
 			catch(Exception e)
 			{
@@ -225,8 +228,9 @@ namespace BBSQL_CHK_for.NET2
 			{
 				System.Data.Odbc.OdbcCommand odbcCmd;
 
-				odbcCmd=new System.Data.Odbc.OdbcCommand(strSQL,m_odbcDB);
-				return odbcCmd.ExecuteNonQuery();
+				odbcCmd=new System.Data.Odbc.OdbcCommand(strSQL,m_odbcDB,m_odbcTransaction);
+				using(odbcCmd)
+					return odbcCmd.ExecuteNonQuery();
 			}
 			catch(Exception e)
 			{
@@ -245,6 +249,7 @@ namespace BBSQL_CHK_for.NET2
 			{
 				System.Data.Odbc.OdbcDataAdapter adapter;
 				adapter=new System.Data.Odbc.OdbcDataAdapter(queryString,m_odbcDB);
+				adapter.SelectCommand.Transaction=m_odbcTransaction;
 
 				return adapter;
 			}
@@ -265,7 +270,9 @@ namespace BBSQL_CHK_for.NET2
 
 			if(adapter!=null)
 			{
-				adapter.Fill(ds);
+				using(adapter)
+				using(adapter.SelectCommand)
+					adapter.Fill(ds);
 				return ds;
 			}
 

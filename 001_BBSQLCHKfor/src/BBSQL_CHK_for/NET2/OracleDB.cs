@@ -35,7 +35,7 @@ namespace BBSQL_CHK_for.NET2
 			if (strConnectionString.IndexOf("syskobo") > 0)
 			{
 				dbPar.Uid = "system";
-				dbPar.Pwd = "<PASSWORD>";
+				dbPar.Pwd = Tool.GetAppSettings("SyskoboPwd");
 				dbPar.Database = "orcl";
 				sUrl = iniFile.GetIniString("bbsql", "syskobo", "https://vps.dataservice-a.example");
 				dbPar.Url = webservice.SetDefaultUrlFile(sUrl, 1);
@@ -44,7 +44,7 @@ namespace BBSQL_CHK_for.NET2
 			else if (strConnectionString.IndexOf("mellefen") > 0)
 			{
 				dbPar.Uid = "mpsys";
-				dbPar.Pwd = "<PASSWORD>";
+				dbPar.Pwd = Tool.GetAppSettings("MellefenPwd");
 				dbPar.Database = "mpsys";
 				sUrl = iniFile.GetIniString("bbsql", "mellefen", "https://www.dataservice-b.example");
 				dbPar.Url = webservice.SetDefaultUrlFile(sUrl, 1);

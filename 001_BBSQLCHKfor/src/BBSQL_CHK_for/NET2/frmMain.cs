@@ -795,7 +795,6 @@ namespace BBSQL_CHK_for.NET2
 					{
 						result.alSQL = null;
 					}
-					result.ex = null;
 				}
 				catch (Exception Err)
 				{
