@@ -277,6 +277,7 @@ namespace SecondaryUse {
         }
 
         private void backgroundWorker1_RunWorkerCompleted( object sender, RunWorkerCompletedEventArgs e ) {
+            if( e.Cancelled ) return;
             if (bFelicaLogin != 2) {
                 Close();
                 return;
@@ -291,6 +292,7 @@ namespace SecondaryUse {
         }
 
         private void FeliCa_FormClosing( object sender, FormClosingEventArgs e ) {
+            backgroundWorker1.CancelAsync();
             if( bUseExit ) {
                 Sta.RunGo = false;
             }

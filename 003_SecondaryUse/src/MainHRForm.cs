@@ -285,16 +285,21 @@ namespace SecondaryUse
 		{
 			string strApp = string.Empty;
 			string strArg = string.Empty;
+			Process myProcess = null;
 			try
 			{
 				DllMethod.WaitFormShow(t: true, this, strTitle);
 				strApp = string.Format(strExe, Public.ps_user_id, Public.ps_user_pass, Public.ps_patientno, Public.ps_professioncode, Public.ps_department);
 				strArg = string.Format(strArguments, Public.ps_user_id, Public.ps_user_pass, Public.ps_patientno, Public.ps_professioncode, Public.ps_department);
-				Process myProcess = Process.Start(strApp, strArg);
+				myProcess = Process.Start(strApp, strArg);
 				myProcess.WaitForInputIdle();
 			}
-			catch
+			catch (Exception ex)
 			{
+				if (myProcess == null)
+				{
+					Other_Load($"システム異常 ([{Sta.g_ACTION}] {System.Reflection.MethodBase.GetCurrentMethod().Name} {ex.ToString()})");
+				}
 			}
 			finally
 			{
@@ -364,6 +369,10 @@ namespace SecondaryUse
 						Other_Load($"パラメータ不正 ([{Sta.g_ACTION}] {System.Reflection.MethodBase.GetCurrentMethod().Name})");
 					}
 				}
+				else if (METHOD[4] != null)
+				{
+					Other_Load($"システム異常 ([{Sta.g_ACTION}] {System.Reflection.MethodBase.GetCurrentMethod().Name} {METHOD[4]})");
+				}
 				else
 				{
 					Other_Load($"無効なコマンドです ([{Sta.g_ACTION}] {System.Reflection.MethodBase.GetCurrentMethod().Name})");
@@ -395,12 +404,12 @@ namespace SecondaryUse
 						if (bWait)
 						{
 							p.WaitForExit();
+							errinfo.WarningLog(this, $"{AppSettings} {p.ExitCode}", MethodBase.GetCurrentMethod().Name);
 						}
 						else
 						{
-							p.WaitForInputIdle();
+							errinfo.WarningLog(this, $"{AppSettings} {p.Id}", MethodBase.GetCurrentMethod().Name);
 						}
-						errinfo.WarningLog(this, $"{AppSettings} {p.ExitCode}", MethodBase.GetCurrentMethod().Name);
 					}
 					else
 					{

@@ -150,6 +150,7 @@ namespace SecondaryUse
                 newform.BaseTSSL = mp.toolLabe;
                 if (newform.IsFavorite() < 2)
                 {//お気に入りデータがないかエラー
+                    newform.Dispose();
                     return null;
                 }
                 newform.Show();
@@ -498,7 +499,7 @@ namespace SecondaryUse
                 newForm.SQL = sqlStr;
                 newForm.strInportTableName = string.Empty;
                 //HTMLレポートファイル名
-                newForm.Text = string.IsNullOrEmpty(strSQL[2])
+                newForm.Text = string.IsNullOrEmpty(strSQL[2]) && strKey.Length > 0
                     ? string.Format("{0} - {1}", appTitle, strKey[0])
                     : string.Format("{0}", appTitle);
                                 

@@ -830,29 +830,33 @@ namespace SecondaryUse
         {
             string[] stSql = new string[1];
             string[] stCSC = new string[1];
-            websqlcmd wSrv2 = dbsvex.SetDataServer(this, "orcl_okitlhr");
-            if (dbsvex.IsServiceError(wSrv2))
+            using (websqlcmd wSrv2 = dbsvex.SetDataServer(this, "orcl_okitlhr"))
             {
-                errinfo.WarningLog(this, wSrv2, MethodBase.GetCurrentMethod().Name);
-                return;
+                if (dbsvex.IsServiceError(wSrv2))
+                {
+                    errinfo.WarningLog(this, wSrv2, MethodBase.GetCurrentMethod().Name);
+                    return;
+                }
+                stSql[0] = "delete from DBB_TERM ";
+                stSql[0] += " where TERM_NAME = '" + Dns.GetHostName() + "'";
+                stSql[0] += " and   SQL_GROUP = 0 ";
+                wSrv2.ExecuteNonQuery(stSql);
+                if (dbsvex.IsServiceError(wSrv2))
+                    errinfo.WarningLog(this, wSrv2, MethodBase.GetCurrentMethod().Name);
             }
-            stSql[0] = "delete from DBB_TERM ";
-            stSql[0] += " where TERM_NAME = '" + Dns.GetHostName() + "'";
-            stSql[0] += " and   SQL_GROUP = 0 ";
-            wSrv2.ExecuteNonQuery(stSql);
-            if (dbsvex.IsServiceError(wSrv2))
-                errinfo.WarningLog(this, wSrv2, MethodBase.GetCurrentMethod().Name);
 
-            websqlcmd wSrv = dbsvex.SetDataServer(this, "orcl_okitlhr");
-            if (dbsvex.IsServiceError(wSrv))
+            using (websqlcmd wSrv = dbsvex.SetDataServer(this, "orcl_okitlhr"))
             {
-                errinfo.WarningLog(this, wSrv, MethodBase.GetCurrentMethod().Name);
-                return;
+                if (dbsvex.IsServiceError(wSrv))
+                {
+                    errinfo.WarningLog(this, wSrv, MethodBase.GetCurrentMethod().Name);
+                    return;
+                }
+                stCSC[0] = stSql[0].Replace("DBB_TERM", "T_TERMINFO");
+                wSrv.ExecuteNonQuery(stCSC);
+                if (dbsvex.IsServiceError(wSrv))
+                    errinfo.WarningLog(this, wSrv, MethodBase.GetCurrentMethod().Name);
             }
-            stCSC[0] = stSql[0].Replace("DBB_TERM", "T_TERMINFO");
-            wSrv.ExecuteNonQuery(stCSC);
-            if (dbsvex.IsServiceError(wSrv))
-                errinfo.WarningLog(this, wSrv, MethodBase.GetCurrentMethod().Name);
         }
 
         private void contextMenuStrip1_Opening(object sender, System.ComponentModel.CancelEventArgs e)

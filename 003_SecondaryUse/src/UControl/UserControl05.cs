@@ -162,9 +162,9 @@ namespace SecondaryUse.UControl
                     //ユーザーがメニューアイテムをクリックしたときに
                     //tsmiAppUser_Clickメソッドが呼び出されるようにする
                     tsmi.Click += new EventHandler( tsmiAppUser_Click );
-                    bt.MouseDown += new MouseEventHandler( button_MouseDown );
                     MilalioReportContextMenuStrip.Items.Add( tsmi );
                 }
+                bt.MouseDown += new MouseEventHandler( button_MouseDown );
                 bt.ContextMenuStrip = MilalioReportContextMenuStrip;
 
             }
@@ -225,23 +225,19 @@ namespace SecondaryUse.UControl
                 if ( strWTitle == string.Empty )
                 {
                     // 検索文字が無い場合
-                    if ( bt != null )
+                    p.WaitForInputIdle( lp.nInForm );
+                    MethodInfo method = this.thisOwnerForms.GetType().GetMethod( "ShowInForm" );
+                    if ( method != null )
                     {
-                        p.WaitForInputIdle( lp.nInForm );
-                        MethodInfo method = this.thisOwnerForms.GetType().GetMethod( "ShowInForm" );
-                        if ( method != null )
+                        if ( bt == null )
                         {
-                            if ( bt == null )
-                            {
-                                bRet = !( bool )method.Invoke( this.thisOwnerForms, new object[] { lp.strTitle, lp.strtooltip, p } );
-                            }
-                            else
-                            {
-                                bRet = !( bool )method.Invoke( this.thisOwnerForms, new object[] { bt.Text, this.toolTip1.GetToolTip( bt ), p } );
-                            }
+                            bRet = !( bool )method.Invoke( this.thisOwnerForms, new object[] { lp.strTitle, lp.strtooltip, p } );
+                        }
+                        else
+                        {
+                            bRet = !( bool )method.Invoke( this.thisOwnerForms, new object[] { bt.Text, this.toolTip1.GetToolTip( bt ), p } );
                         }
                     }
-                    else bRet = false;
                 }
                 else
                 {
@@ -1005,6 +1001,7 @@ namespace SecondaryUse.UControl
             this.Owner.TopMost = false;
             string s = Interaction.InputBox( "初期表示を行うURLを入力してください。", this.thisOwnerForms.Text, title );
             this.Owner.TopMost = b;
+            if ( s == string.Empty ) return;
             if ( title != s )
             {
                 iniFile.WriteIniString( strAppName, "URL", s );
@@ -1056,6 +1053,9 @@ namespace SecondaryUse.UControl
             RectangleF rect = new RectangleF( e.Bounds.X, e.Bounds.Y + 6, e.Bounds.Width, e.Bounds.Height );
             sf.Alignment = StringAlignment.Center;
             e.Graphics.DrawString( tabControl1.TabPages[e.Index].Text, tabControl1.Font, textBrush, rect, sf );
+            sf.Dispose();
+            textBrush.Dispose();
+            backBrush.Dispose();
         }
 
         private void タブメニューの非表示ToolStripMenuItem_Click( object sender, EventArgs e )

@@ -465,12 +465,18 @@ namespace SecondaryUse.UControl
                 string sOpen = null;
                 if (name.ToLower().EndsWith(".url"))
                 {
-                    string url;
+                    string url = null;
                     using (StreamReader sr = new StreamReader(name))
                     {
-                        sr.ReadLine(); // [InternetShortcut]
-                        string line2 = sr.ReadLine(); // URL=http://...
-                        url = line2.Substring(4, line2.Length - 4); // "URL=" を削除
+                        string line2;
+                        while ((line2 = sr.ReadLine()) != null) // [InternetShortcut] の中の URL=http://... の行
+                        {
+                            if (line2.StartsWith("URL="))
+                            {
+                                url = line2.Substring(4, line2.Length - 4); // "URL=" を削除
+                                break;
+                            }
+                        }
                     }
                     if (url != null)
                     {
@@ -1228,7 +1234,14 @@ namespace SecondaryUse.UControl
         {
             try
             {
-                m_msg.DataTrance(9, string.Empty, string.Empty);
+                try
+                {
+                    m_msg.DataTrance(9, string.Empty, string.Empty);
+                }
+                catch (Exception ex)
+                {
+                    errinfo.WarningLog(this, ex, MethodBase.GetCurrentMethod().Name);
+                }
 
                 OffilceKill();
                 foreach (Process p in lProcess)
