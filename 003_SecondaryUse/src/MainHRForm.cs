@@ -265,15 +265,20 @@ namespace SecondaryUse
 		private void GoTo_Http(string strUrl, string strTitle)
 		{
 			string strArgument = string.Empty;
+			Process myProcess = null;
 			try
 			{
 				DllMethod.WaitFormShow(t: true, this, strTitle);
 				strArgument = string.Format(strUrl, Public.ps_user_id, Public.ps_user_pass, Public.ps_patientno, Public.ps_professioncode, Public.ps_department);
-				Process myProcess = Process.Start(strArgument);
-				myProcess.WaitForInputIdle();
+				myProcess = Process.Start(strArgument);
+				myProcess?.WaitForInputIdle();   // 開いているブラウザに渡したときはプロセスなし
 			}
-			catch
+			catch (Exception ex)
 			{
+				if (myProcess == null)
+				{
+					Other_Load($"システム異常 ([{Sta.g_ACTION}] {System.Reflection.MethodBase.GetCurrentMethod().Name} {ex.ToString()})");
+				}
 			}
 			finally
 			{
