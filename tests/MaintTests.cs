@@ -110,6 +110,20 @@ namespace Tests
             return f;
         }
 
+        // グループなし：登録・変更できない（メッセージ）、画面は閉じない。グループを戻すと保存して閉じる
+        private static void SavedOnlyWithAGroup(Form f, List<string> titles)
+        {
+            int group = Find<ComboBox>(f, "comboBox1").SelectedIndex;
+            Find<ComboBox>(f, "comboBox1").SelectedIndex = -1;
+            Find<Button>(f, "button40").PerformClick();
+            Assert.Equal(DialogResult.None, f.DialogResult);
+            Assert.Single(titles);
+            titles.Clear();
+            Find<ComboBox>(f, "comboBox1").SelectedIndex = group;
+            Find<Button>(f, "button40").PerformClick();
+            Assert.Equal(DialogResult.OK, f.DialogResult);
+        }
+
         [Fact]
         public void Form09AddsAUserAndChangesIt()
         {
@@ -129,16 +143,7 @@ namespace Tests
 
                 Find<TextBox>(f, "textBox2").Text = "保守 一郎";
                 Find<ListBox>(f, "listBox1").SetSelected(0, true);
-                // グループなし：登録できない（メッセージ）、画面は閉じない
-                int group = Find<ComboBox>(f, "comboBox1").SelectedIndex;
-                Find<ComboBox>(f, "comboBox1").SelectedIndex = -1;
-                Find<Button>(f, "button40").PerformClick();
-                Assert.Equal(DialogResult.None, f.DialogResult);
-                Assert.Single(titles);
-                titles.Clear();
-                Find<ComboBox>(f, "comboBox1").SelectedIndex = group;
-                Find<Button>(f, "button40").PerformClick();
-                Assert.Equal(DialogResult.OK, f.DialogResult);
+                SavedOnlyWithAGroup(f, titles);
             }
             DataRow dr = Row(cmd, "select * from DBB_USER where USER_ID = '990001'");
             Assert.Equal("保守 一郎", dr["USER_NAME"]);
@@ -152,15 +157,7 @@ namespace Tests
                 Assert.True(Find<ListBox>(f, "listBox1").GetSelected(0));
                 Find<TextBox>(f, "textBox3").Text = "経営企画";
                 Find<ComboBox>(f, "comboBox3").SelectedValue = "9";
-                int group = Find<ComboBox>(f, "comboBox1").SelectedIndex;
-                Find<ComboBox>(f, "comboBox1").SelectedIndex = -1;
-                Find<Button>(f, "button40").PerformClick();
-                Assert.Equal(DialogResult.None, f.DialogResult);
-                Assert.Single(titles);
-                titles.Clear();
-                Find<ComboBox>(f, "comboBox1").SelectedIndex = group;
-                Find<Button>(f, "button40").PerformClick();
-                Assert.Equal(DialogResult.OK, f.DialogResult);
+                SavedOnlyWithAGroup(f, titles);
             }
             dr = Row(cmd, "select * from DBB_USER where USER_ID = '990001'");
             Assert.Equal("経営企画", dr["DEPARTMENT"]);
