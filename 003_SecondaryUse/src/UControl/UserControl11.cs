@@ -248,6 +248,12 @@ namespace SecondaryUse.UControl
             return (s == null) ? string.Empty : s.Replace("'", "''");
         }
 
+        // 名称をファイル名に：フォルダの区切りは「_」（データのフォルダの外に書かない）
+        private static string FileText(string s)
+        {
+            return s.Replace('\\', '_').Replace('/', '_');
+        }
+
         private void FolderList_Load()
         {
             string suid = (SysKobo.DBService.Public.ps_user_id == string.Empty) ? "000000" : SysKobo.DBService.Public.ps_user_id;
@@ -848,7 +854,7 @@ namespace SecondaryUse.UControl
 
                 try
                 {
-                    string sfile = sdataDir + "\\" + stitle.Replace('\\', '_').Replace('/', '_') + DateTime.Now.ToString("_yyyyMMddHHmmss") + sext;
+                    string sfile = sdataDir + "\\" + FileText(stitle) + DateTime.Now.ToString("_yyyyMMddHHmmss") + sext;
 
                     string[] sSQL = { "select DATABUF from t_filedata " };
                     sSQL[0] += " where sid = '" + sid + "'";
@@ -1059,7 +1065,7 @@ namespace SecondaryUse.UControl
                     System.IO.Directory.CreateDirectory(sdataDir);
                 }
 
-                string sfile = sdataDir + "\\" + sname.Replace('\\', '_').Replace('/', '_') + sext;
+                string sfile = sdataDir + "\\" + FileText(sname) + sext;
                 string[] sSQL = { "select DATABUF from t_filedata " };
                 sSQL[0] += " where sid = '" + sid + "'";
                 DataSet ds = wSrv.fill(sSQL);
@@ -1138,7 +1144,7 @@ namespace SecondaryUse.UControl
                     System.IO.Directory.CreateDirectory(sdataDir);
                 }
 
-                string sfile = sdataDir + "\\" + sname.Replace('\\', '_').Replace('/', '_') + sext;
+                string sfile = sdataDir + "\\" + FileText(sname) + sext;
 
                 string[] sSQL = { "select DATABUF from t_filedata " };
                 sSQL[0] += " where sid = '" + sid + "'";

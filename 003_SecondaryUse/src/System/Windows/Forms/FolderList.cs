@@ -274,14 +274,7 @@ namespace System.Windows.Forms
 
             sitems[2]       = ftype;
 
-            if (!TimeZone.CurrentTimeZone.IsDaylightSavingTime(ftm))
-            {
-                sitems[3] = formatDate(ftm);   // LastWriteTime は現地時刻
-            }
-            else
-            {
-                sitems[3] = formatDate(ftm);
-            }
+            sitems[3]       = formatDate(ftm);   // LastWriteTime は現地時刻
 
             ListViewItem tm = new ListViewItem(sitems, fname);
 
