@@ -47,10 +47,10 @@ namespace UseLib32
             this.Name = "Form32";
             this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;
             this.Text = "DSOFramer";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form1_FormClosing);
-            this.Load += new System.EventHandler(this.Form1_Load);
-            this.DragDrop += new System.Windows.Forms.DragEventHandler(this.Form1_DragDrop);
-            this.DragEnter += new System.Windows.Forms.DragEventHandler(this.Form1_DragEnter);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form32_FormClosing);
+            this.Load += new System.EventHandler(this.Form32_Load);
+            this.DragDrop += new System.Windows.Forms.DragEventHandler(this.Form32_DragDrop);
+            this.DragEnter += new System.Windows.Forms.DragEventHandler(this.Form32_DragEnter);
             ((System.ComponentModel.ISupportInitialize)(this.axFramerControl1)).EndInit();
             this.ResumeLayout(false);
         }

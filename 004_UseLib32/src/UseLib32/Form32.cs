@@ -70,7 +70,7 @@ namespace UseLib32
             }
         }
 
-        private void Form1_Load(object sender, EventArgs e)
+        private void Form32_Load(object sender, EventArgs e)
         {
             // コントロールを付けた時 エラーで落ちるのを防止
             if (DesignMode)
@@ -204,7 +204,7 @@ namespace UseLib32
             }
         }
 
-        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        private void Form32_FormClosing(object sender, FormClosingEventArgs e)
         {
             axFramerControl1.Close();
         }
@@ -247,7 +247,7 @@ namespace UseLib32
             return enRet;
         }
 
-        private void Form1_DragDrop(object sender, DragEventArgs e)
+        private void Form32_DragDrop(object sender, DragEventArgs e)
         {
             try
             {
@@ -280,7 +280,7 @@ namespace UseLib32
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void Form1_DragEnter(object sender, DragEventArgs e)
+        private void Form32_DragEnter(object sender, DragEventArgs e)
         {
             e.Effect = DragDropEffects.All;
         }
