@@ -26,7 +26,7 @@ namespace UseLib32
                 Workbook wb = myExcel.Workbooks.Open(fileName, ReadOnly: true);
                 _Worksheet ws = (_Worksheet)wb.ActiveSheet;
                 // 呼び出し元 (UserControl11) は 2 番目の引数に Protect の設定を渡す
-                if (m_bProduct)
+                if (m_bProtect)
                 {
                     ws.Protect();
                 }

@@ -19,7 +19,7 @@ namespace UseLib32
         string m_FileName = string.Empty;
         string m_ProductName = string.Empty;
         bool m_NoControl = false;
-        bool m_bProduct = false;
+        bool m_bProtect = false;
         Microsoft.Office.Interop.Excel.Application myExcel;
 
         /// <summary>
@@ -51,14 +51,14 @@ namespace UseLib32
                 }
                 if (2 < args.Length)
                 {
-                    m_bProduct = bool.Parse(args[2]);
+                    m_bProtect = bool.Parse(args[2]);
                 }
                 if (3 < args.Length)
                 {
                     m_NoControl = bool.Parse(args[3]);
                 }
                 this.Text = m_ProductName;
-                SysKobo.Stdlib.errinfo.SendSyslogFormat(this, m_ProductName, m_bProduct.ToString(), m_NoControl.ToString());
+                SysKobo.Stdlib.errinfo.SendSyslogFormat(this, m_ProductName, m_bProtect.ToString(), m_NoControl.ToString());
             }
             catch (Exception e)
             {
