@@ -1,5 +1,5 @@
 // Microsoft Excel (Microsoft.Office.Interop.Excel) の代わり。
-// interop ファイル (002 Excel.cs, 004 INTERFACE_Excel.cs) が参照して宣言していない型。
+// interop ファイル (002 Excel.cs, 004 Excel.cs) が参照して宣言していない型。
 // new Application() は [CoClass] でメモリ上の ApplicationClass になる。
 using System.Runtime.InteropServices;
 
