@@ -19,7 +19,7 @@ namespace UseLib32
         string m_FileName = string.Empty;
         string m_ProductName = string.Empty;
         bool m_NoControl = false;
-        bool m_bProduct = false;
+        bool m_bProtect = false;
         Microsoft.Office.Interop.Excel.Application myExcel;
 
         /// <summary>
@@ -51,14 +51,14 @@ namespace UseLib32
                 }
                 if (2 < args.Length)
                 {
-                    m_bProduct = bool.Parse(args[2]);
+                    m_bProtect = bool.Parse(args[2]);
                 }
                 if (3 < args.Length)
                 {
                     m_NoControl = bool.Parse(args[3]);
                 }
                 this.Text = m_ProductName;
-                SysKobo.Stdlib.errinfo.SendSyslogFormat(this, m_ProductName, m_bProduct.ToString(), m_NoControl.ToString());
+                SysKobo.Stdlib.errinfo.SendSyslogFormat(this, m_ProductName, m_bProtect.ToString(), m_NoControl.ToString());
             }
             catch (Exception e)
             {
@@ -70,7 +70,7 @@ namespace UseLib32
             }
         }
 
-        private void Form1_Load(object sender, EventArgs e)
+        private void Form32_Load(object sender, EventArgs e)
         {
             // コントロールを付けた時 エラーで落ちるのを防止
             if (DesignMode)
@@ -204,7 +204,7 @@ namespace UseLib32
             }
         }
 
-        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        private void Form32_FormClosing(object sender, FormClosingEventArgs e)
         {
             axFramerControl1.Close();
         }
@@ -247,7 +247,7 @@ namespace UseLib32
             return enRet;
         }
 
-        private void Form1_DragDrop(object sender, DragEventArgs e)
+        private void Form32_DragDrop(object sender, DragEventArgs e)
         {
             try
             {
@@ -280,7 +280,7 @@ namespace UseLib32
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void Form1_DragEnter(object sender, DragEventArgs e)
+        private void Form32_DragEnter(object sender, DragEventArgs e)
         {
             e.Effect = DragDropEffects.All;
         }
