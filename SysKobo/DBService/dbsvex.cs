@@ -22,7 +22,7 @@ namespace SysKobo.DBService
             return SetDataServer(sender, connName, string.Empty);
         }
 
-        public static websqlcmd SetDataServer(object sender, string connName, string x)
+        public static websqlcmd SetDataServer(object sender, string connName, string reserve)
         {
             websqlcmd cmd = new websqlcmd(sender, SetDBParam(sender, connName), null);
             cmd.Connect();
@@ -87,7 +87,7 @@ namespace SysKobo.DBService
         /// DB_ARRAYプロパティのロードとMain_DATABASEへの接続の初期化。
         /// メインデータベースのファイルがなければ MainDB.sql から作る。
         /// </summary>
-        public static void InitMainDBMS(object sender, bool isSQLite, string s1, string s2)
+        public static void InitMainDBMS(object sender, bool isSQLite, string reserve1, string reserve2)
         {
             bMainSQLite = isSQLite;
             DB_ARRAY = null;

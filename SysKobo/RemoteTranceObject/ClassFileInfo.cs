@@ -55,8 +55,8 @@ namespace RemoteTranceObject
         /// </summary>
         /// <param name="mode">処理区分</param>
         /// <param name="fileName">ファイル名</param>
-        /// <param name="s">予備</param>
-        public void DataTrance(int mode, string fileName, string s)
+        /// <param name="reserve">予備</param>
+        public void DataTrance(int mode, string fileName, string reserve)
         {
             if (OnTrance != null)
             {
