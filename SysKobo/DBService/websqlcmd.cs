@@ -245,7 +245,7 @@ namespace SysKobo.DBService
 
         private DbProviderFactory Factory
         {
-            get { return DBType == DBparam.DBT.SQLite ? (DbProviderFactory)SqliteFactory.Instance : OdbcFactory.Instance; }
+            get { return DBType == DBparam.DBT.SQLite ? SqliteFactory.Instance : OdbcFactory.Instance; }
         }
 
         private DbConnection Open()
