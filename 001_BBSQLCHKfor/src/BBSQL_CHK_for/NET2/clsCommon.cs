@@ -63,7 +63,7 @@ namespace BBSQL_CHK_for.NET2
 							element.strKey = "[ODP] " + row["DB_APP"].ToString();
 							element.strType = "ODP";
 
-							element.strString  = string.Format("User Id={0}; Password={1}; Data Source={2};" ,row["DB_UID"].ToString()
+							element.strConnection  = string.Format("User Id={0}; Password={1}; Data Source={2};" ,row["DB_UID"].ToString()
 																											, row["DB_PWD"].ToString()
 																											, row["DB_NAME"].ToString()
 																											);
@@ -71,7 +71,7 @@ namespace BBSQL_CHK_for.NET2
 							element.strKey = "[ODBC] " + row["DB_APP"].ToString();
 							element.strType = "ODBC";
 							
-							element.strString = string.Format("Driver={0}; Uid={1}; Pwd={2}; DBQ={3};",row["DB_DRIVER"].ToString()
+							element.strConnection = string.Format("Driver={0}; Uid={1}; Pwd={2}; DBQ={3};",row["DB_DRIVER"].ToString()
 																									  ,row["DB_UID"].ToString()
 																									  ,row["DB_PWD"].ToString()
 																									  ,row["DB_NAME"].ToString()

@@ -537,7 +537,7 @@ namespace BBSQL_CHK_for.NET2
 			bgwArgs.intInterval = int.Parse(this.txtIntervalTime.Text);
 
 			CElement cElement = (CElement)this.cbConnection.Items[this.cbConnection.SelectedIndex];
-			bgwArgs.strConnection = cElement.strString;
+			bgwArgs.strConnection = cElement.strConnection;
 
 			if (cElement.strType == "ODP")
 			{
@@ -904,7 +904,7 @@ namespace BBSQL_CHK_for.NET2
 	{
 		public string strKey;
 		public string strType;
-		public string strString;
+		public string strConnection;
 		public override string ToString()
 		{
 			return strKey;
