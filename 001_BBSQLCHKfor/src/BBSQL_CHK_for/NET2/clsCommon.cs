@@ -128,7 +128,7 @@ namespace BBSQL_CHK_for.NET2
 			
 			objTarget.Update();
 
-			if(output==1) return;
+			if(output==(int)frmMain.LISTOUT.OFF) return;
 
 			lock(objSyncOutput)
 			{
