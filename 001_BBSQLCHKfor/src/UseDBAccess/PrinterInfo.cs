@@ -50,8 +50,8 @@ namespace UseDBAccess
                     PageSettings pageSettings = new PageSettings(settings);
 
                     string kamisyurui = pageSettings.PaperSource.SourceName;    // 用紙トレイ
-                    string s = pageSettings.PaperSize.PaperName;                // 用紙サイズ
-                    bool h = pageSettings.Landscape;                            // true:横
+                    string paperSize = pageSettings.PaperSize.PaperName;        // 用紙サイズ
+                    bool isLandscape = pageSettings.Landscape;                  // true:横
                     bool isDuplex = settings.CanDuplex;                         // 両面
 
                     //PrinterInfo2の構造体取得
@@ -82,8 +82,8 @@ namespace UseDBAccess
                                 printerName                                                         // プリンタ名称
                               , (printerName == defPrinterName) ? "○" : string.Empty                // 通常使うプリンタ
                               , kamisyurui                                                          // 用紙トレイ
-                              , s                                                                   // 用紙サイズ
-                              , (h == true) ? "横" : "縦"                                           // 原稿の向き
+                              , paperSize                                                           // 用紙サイズ
+                              , (isLandscape == true) ? "横" : "縦"                                 // 原稿の向き
                               , pInfo.cJobs                                                         // ドキュメント
                               , pInfo.pServerName                                                   // 共有
                               , pInfo.pPortName                                                     // ポート
