@@ -137,7 +137,7 @@ namespace UseDBAccess
                     throw new Exception("失敗しました。");
                 }
 
-                pInfo = Marshal.AllocHGlobal((int)iLen);//pInfoのポインタ
+                pInfo = Marshal.AllocHGlobal(iLen);//pInfoのポインタ
 
                 if (SysKobo.Win32Api.GetPrinter(ptr, 2, pInfo, iLen, out iLen) == false)
                 {
