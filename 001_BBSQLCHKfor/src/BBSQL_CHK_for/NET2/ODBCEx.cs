@@ -179,12 +179,9 @@ namespace BBSQL_CHK_for.NET2
 			try
 			{
 				System.Data.Odbc.OdbcCommand odbcCmd;
-				System.Data.Odbc.OdbcDataReader odbcDr;
 
 				odbcCmd=new System.Data.Odbc.OdbcCommand(strSQL,m_odbcDB,m_odbcTransaction);
-				odbcDr=odbcCmd.ExecuteReader();
-
-				return odbcDr;
+				return odbcCmd.ExecuteReader();
 			}
 			catch(Exception e)
 			{
@@ -205,11 +202,7 @@ namespace BBSQL_CHK_for.NET2
 
 				odbcCmd=new System.Data.Odbc.OdbcCommand(strSQL,m_odbcDB,m_odbcTransaction);
 				using(odbcCmd)
-				{
-					object retval = odbcCmd.ExecuteScalar();
-
-					return retval;
-				}
+					return odbcCmd.ExecuteScalar();
 			}
 			catch(Exception e)
 			{

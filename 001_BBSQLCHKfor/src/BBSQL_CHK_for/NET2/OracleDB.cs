@@ -56,9 +56,7 @@ namespace BBSQL_CHK_for.NET2
 				dbPar.Url = webservice.SetDefaultUrlFile(sUrl, 1);
 				iniobj.Url = webservice.SetDefaultUrlFile(sUrl, 0);
 			}
-			websqlcmd sql = new websqlcmd(this, dbPar, iniobj);
-
-			return sql;
+			return new websqlcmd(this, dbPar, iniobj);
 		}
 
 		public bool OpenDB(string strConnectionString)
