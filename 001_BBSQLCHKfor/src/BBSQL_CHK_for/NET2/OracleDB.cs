@@ -26,7 +26,7 @@ namespace BBSQL_CHK_for.NET2
 			DBparam dbPar = new DBparam(
 				(int)DBparam.DBT.ORACLE,
 				string.Empty ,string.Empty ,string.Empty ,string.Empty ,string.Empty);
-			DBparam iniobj = dbsvex.SetDBParam(this, "errorlog");
+			DBparam errlogPar = dbsvex.SetDBParam(this, "errorlog");
 			
 			string sUrl = string.Empty;
 			dbPar.DBtype = (int)DBparam.DBT.ORACLE;
@@ -39,7 +39,7 @@ namespace BBSQL_CHK_for.NET2
 				dbPar.Database = "orcl";
 				sUrl = iniFile.GetIniString("bbsql", "syskobo", "https://vps.dataservice-a.example");
 				dbPar.Url = webservice.SetDefaultUrlFile(sUrl, 1);
-				iniobj.Url = webservice.SetDefaultUrlFile(sUrl, 0);
+				errlogPar.Url = webservice.SetDefaultUrlFile(sUrl, 0);
 			}
 			else if (strConnectionString.IndexOf("mellefen") > 0)
 			{
@@ -48,15 +48,15 @@ namespace BBSQL_CHK_for.NET2
 				dbPar.Database = "mpsys";
 				sUrl = iniFile.GetIniString("bbsql", "mellefen", "https://www.dataservice-b.example");
 				dbPar.Url = webservice.SetDefaultUrlFile(sUrl, 1);
-				iniobj.Url = webservice.SetDefaultUrlFile(sUrl, 0);
+				errlogPar.Url = webservice.SetDefaultUrlFile(sUrl, 0);
 			}
 			else
 			{
 				sUrl = iniFile.GetIniString("bbsql", "cyberen", "http://appserver.example");
 				dbPar.Url = webservice.SetDefaultUrlFile(sUrl, 1);
-				iniobj.Url = webservice.SetDefaultUrlFile(sUrl, 0);
+				errlogPar.Url = webservice.SetDefaultUrlFile(sUrl, 0);
 			}
-			return new websqlcmd(this, dbPar, iniobj);
+			return new websqlcmd(this, dbPar, errlogPar);
 		}
 
 		public bool OpenDB(string strConnectionString)
