@@ -33,7 +33,7 @@ namespace BBSQL_CHK_for.NET2
 			string[] strSQL = new string[1];
 
 			strSQL[0]=string.Format(" select * from DBB_DBMS{0} ",dbsvex.GetDBKbn());
-			strSQL[0] = strSQL[0] + " where DB_TYPE = 2 ";		// OracleType
+			strSQL[0] = strSQL[0] + " where DB_TYPE = " + (int)DBparam.DBT.ORACLE + " ";		// OracleType
 			strSQL[0] = strSQL[0] + "   and DB_APP is not null ";
 			
 			if ( sql.DBType != DBparam.DBT.ORACLE ) strSQL[0] = strSQL[0] + " and DB_APP <> '' ";
