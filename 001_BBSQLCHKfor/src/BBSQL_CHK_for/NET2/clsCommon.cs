@@ -33,7 +33,7 @@ namespace BBSQL_CHK_for.NET2
 			string[] strSQL = new string[1];
 
 			strSQL[0]=string.Format(" select * from DBB_DBMS{0} ",dbsvex.GetDBKbn());
-			strSQL[0] = strSQL[0] + " where DB_TYPE = 2 ";		// OracleType
+			strSQL[0] = strSQL[0] + " where DB_TYPE = " + (int)DBparam.DBT.ORACLE + " ";		// OracleType
 			strSQL[0] = strSQL[0] + "   and DB_APP is not null ";
 			
 			if ( sql.DBType != DBparam.DBT.ORACLE ) strSQL[0] = strSQL[0] + " and DB_APP <> '' ";
@@ -63,7 +63,7 @@ namespace BBSQL_CHK_for.NET2
 							element.strKey = "[ODP] " + row["DB_APP"].ToString();
 							element.strType = "ODP";
 
-							element.strString  = string.Format("User Id={0}; Password={1}; Data Source={2};" ,row["DB_UID"].ToString()
+							element.strConnection  = string.Format("User Id={0}; Password={1}; Data Source={2};" ,row["DB_UID"].ToString()
 																											, row["DB_PWD"].ToString()
 																											, row["DB_NAME"].ToString()
 																											);
@@ -71,7 +71,7 @@ namespace BBSQL_CHK_for.NET2
 							element.strKey = "[ODBC] " + row["DB_APP"].ToString();
 							element.strType = "ODBC";
 							
-							element.strString = string.Format("Driver={0}; Uid={1}; Pwd={2}; DBQ={3};",row["DB_DRIVER"].ToString()
+							element.strConnection = string.Format("Driver={0}; Uid={1}; Pwd={2}; DBQ={3};",row["DB_DRIVER"].ToString()
 																									  ,row["DB_UID"].ToString()
 																									  ,row["DB_PWD"].ToString()
 																									  ,row["DB_NAME"].ToString()
@@ -128,7 +128,7 @@ namespace BBSQL_CHK_for.NET2
 			
 			objTarget.Update();
 
-			if(output==1) return;
+			if(output==(int)frmMain.LISTOUT.OFF) return;
 
 			lock(objSyncOutput)
 			{
