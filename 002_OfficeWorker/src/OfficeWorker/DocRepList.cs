@@ -95,10 +95,10 @@ namespace OfficeWorker
 				}
 				return;
 			}
-			foreach (Control control2 in c.Controls)
+			foreach (Control control in c.Controls)
 			{
-				AddList(nGroup, control2);
-				GetControlData(nGroup, control2);
+				AddList(nGroup, control);
+				GetControlData(nGroup, control);
 			}
 		}
 
@@ -109,8 +109,8 @@ namespace OfficeWorker
 				return _excelControl.GetPDFFileName(stFileName, stOutPath);
 			}
 			string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(stFileName);
-			string path = string.Format("{0}_{1}_{2}_{3}.pdf", fileNameWithoutExtension, DateTime.Now.ToString("yyyyMMddHHmmssfffff"), Public.ps_patientno, Public.ps_user_name);
-			return Path.Combine(Tool.PathReplace(stOutPath), path);
+			string strPdfName = string.Format("{0}_{1}_{2}_{3}.pdf", fileNameWithoutExtension, DateTime.Now.ToString("yyyyMMddHHmmssfffff"), Public.ps_patientno, Public.ps_user_name);
+			return Path.Combine(Tool.PathReplace(stOutPath), strPdfName);
 		}
 
 		public string GetActivePrinter(string defPrinter)
@@ -134,10 +134,10 @@ namespace OfficeWorker
 			}
 			if (value != null)
 			{
-				string[] array = ((string)value).Split(',');
-				if (array.Length > 1)
+				string[] strDevice = ((string)value).Split(',');
+				if (strDevice.Length > 1)
 				{
-					result = strPName + " on " + array[1];
+					result = strPName + " on " + strDevice[1];
 				}
 			}
 			return result;
@@ -146,8 +146,8 @@ namespace OfficeWorker
 		protected void WordToPDF(ref _Document tDoc, object oTemplate, string strAppSet)
 		{
 			object value = Type.Missing;
-			string pDFFileName = GetPDFFileName(oTemplate.ToString(), Tool.GetAppSettings(strAppSet, "", false));
-			tDoc.ExportAsFixedFormat(pDFFileName, WdExportFormat.wdExportFormatPDF, false, WdExportOptimizeFor.wdExportOptimizeForPrint, WdExportRange.wdExportAllDocument, 0, 0, WdExportItem.wdExportDocumentWithMarkup, true, true, WdExportCreateBookmarks.wdExportCreateWordBookmarks, true, true, false, ref value);
+			string strPdfFile = GetPDFFileName(oTemplate.ToString(), Tool.GetAppSettings(strAppSet, "", false));
+			tDoc.ExportAsFixedFormat(strPdfFile, WdExportFormat.wdExportFormatPDF, false, WdExportOptimizeFor.wdExportOptimizeForPrint, WdExportRange.wdExportAllDocument, 0, 0, WdExportItem.wdExportDocumentWithMarkup, true, true, WdExportCreateBookmarks.wdExportCreateWordBookmarks, true, true, false, ref value);
 		}
 
 		public void ReleaseComObject(Microsoft.Office.Interop.Excel.Application objApp, _Workbook objBook, _Worksheet objSheet)
@@ -157,26 +157,26 @@ namespace OfficeWorker
 
 		public void RangeReplace(ref Microsoft.Office.Interop.Excel.Range range, bool bBlank, string strHed = "", string strFut = "")
 		{
-			object obj = "";
-			object obj2 = "";
+			object oOldValue = "";
+			object oNewValue = "";
 			try
 			{
 				foreach (hoge item in hL_)
 				{
-					obj = item.Name;
+					oOldValue = item.Name;
 					if (item.nParam == 1)
 					{
-						obj2 = item.Text;
+						oNewValue = item.Text;
 					}
 					else
 					{
-						obj2 = strHed + item.Text + strFut;
+						oNewValue = strHed + item.Text + strFut;
 					}
 					if (bBlank)
 					{
-						obj2 = string.Empty;
+						oNewValue = string.Empty;
 					}
-					_excelControl.SearchReplace(ref range, obj, obj2);
+					_excelControl.SearchReplace(ref range, oOldValue, oNewValue);
 				}
 			}
 			catch
@@ -195,10 +195,10 @@ namespace OfficeWorker
 
 		public void SearchReplace(ref _Document oWord, bool bBlank, string strHed = "", string strFut = "")
 		{
-			object obj = "";
-			object obj2 = "";
-			object Value = Type.Missing;
-			object Value2 = WdReplace.wdReplaceAll;
+			object oOldValue = "";
+			object oNewValue = "";
+			object oMissing = Type.Missing;
+			object oReplaceAll = WdReplace.wdReplaceAll;
 			try
 			{
 				foreach (Section section in oWord.Sections)
@@ -206,25 +206,25 @@ namespace OfficeWorker
 					Find find = section.Range.Find;
 					foreach (hoge item in hL_)
 					{
-						obj = string.Format("##{0}##", item.Name);
+						oOldValue = string.Format("##{0}##", item.Name);
 						if (item.nParam == 1)
 						{
-							obj2 = item.Text;
+							oNewValue = item.Text;
 						}
 						else
 						{
-							obj2 = strHed + item.Text + strFut;
+							oNewValue = strHed + item.Text + strFut;
 						}
 						if (bBlank)
 						{
-							obj2 = string.Empty;
+							oNewValue = string.Empty;
 						}
 						find.ClearFormatting();
-						find.Text = obj.ToString();
+						find.Text = oOldValue.ToString();
 						find.Replacement.ClearFormatting();
-						find.Replacement.Text = obj2.ToString();
-						find.Execute(ref Value, ref Value, ref Value, ref Value, ref Value, ref Value, ref Value, ref Value, ref Value, ref Value, ref Value2, ref Value, ref Value, ref Value, ref Value);
-						Console.WriteLine("{0} {1}", obj.ToString(), obj2.ToString());
+						find.Replacement.Text = oNewValue.ToString();
+						find.Execute(ref oMissing, ref oMissing, ref oMissing, ref oMissing, ref oMissing, ref oMissing, ref oMissing, ref oMissing, ref oMissing, ref oMissing, ref oReplaceAll, ref oMissing, ref oMissing, ref oMissing, ref oMissing);
+						Console.WriteLine("{0} {1}", oOldValue.ToString(), oNewValue.ToString());
 					}
 				}
 			}
@@ -235,8 +235,8 @@ namespace OfficeWorker
 
 		public static string GetBirthday(string strDate, bool kani = false)
 		{
-			string[] array = new string[5] { "明治", "大正", "昭和", "平成", "令和" };
-			string[] array2 = new string[5] { "M", "T", "S", "H", "R" };
+			string[] strEraNames = new string[5] { "明治", "大正", "昭和", "平成", "令和" };
+			string[] strEraMarks = new string[5] { "M", "T", "S", "H", "R" };
 			CultureInfo cultureInfo = new CultureInfo("ja-JP", true);
 			cultureInfo.DateTimeFormat.Calendar = new JapaneseCalendar();
 			string text = strDate;
@@ -249,11 +249,11 @@ namespace OfficeWorker
 				DateTime dateTime = ((text.Length != 8) ? DateTime.Parse(text) : DateTime.ParseExact(text, "yyyyMMdd", null));
 				text = ((!kani) ? $"{dateTime.ToString("ggyy年MM月dd日", cultureInfo)}" : $"{dateTime.ToString("ggyy/MM/dd", cultureInfo)}");
 			}
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < strEraNames.Length; i++)
 			{
-				if (text.Contains(array[i]))
+				if (text.Contains(strEraNames[i]))
 				{
-					text = text.Replace(array[i], array2[i]);
+					text = text.Replace(strEraNames[i], strEraMarks[i]);
 					break;
 				}
 			}
@@ -263,9 +263,9 @@ namespace OfficeWorker
 
 		protected string Wareki(string s, bool bShort = false)
 		{
-			string[] array = new string[5] { "明治", "大正", "昭和", "平成", "令和" };
-			string[] array2 = new string[5] { "M", "T", "S", "H", "R" };
-			CultureInfo obj = new CultureInfo("ja-JP", true)
+			string[] strEraNames = new string[5] { "明治", "大正", "昭和", "平成", "令和" };
+			string[] strEraMarks = new string[5] { "M", "T", "S", "H", "R" };
+			CultureInfo cultureInfo = new CultureInfo("ja-JP", true)
 			{
 				DateTimeFormat = 
 				{
@@ -280,15 +280,15 @@ namespace OfficeWorker
 			else
 			{
 				DateTime dateTime = DateTime.Parse(text);
-				text = $"{dateTime.ToString("ggyy年MM月dd日", obj)}";
+				text = $"{dateTime.ToString("ggyy年MM月dd日", cultureInfo)}";
 			}
 			if (bShort)
 			{
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < strEraNames.Length; i++)
 				{
-					if (text.Contains(array[i]))
+					if (text.Contains(strEraNames[i]))
 					{
-						text = text.Replace(array[i], array2[i]);
+						text = text.Replace(strEraNames[i], strEraMarks[i]);
 						break;
 					}
 				}
@@ -418,8 +418,8 @@ namespace OfficeWorker
 			{
 				return;
 			}
-			string[] array = c.Tag.ToString().Split(';');
-			foreach (string stK in array)
+			string[] strTags = c.Tag.ToString().Split(';');
+			foreach (string stK in strTags)
 			{
 				hL_.Remove(hL_.Find((hoge x) => x.Name == stK));
 				hL_.Add(new hoge
@@ -434,31 +434,31 @@ namespace OfficeWorker
 
 		public void WordOut2(object sender, string strFile, bool bPrint, string strAppSet)
 		{
-			object obj = strFile;
-			string text = Tool.PathReplace(Tool.GetAppSettings(strAppSet));
-			if (string.IsNullOrEmpty(text))
+			object oTemplate = strFile;
+			string strOutPath = Tool.PathReplace(Tool.GetAppSettings(strAppSet));
+			if (string.IsNullOrEmpty(strOutPath))
 			{
 				errinfo.MsgShow(sender as formBase, $"{strAppSet} が未設定です");
 				return;
 			}
-			if (!Directory.Exists(text))
+			if (!Directory.Exists(strOutPath))
 			{
-				Directory.CreateDirectory(text);
+				Directory.CreateDirectory(strOutPath);
 			}
 			object missing = Missing.Value;
-			object Value = false;
+			object oNewTemplate = false;
 			try
 			{
 				Microsoft.Office.Interop.Word.Application application = null;
 				_Document doc = null;
 				application = (Microsoft.Office.Interop.Word.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("000209FF-0000-0000-C000-000000000046")));
 				application.Visible = false;
-				doc = application.Documents.Add(ref obj, ref Value, ref missing, ref missing);
+				doc = application.Documents.Add(ref oTemplate, ref oNewTemplate, ref missing, ref missing);
 				doc.ActiveWindow.DisplayRulers = false;
                 SearchReplace(ref doc, bBlankPrint, "★★", "★★");
 				doc.Saved = true;
 				application.Visible = true;
-				WordToPDF(ref doc, obj, strAppSet);
+				WordToPDF(ref doc, oTemplate, strAppSet);
 				Win32Api.SetActiveWindow(Win32Api.FindWindow("OpusApp", null), true);
 			}
 			catch (Exception ex)

@@ -180,10 +180,10 @@ namespace OfficeWorker
 			}
 			if (value != null)
 			{
-				string[] array = ((string)value).Split(',');
-				if (array.Length > 1)
+				string[] strDevice = ((string)value).Split(',');
+				if (strDevice.Length > 1)
 				{
-					result = strPName + " on " + array[1];
+					result = strPName + " on " + strDevice[1];
 				}
 			}
 			return result;
