@@ -186,11 +186,7 @@ namespace OfficeWorker
 
 		public void RangeReplace2(ref Microsoft.Office.Interop.Excel.Range range, string strName, string strText)
 		{
-			object Value = "";
-			object Value2 = "";
-            Value = strName;
-			Value2 = strText;
-			_excelControl.SearchReplace(ref range, Value, Value2);
+			_excelControl.SearchReplace(ref range, strName, strText);
 		}
 
 		public void SearchReplace(ref _Document oWord, bool bBlank, string strHed = "", string strFut = "")
@@ -299,23 +295,22 @@ namespace OfficeWorker
 
 		private string CalBirthDay(string strbirthDay, bool fType)
 		{
-			string text = strbirthDay;
-            if (text == string.Empty)
+            if (strbirthDay == string.Empty)
             {
 				return string.Empty;
             }
-			DateTime dateTime = DateTime.Parse(text);
+			DateTime dateTime = DateTime.Parse(strbirthDay);
 			DateTime today = DateTime.Today;
-			int num = today.Year - dateTime.Year;
-			if (dateTime > today.AddYears(-num))
+			int nAge = today.Year - dateTime.Year;
+			if (dateTime > today.AddYears(-nAge))
 			{
-				num--;
+				nAge--;
 			}
 			if (fType)
 			{
-				return string.Format("{0}歳", num);
+				return string.Format("{0}歳", nAge);
 			}
-			return num.ToString();
+			return nAge.ToString();
 		}
 
 		public string ToHiragan(string strKana)
