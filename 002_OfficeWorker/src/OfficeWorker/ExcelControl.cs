@@ -223,7 +223,7 @@ namespace OfficeWorker {
         } //while
       } catch (Exception ex) {
         errinfo.WarningLog(_printInfo.Owner, ex, System.Reflection.MethodBase.GetCurrentMethod().Name);
-        errinfo.MsgShow((System.Windows.Forms.Form)_printInfo.Owner, ex);
+        errinfo.MsgShow(_printInfo.Owner, ex);
         return false;
       }
       return true;
@@ -244,12 +244,12 @@ namespace OfficeWorker {
 
       pty.strOptions = String.Format("{0}\\{1}.jpg" , pty.strOptions , strParam);
 
-      Type tp = Tool.LoadClass((System.Windows.Forms.Form)pty.fOwner , "UseVB.dll" , "UseVB.MainTabApp");
+      Type tp = Tool.LoadClass(pty.fOwner , "UseVB.dll" , "UseVB.MainTabApp");
 
       if(tp == null) {
         string strError1 = String.Format("クラスの読み込みに失敗しました。 CreateBarcode");
         errinfo.WarningLog(this , strError1, System.Reflection.MethodBase.GetCurrentMethod().Name);
-        errinfo.MsgShow((System.Windows.Forms.Form)pty.fOwner , strError1);
+        errinfo.MsgShow(pty.fOwner , strError1);
 
         return string.Empty;
       }
@@ -262,7 +262,7 @@ namespace OfficeWorker {
       if(minfo == null) {
         string strError1 = String.Format("メソッドの読み込みに失敗しました。 CreateBarcode");
         errinfo.WarningLog(this , strError1, System.Reflection.MethodBase.GetCurrentMethod().Name);
-        errinfo.MsgShow((System.Windows.Forms.Form)pty.fOwner , strError1);
+        errinfo.MsgShow(pty.fOwner , strError1);
 
         return string.Empty;
       }
