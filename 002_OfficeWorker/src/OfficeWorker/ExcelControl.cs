@@ -274,12 +274,12 @@ namespace OfficeWorker {
     public void ProtectSheet(Microsoft.Office.Interop.Excel._Worksheet objSheet , Boolean bProtect) {
 
       if (bProtect == true) {
-        object strPassword = false;
+        object oNoProtect = false;
 
         objSheet.Protect(System.Reflection.Missing.Value ,
-                           strPassword ,//DrawingObjects
+                           oNoProtect ,//DrawingObjects
                            System.Reflection.Missing.Value ,
-                           strPassword ,//Scenarios      
+                           oNoProtect ,//Scenarios      
                            System.Reflection.Missing.Value ,
                            System.Reflection.Missing.Value ,
                            System.Reflection.Missing.Value ,
