@@ -22,7 +22,7 @@ namespace OfficeWorker
             infopath,
             pp
         }
-        private enApp strAPL;
+        private enApp eAPL;
         private string[] strParam = null;
 
         private System.IO.FileSystemWatcher fileSystemWatcher1 = null;
@@ -72,7 +72,7 @@ namespace OfficeWorker
             }
             if (cmds.Length < 3 )
             {
-                strAPL = enApp.excel;
+                eAPL = enApp.excel;
                 ExcelWorker();
                 ShowInTaskbar = true;
                 OfficeWorker_show(100);
@@ -93,8 +93,8 @@ namespace OfficeWorker
                     return;
                 }
             }
-            strAPL = IsExtension(strFile);
-            switch (strAPL)
+            eAPL = IsExtension(strFile);
+            switch (eAPL)
             {
                 case enApp.excel:               // Excel
                 case enApp.word:        // Word
@@ -529,7 +529,7 @@ namespace OfficeWorker
                 Close();
                 return;
             }
-            switch (strAPL)
+            switch (eAPL)
             {
                 case enApp.word:
                     WordWorker();
@@ -584,7 +584,7 @@ namespace OfficeWorker
 
         private void OfficeWorker_FormClosing(object sender, FormClosingEventArgs e)
         {
-            switch (strAPL)
+            switch (eAPL)
             {
                 case enApp.word:
                     WordWorkerClose();
@@ -642,7 +642,7 @@ namespace OfficeWorker
                 {
                     listBox1.Items.Add("bExit:" + bExit.ToString());
                     timer2.Stop();
-                    switch (strAPL)
+                    switch (eAPL)
                     {
                         case enApp.word:
                             WordWorkerClose();
@@ -669,7 +669,7 @@ namespace OfficeWorker
                     Close();
                     return;
                 }
-                switch (strAPL)
+                switch (eAPL)
                 {
                     case enApp.excel:
                         IsExcelClose();
