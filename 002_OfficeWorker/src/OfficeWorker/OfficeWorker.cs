@@ -705,7 +705,7 @@ namespace OfficeWorker
                 {
                     myWord.Quit();
                 }
-                hOfficeWnd = (IntPtr)0;
+                hOfficeWnd = IntPtr.Zero;
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
                 GC.Collect();
@@ -760,7 +760,7 @@ namespace OfficeWorker
                     myExcel.Quit();
                     Marshal.ReleaseComObject(myExcel);
                     myExcel = null;
-                    hOfficeWnd = (IntPtr)0;
+                    hOfficeWnd = IntPtr.Zero;
                 }
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
@@ -851,7 +851,7 @@ namespace OfficeWorker
         Microsoft.Office.Interop.Excel.Application myExcel = null;
         Microsoft.Office.Interop.Word._Document myWordDoc = null;
         Microsoft.Office.Interop.Word.Application myWord = null;
-        IntPtr hOfficeWnd = (IntPtr)0;
+        IntPtr hOfficeWnd = IntPtr.Zero;
         bool bWbDeactivate = false;
         bool bWbClose = false;
         bool bExit = false;
