@@ -183,9 +183,6 @@ namespace OfficeWorker
 
                     using (var reader = new iTextSharp.text.pdf.PdfReader(pdffile))
                     {
-                        // 入力ファイル名
-                        string strFileInName = Path.GetFileName(pdffile);
-
                         // 出力ファイル名
                         string strFileInNamenonext = Path.GetFileNameWithoutExtension(pdffile);
 
@@ -284,9 +281,6 @@ namespace OfficeWorker
 
                     PdfReader reader = new PdfReader(pdffile);
 
-
-                    // 入力ファイル名
-                    string strFileInName = Path.GetFileName(pdffile);
 
                     // 出力ファイル名
                     string strFileInNamenonext = Path.GetFileNameWithoutExtension(pdffile);

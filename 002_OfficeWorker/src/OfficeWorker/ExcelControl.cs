@@ -108,9 +108,6 @@ namespace OfficeWorker {
             #endregion
           }
 
-          int iColumn = oFoundRange.Column;
-          int iRow = oFoundRange.Row;
-
           string strFindText = oFoundRange.get_Value(Missing).ToString();
           if (strTemp.ToString() == strFindText) {
 

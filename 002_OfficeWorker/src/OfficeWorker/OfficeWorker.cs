@@ -293,8 +293,6 @@ namespace OfficeWorker
             SysKobo.Stdlib.errinfo.WarningLog(
                 this, string.Format("Event_Excel_WorkbookBeforeSave {0}, {1}, {2}, {3}", hOfficeWnd, Wb.Name, SaveAsUI, Cancel),
                 System.Reflection.MethodInfo.GetCurrentMethod().Name);
-
-            var myApp = Wb.Application;
         }
         private void Excel_WorkbookOpen(Microsoft.Office.Interop.Excel.Workbook Wb)
         {
@@ -387,7 +385,6 @@ namespace OfficeWorker
                 this, string.Format("Event_Excel_WorkbookBeforeSave {0}, {1}, {2}", hOfficeWnd, Wb.Name, Success),
                 System.Reflection.MethodInfo.GetCurrentMethod().Name);
 
-            var myApp = Wb.Application;
             bSave = true;
         }
         private void Excel_WorkbookBeforeClose(Microsoft.Office.Interop.Excel.Workbook Wb, ref bool Cancel)
