@@ -22,7 +22,7 @@ namespace OfficeWorker
             infopath,
             pp
         }
-        private enApp strAPL;
+        private enApp eAPL;
         private string[] strParam = null;
 
         private System.IO.FileSystemWatcher fileSystemWatcher1 = null;
@@ -72,7 +72,7 @@ namespace OfficeWorker
             }
             if (cmds.Length < 3 )
             {
-                strAPL = enApp.excel;
+                eAPL = enApp.excel;
                 ExcelWorker();
                 ShowInTaskbar = true;
                 OfficeWorker_show(100);
@@ -93,8 +93,8 @@ namespace OfficeWorker
                     return;
                 }
             }
-            strAPL = IsExtension(strFile);
-            switch (strAPL)
+            eAPL = IsExtension(strFile);
+            switch (eAPL)
             {
                 case enApp.excel:               // Excel
                 case enApp.word:        // Word
@@ -293,8 +293,6 @@ namespace OfficeWorker
             SysKobo.Stdlib.errinfo.WarningLog(
                 this, string.Format("Event_Excel_WorkbookBeforeSave {0}, {1}, {2}, {3}", hOfficeWnd, Wb.Name, SaveAsUI, Cancel),
                 System.Reflection.MethodInfo.GetCurrentMethod().Name);
-
-            var myApp = Wb.Application;
         }
         private void Excel_WorkbookOpen(Microsoft.Office.Interop.Excel.Workbook Wb)
         {
@@ -387,7 +385,6 @@ namespace OfficeWorker
                 this, string.Format("Event_Excel_WorkbookBeforeSave {0}, {1}, {2}", hOfficeWnd, Wb.Name, Success),
                 System.Reflection.MethodInfo.GetCurrentMethod().Name);
 
-            var myApp = Wb.Application;
             bSave = true;
         }
         private void Excel_WorkbookBeforeClose(Microsoft.Office.Interop.Excel.Workbook Wb, ref bool Cancel)
@@ -529,7 +526,7 @@ namespace OfficeWorker
                 Close();
                 return;
             }
-            switch (strAPL)
+            switch (eAPL)
             {
                 case enApp.word:
                     WordWorker();
@@ -584,7 +581,7 @@ namespace OfficeWorker
 
         private void OfficeWorker_FormClosing(object sender, FormClosingEventArgs e)
         {
-            switch (strAPL)
+            switch (eAPL)
             {
                 case enApp.word:
                     WordWorkerClose();
@@ -642,7 +639,7 @@ namespace OfficeWorker
                 {
                     listBox1.Items.Add("bExit:" + bExit.ToString());
                     timer2.Stop();
-                    switch (strAPL)
+                    switch (eAPL)
                     {
                         case enApp.word:
                             WordWorkerClose();
@@ -669,7 +666,7 @@ namespace OfficeWorker
                     Close();
                     return;
                 }
-                switch (strAPL)
+                switch (eAPL)
                 {
                     case enApp.excel:
                         IsExcelClose();
@@ -705,7 +702,7 @@ namespace OfficeWorker
                 {
                     myWord.Quit();
                 }
-                hOfficeWnd = (IntPtr)0;
+                hOfficeWnd = IntPtr.Zero;
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
                 GC.Collect();
@@ -760,7 +757,7 @@ namespace OfficeWorker
                     myExcel.Quit();
                     Marshal.ReleaseComObject(myExcel);
                     myExcel = null;
-                    hOfficeWnd = (IntPtr)0;
+                    hOfficeWnd = IntPtr.Zero;
                 }
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
@@ -851,7 +848,7 @@ namespace OfficeWorker
         Microsoft.Office.Interop.Excel.Application myExcel = null;
         Microsoft.Office.Interop.Word._Document myWordDoc = null;
         Microsoft.Office.Interop.Word.Application myWord = null;
-        IntPtr hOfficeWnd = (IntPtr)0;
+        IntPtr hOfficeWnd = IntPtr.Zero;
         bool bWbDeactivate = false;
         bool bWbClose = false;
         bool bExit = false;
