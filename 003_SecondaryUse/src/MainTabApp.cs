@@ -65,8 +65,7 @@ namespace SecondaryUse
 
                             var wAction = string.Format(dRow["pparam"].ToString(), dRow["ACTION"].ToString(),
                                 Public.ps_user_id, Public.ps_department, Public.ps_patientno);
-                            var wArgs = wAction; wArgs = wAction;
-                            wsh.InvokeMember("Arguments", BindingFlags.SetProperty, null, wWork, new object[] {wArgs });
+                            wsh.InvokeMember("Arguments", BindingFlags.SetProperty, null, wWork, new object[] {wAction });
                             wsh.InvokeMember("IconLocation", BindingFlags.SetProperty, null, wWork, new object[] { Tool.PathReplace(dRow["iconpath"].ToString()) });
                             wsh.InvokeMember("Save", BindingFlags.InvokeMethod, null, wWork, null);
                             Marshal.FinalReleaseComObject(wWork);
@@ -450,9 +449,9 @@ namespace SecondaryUse
             var strSQL = mp.strOptions.Split('^');
             var strKey = new string[strSQL.Length - 3];
             System.Console.WriteLine("★DataInquiry " + mp.strOptions);
-            for (int i0 = 3; i0 < strSQL.Length; i0++)
+            for (int i = 3; i < strSQL.Length; i++)
             {
-                strKey[i0 - 3] = strSQL[i0];
+                strKey[i - 3] = strSQL[i];
             }
             var appTitle = Tool.IsString(strSQL[2], mp.strTitle);
 
@@ -472,21 +471,19 @@ namespace SecondaryUse
             {
                 //カスタマイズ用データビュー(formView3)
                 var dbaccess = new UseDBAccess.DBAccess(mp.fOwner, wBROWER, wTARGET);
-                var GetDSet = dbaccess.GetTargetDataParam2(mp.fOwner, Tool.atoi(strSQL[1]), strKey);
+                var dSet = dbaccess.GetTargetDataParam2(mp.fOwner, Tool.atoi(strSQL[1]), strKey);
                 if (dbaccess.pDBAError == true)
                 {//エラー
                     errinfo.MsgShow(mp.fOwner, dbaccess.pDBErrorMsg);
                     return;
                 }
                 //データセットの行数が0の場合
-                if (GetDSet.Tables[0].Rows.Count < 1)
+                if (dSet.Tables[0].Rows.Count < 1)
                 {
-                    var infoStr = appTitle + "  データはありません。";
-                    mp.fOwner.MessageInfo(infoStr);
+                    mp.fOwner.MessageInfo(appTitle + "  データはありません。");
                     return;
                 }
                 var sqlStr = dbaccess.wBrowserSQLData2(mp.fOwner, Tool.atoi(strSQL[1]), strKey);
-                var hideCols = dbaccess.hidecolumes;
                 var newForm = new UseDBAccess.USuccession.Succession03();
                 newForm.form_Init(mp.fOwner.iniFile.iniFileName);
                 newForm.SetOwner(mp.fOwner, mp.tabCon);
@@ -495,7 +492,7 @@ namespace SecondaryUse
                                 dbsvex.SetDBParam(this, "orcl_okitlhr"),
                                 dbsvex.SetDBParam(this, "errorlog"));
                 newForm.SetReplaceParams(Public.ps_user_id, Public.ps_user_pass, Public.ps_department, Public.ps_professioncode, Public.ps_patientno);
-                newForm.DTable = GetDSet.Tables[0];
+                newForm.DTable = dSet.Tables[0];
                 newForm.SQL = sqlStr;
                 newForm.strInportTableName = string.Empty;
                 //HTMLレポートファイル名
@@ -505,7 +502,7 @@ namespace SecondaryUse
                                 
                 newForm.dataGridView1.Tag = newForm.Text;
                 newForm.strAppName = appTitle;
-                newForm.HideColumes = hideCols;
+                newForm.HideColumes = dbaccess.hidecolumes;
                 newForm.BaseTSSL = mp.toolLabe;
                 if (mp.tabCon == null || mp.inform < 1)
                 {
@@ -552,8 +549,7 @@ namespace SecondaryUse
             newForm.Show();
             mp.strTitle = actionMethod[0];
             mp.nImageNo = Tool.atoi(actionMethod[1]);
-            var NewPage = mp.CreateTabPage(newForm);
-            return NewPage;
+            return mp.CreateTabPage(newForm);
         }
         // Event Log TabPageメニュー
         public TabPage EventLogForm_Load(MenuParam mp)
@@ -822,8 +818,7 @@ namespace SecondaryUse
                 f.InitURL = f.GetInitUrl(f.dTable);
                 f.InitFolderD = string.Empty;
                 f.InitFolderH = string.Empty;
-                var strMsg = "駅データのインポートを行います" + Environment.NewLine;
-                f.strMsg = strMsg; 
+                f.strMsg = "駅データのインポートを行います" + Environment.NewLine;
 
                 f.Text = mp.strTitle;
                 mp.ShowDialog(f);
@@ -840,8 +835,7 @@ namespace SecondaryUse
                 f.InitURL = f.GetInitUrl(f.dTable);
                 f.InitFolderD = string.Empty;
                 f.InitFolderH = string.Empty;
-                var strMsg = "サンプルデータのインポートを行います" + Environment.NewLine;
-                f.strMsg = strMsg;
+                f.strMsg = "サンプルデータのインポートを行います" + Environment.NewLine;
                 f.Text = mp.strTitle;
                 mp.ShowDialog(f);
             }
@@ -932,13 +926,13 @@ namespace SecondaryUse
         #region 出勤状態
         public void information_kanjyaid_Load(MenuParam mp)
         {
-            bool b1 = false;
+            bool bStaff = false;
             using (var f = new SecondaryUse.Login())
             {
                 f.GetUserTermParam(mp.fOwner, false);
-                b1 = f.IsComStaff(mp.fOwner, 0);
+                bStaff = f.IsComStaff(mp.fOwner, 0);
             }
-            if (b1 == false)
+            if (bStaff == false)
             { return; }
             //出勤状態の略号をオプションから取得パラメータが無ければ、エラー
             if (string.IsNullOrEmpty(mp.strOptions))
@@ -947,14 +941,13 @@ namespace SecondaryUse
                 return;
             }
 
-            var arrcmd = mp.strOptions;
             var strTitle = Tool.IsString(mp.strParam, mp.strTitle);
             using (var frm = new UseApp.information.InfoForm2())
             {
                 frm.form_Init(mp.fOwner.iniFile.iniFileName);
                 frm.SetOwner(mp.fOwner, null);
                 frm.Text = strTitle;
-                frm.sid = arrcmd;
+                frm.sid = mp.strOptions;
                 mp.ShowDialog(frm);
             }
         }
@@ -962,13 +955,13 @@ namespace SecondaryUse
         //予約ノート
         public void YoyakuNote_Load(MenuParam mp)
         {
-            bool b1 = false;
+            bool bStaff = false;
             using (var f = new SecondaryUse.Login())
             {
                 f.GetUserTermParam(mp.fOwner, false);
-                b1 = f.IsComStaff(mp.fOwner, 0);
+                bStaff = f.IsComStaff(mp.fOwner, 0);
             }
-            if (b1 == false)
+            if (bStaff == false)
             { return; }
             using (var frm = new UseApp.Yoyaku.YForm1())
             {
