@@ -18,19 +18,19 @@ namespace SecondaryUse {
             if( DesignMode ) return;
             statusStrip1.BackColor = BackColor;
         }
-        int bFelicaLogin;
+        int nFelicaLogin;
         string[] strLoginText;
 
         private void FeliCa_Load( object sender, EventArgs e ) {
             if( DesignMode ) return;
             GetFeliCaToUID( false );
-            if( bFelicaLogin > 0 ) {
+            if( nFelicaLogin > 0 ) {
                 backgroundWorker1.RunWorkerAsync();
             }
         }
 
         public bool GetFeliCaToUID( bool bLogin ) {
-            var a = new string[2];
+            var stSql = new string[2];
 
             errinfo.Clear();
             try {
@@ -39,18 +39,18 @@ namespace SecondaryUse {
                     return false;
                 }
                 if ( bLogin ) {
-                    a[0] = string.Format( " select * from DBB_PARAM{0} where PKEY = 'account3' ", dbsvex.GetDBKbn() );
-                    DataSet dsfill = sv.fill( a );
+                    stSql[0] = string.Format( " select * from DBB_PARAM{0} where PKEY = 'account3' ", dbsvex.GetDBKbn() );
+                    DataSet dsfill = sv.fill( stSql );
                     if ( dbsvex.IsServiceError( sv ) ) {
                         return false;
                     }
                     if( dsfill.Tables[0].Rows.Count < 1 ) {
                         return false;
                     }
-                    a[0] = dsfill.Tables[0].Rows[0]["VALUE2"].ToString();
-                    a[0] = a[0].Replace( "@@ID@@", ( Sta.strFeliCaID ?? string.Empty ).Replace( "'", "''" ) );
-                    a[0] = a[0].Replace( "@@PASS@@", ( Sta.strFeliCaKey ?? string.Empty ).Replace( "'", "''" ) );
-                    dsfill = sv.fill( a );
+                    stSql[0] = dsfill.Tables[0].Rows[0]["VALUE2"].ToString();
+                    stSql[0] = stSql[0].Replace( "@@ID@@", ( Sta.strFeliCaID ?? string.Empty ).Replace( "'", "''" ) );
+                    stSql[0] = stSql[0].Replace( "@@PASS@@", ( Sta.strFeliCaKey ?? string.Empty ).Replace( "'", "''" ) );
+                    dsfill = sv.fill( stSql );
                     if ( dbsvex.IsServiceError( sv ) ) {
                         return false;
                     }
@@ -58,15 +58,15 @@ namespace SecondaryUse {
                         return false;
                     }
                     DataRow mdr = dsfill.Tables[0].Rows[0];
-                    if( bFelicaLogin == 1 ) {
+                    if( nFelicaLogin == 1 ) {
                         Public.ps_user_id = mdr["STAFFCODE"].ToString();
                         Public.ps_user_pass = mdr["PASSWORD"].ToString();
                     } else {
                         backgroundWorker1.CancelAsync();
                     }
                 } else {
-                    a[0] = string.Format( " select * from DBB_PARAM{0} where PKEY = 'Felica' ", dbsvex.GetDBKbn() );
-                    DataSet dsfill = sv.fill( a );
+                    stSql[0] = string.Format( " select * from DBB_PARAM{0} where PKEY = 'Felica' ", dbsvex.GetDBKbn() );
+                    DataSet dsfill = sv.fill( stSql );
                     if ( dbsvex.IsServiceError( sv ) ) {
                         return false;
                     }
@@ -74,8 +74,8 @@ namespace SecondaryUse {
                         return false;
                     }
                     DataRow ddr = dsfill.Tables[0].Rows[0];
-                    bFelicaLogin = Tool.atoi( ddr["VALUE1"].ToString() );
-                    if (0 < bFelicaLogin && bFelicaLogin < 3) {
+                    nFelicaLogin = Tool.atoi( ddr["VALUE1"].ToString() );
+                    if (0 < nFelicaLogin && nFelicaLogin < 3) {
                         textBox1.Visible = false;
                         textBox2.Visible = false;
                         btnDataPunch.Visible = false;
@@ -98,25 +98,23 @@ namespace SecondaryUse {
         bool FeliCaPolling1(int nIndex) {
             var api = new string[] { @"\Contents\FeliCa\suica.exe", @"\Contents\FeliCa\edy.exe", @"\Contents\FeliCa\nanaco.exe" };
             var felica = new string[] { @"suica", @"edy", @"nanaco" };
-            string strapp1 = string.Empty;
-
-            strapp1 = Tool.GetAppPath() + api[nIndex];
-            if( !File.Exists( strapp1 ) ) {
+            string strExe = Tool.GetAppPath() + api[nIndex];
+            if( !File.Exists( strExe ) ) {
                 return false;
             }
 
-            string strApp = FeliCaPolling( strapp1 );
+            string strApp = FeliCaPolling( strExe );
             if( strApp != string.Empty ) {
                 System.Console.WriteLine( strApp );
                 strApp = strApp.Split( '\r', '\n' )[0];
-                var a = strApp.Split( ' ' );
-                if( 2 < a.Length ) {
+                var fields = strApp.Split( ' ' );
+                if( 2 < fields.Length ) {
                     Sta.strFeliCaKey = felica[nIndex];
-                    Sta.strFeliCaID = a[2];
+                    Sta.strFeliCaID = fields[2];
                     return true;
-                } else if( 1 < a.Length ) {
+                } else if( 1 < fields.Length ) {
                     Sta.strFeliCaKey = felica[nIndex];
-                    Sta.strFeliCaID = a[1];
+                    Sta.strFeliCaID = fields[1];
                     return true;
                 } else {
                     Application.DoEvents();
@@ -127,24 +125,22 @@ namespace SecondaryUse {
 
         bool FeliCaPolling2(int nIndex) {
             var api = new string[] { @"\Contents\FeliCa\SFCPeep.exe" };
-            string strapp1 = string.Empty;
-
-            strapp1 = Tool.GetAppPath() + api[0];
-            if( !File.Exists( strapp1 ) ) {
+            string strExe = Tool.GetAppPath() + api[0];
+            if( !File.Exists( strExe ) ) {
                 return false;
             }
 
-            string strApp = FeliCaPolling( strapp1, "-i" );
+            string strApp = FeliCaPolling( strExe, "-i" );
             if( strApp != string.Empty ) {
                 strApp = strApp.Split( '\r', '\n' )[0];
-                var a = strApp.Split( ':' );
-                if( 1 < a.Length ) {
-                    if( a[0] == "ERR" ) {
+                var fields = strApp.Split( ':' );
+                if( 1 < fields.Length ) {
+                    if( fields[0] == "ERR" ) {
                         return false;
                     }
                     System.Console.WriteLine( strApp );
-                    Sta.strFeliCaKey = a[1];
-                    Sta.strFeliCaID = a[1];
+                    Sta.strFeliCaKey = fields[1];
+                    Sta.strFeliCaID = fields[1];
                     return true;
                 } else {
                     Application.DoEvents();
@@ -258,7 +254,7 @@ namespace SecondaryUse {
                     if( iniFile.GetIniBool( Name, "strIniUser", true ) ) {
                         Sta.strIniUser = Public.ps_user_id;
                     }
-                    if( bFelicaLogin < 3 ) {
+                    if( nFelicaLogin < 3 ) {
                         if( Public.ps_user_id != string.Empty ) {
                             using ( Login dlg = new Login() ) {
                                 dlg.GetUserTermParam( this, false );
@@ -281,7 +277,7 @@ namespace SecondaryUse {
 
         private void backgroundWorker1_RunWorkerCompleted( object sender, RunWorkerCompletedEventArgs e ) {
             if( e.Cancelled ) return;
-            if (bFelicaLogin != 2) {
+            if (nFelicaLogin != 2) {
                 Close();
                 return;
             }
