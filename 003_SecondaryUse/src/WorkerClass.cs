@@ -33,41 +33,41 @@ namespace SecondaryUse
 		}
 		public void Worker()
 		{
-			string[] sm = new string[2];
+			string[] stSql = new string[2];
 			brun = true;
 			errMsg = string.Empty;
 			try
 			{
 				UseDBAccess.PrinterInfo printerInfo = new UseDBAccess.PrinterInfo();
 				dSet = printerInfo.GetPrinterInfoList();
-				using (websqlcmd websqlcmd = dbsvex.SetDataServer(this, "orcl_rentanex", ""))
+				using (websqlcmd wSrv = dbsvex.SetDataServer(this, "orcl_rentanex", ""))
 				{
-					if (!dbsvex.IsServiceError(websqlcmd))
+					if (!dbsvex.IsServiceError(wSrv))
 					{
-						sm[0] = "delete from T_PRINTERINFO where TERMNAME = '" + SqlEscape(Dns.GetHostName()) + "'";
-						websqlcmd.ExecuteNonQuery(sm);
-						if (!dbsvex.IsServiceError(websqlcmd))
+						stSql[0] = "delete from T_PRINTERINFO where TERMNAME = '" + SqlEscape(Dns.GetHostName()) + "'";
+						wSrv.ExecuteNonQuery(stSql);
+						if (!dbsvex.IsServiceError(wSrv))
 						{
 							foreach (DataRow row in dSet.Tables[0].Rows)
 							{
-								sm[0] = "insert INTO T_PRINTERINFO (TERMNAME,TERMIP,PNAME,SOURCENAME,PAPERNAME,LANDSCAPE,CJOBS,";
-								sm[0] += "SERVERNAME,PORTNAME,DUPLEX,DRIVERNAME,DEFPRINT,printeripaddress,STATUS) VALUES (";
-								sm[0] += "'" + SqlEscape(Dns.GetHostName()) + "',";
-								sm[0] += "'" + SqlEscape(websqlcmd.IPAddress) + "',";
-								sm[0] += "'" + SqlEscape(row["プリンタ名称"].ToString()) + "',";
-								sm[0] += "'" + SqlEscape(row["用紙トレイ"].ToString()) + "',";
-								sm[0] += "'" + SqlEscape(row["用紙サイズ"].ToString()) + "',";
-								sm[0] += "'" + SqlEscape(row["原稿の向き"].ToString()) + "',";
-								sm[0] += "'" + SqlEscape(row["ドキュメント"].ToString()) + "',";
-								sm[0] += "'" + SqlEscape(row["共有"].ToString()) + "',";
-								sm[0] += "'" + SqlEscape(row["ポート"].ToString()) + "',";
-								sm[0] += "'" + SqlEscape(row["両面"].ToString()) + "',";
-								sm[0] += "'" + SqlEscape(row["モデル"].ToString()) + "',";
-								sm[0] += "'" + SqlEscape(row["通常使うプリンタ"].ToString()) + "',";
-								sm[0] += "'" + SqlEscape(row["printeripaddress"].ToString()) + "',";
-								sm[0] += "'" + SqlEscape(row["状態"].ToString()) + "')";
-								websqlcmd.ExecuteNonQuery(sm);
-								if (dbsvex.IsServiceError(websqlcmd))
+								stSql[0] = "insert INTO T_PRINTERINFO (TERMNAME,TERMIP,PNAME,SOURCENAME,PAPERNAME,LANDSCAPE,CJOBS,";
+								stSql[0] += "SERVERNAME,PORTNAME,DUPLEX,DRIVERNAME,DEFPRINT,printeripaddress,STATUS) VALUES (";
+								stSql[0] += "'" + SqlEscape(Dns.GetHostName()) + "',";
+								stSql[0] += "'" + SqlEscape(wSrv.IPAddress) + "',";
+								stSql[0] += "'" + SqlEscape(row["プリンタ名称"].ToString()) + "',";
+								stSql[0] += "'" + SqlEscape(row["用紙トレイ"].ToString()) + "',";
+								stSql[0] += "'" + SqlEscape(row["用紙サイズ"].ToString()) + "',";
+								stSql[0] += "'" + SqlEscape(row["原稿の向き"].ToString()) + "',";
+								stSql[0] += "'" + SqlEscape(row["ドキュメント"].ToString()) + "',";
+								stSql[0] += "'" + SqlEscape(row["共有"].ToString()) + "',";
+								stSql[0] += "'" + SqlEscape(row["ポート"].ToString()) + "',";
+								stSql[0] += "'" + SqlEscape(row["両面"].ToString()) + "',";
+								stSql[0] += "'" + SqlEscape(row["モデル"].ToString()) + "',";
+								stSql[0] += "'" + SqlEscape(row["通常使うプリンタ"].ToString()) + "',";
+								stSql[0] += "'" + SqlEscape(row["printeripaddress"].ToString()) + "',";
+								stSql[0] += "'" + SqlEscape(row["状態"].ToString()) + "')";
+								wSrv.ExecuteNonQuery(stSql);
+								if (dbsvex.IsServiceError(wSrv))
 								{
 									break;
 								}
