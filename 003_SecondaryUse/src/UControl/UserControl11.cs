@@ -88,8 +88,7 @@ namespace SecondaryUse.UControl
 
         public string GetDSOFramerFile()
         {
-            string strf = System.IO.Path.Combine(SysKobo.Stdlib.Tool.GetAppPath(), this.gExeName.TrimStart('\\'));
-            return strf;
+            return System.IO.Path.Combine(SysKobo.Stdlib.Tool.GetAppPath(), this.gExeName.TrimStart('\\'));
         }
 
         private Process pDsoFramer = null;
@@ -139,12 +138,12 @@ namespace SecondaryUse.UControl
 
                     processStartInfo.UseShellExecute = false;
                     pDsoFramer = Process.Start(processStartInfo);
-                    string str1 = string.Format("{0} : {1}", this.gProcessName, processStartInfo.FileName);
-                    string str2 = string.Format("{0} : {1}", this.gProcessName, processStartInfo.Arguments);
-                    Console.WriteLine(str1);
-                    Console.WriteLine(str2);
-                    errinfo.WarningLog(this, str1, MethodBase.GetCurrentMethod().Name);
-                    errinfo.WarningLog(this, str2, MethodBase.GetCurrentMethod().Name);
+                    string strFileLog = string.Format("{0} : {1}", this.gProcessName, processStartInfo.FileName);
+                    string strArgLog = string.Format("{0} : {1}", this.gProcessName, processStartInfo.Arguments);
+                    Console.WriteLine(strFileLog);
+                    Console.WriteLine(strArgLog);
+                    errinfo.WarningLog(this, strFileLog, MethodBase.GetCurrentMethod().Name);
+                    errinfo.WarningLog(this, strArgLog, MethodBase.GetCurrentMethod().Name);
 
                     pDsoFramer.WaitForInputIdle(); 
                     lProcess.Add(pDsoFramer);
@@ -539,8 +538,7 @@ namespace SecondaryUse.UControl
         private void webBrowser1_Navigated(object sender, WebBrowserNavigatedEventArgs e)
         {
             Console.WriteLine(e.Url.AbsolutePath);
-            bool a = e.Url.IsFile;
-            Console.WriteLine(a.ToString());
+            Console.WriteLine(e.Url.IsFile.ToString());
             errinfo.WarningLog(this, e.Url.AbsolutePath, MethodBase.GetCurrentMethod().Name);
             errinfo.WarningLog(this, e.Url.IsFile.ToString(), MethodBase.GetCurrentMethod().Name);
         }
@@ -687,14 +685,14 @@ namespace SecondaryUse.UControl
                 {
                     sSQL[0] = GetNextIndex("SID", "t_filedata");
                 }
-                string sMax1 = wSrv.ExecuteScalar(sSQL[0]);
-                if (sMax1 == string.Empty)
+                string sNextSid = wSrv.ExecuteScalar(sSQL[0]);
+                if (sNextSid == string.Empty)
                 {
-                    sMax1 = "1";
+                    sNextSid = "1";
                 }
 
                 sSQL[0] = "insert into t_filedata(sid, title, ext, user_id, folder, txt, databuf ) values (";
-                sSQL[0] += "'" + sMax1 + "',";
+                sSQL[0] += "'" + sNextSid + "',";
                 sSQL[0] += "'" + SqlText(stitle) + "',";
                 sSQL[0] += "'" + SqlText(sext) + "',";
                 sSQL[0] += "'" + suid + "',";
