@@ -146,17 +146,17 @@ namespace SecondaryUse.UControl
             {
                 bt.Click -= button3_Click;
                 char[] sp = { delimiter };
-                string[] titlee = dr["menutitle"].ToString().Split( sp );
+                string[] titles = dr["menutitle"].ToString().Split( sp );
 
                 ContextMenuStrip MilalioReportContextMenuStrip = null;
                 MilalioReportContextMenuStrip = new ContextMenuStrip();
                 MilalioReportContextMenuStrip.Name = "MilalioReportMenuStrip" + dr["sid"].ToString();
                 MilalioReportContextMenuStrip.AutoSize = true;
 
-                for ( int i = 0; i < titlee.Length; ++i )
+                for ( int i = 0; i < titles.Length; ++i )
                 {
-                    ToolStripMenuItem tsmi = new ToolStripMenuItem( titlee[i] );
-                    tsmi.Name = titlee[i];
+                    ToolStripMenuItem tsmi = new ToolStripMenuItem( titles[i] );
+                    tsmi.Name = titles[i];
                     tsmi.Tag = dr["sid"].ToString() + delimiter + i;
                     tsmi.Visible = true;
                     //ユーザーがメニューアイテムをクリックしたときに
@@ -193,7 +193,7 @@ namespace SecondaryUse.UControl
                 Type.EmptyTypes,
                 null );
 
-            object user = ci.Invoke( new object[] { } );
+            object instance = ci.Invoke( new object[] { } );
             MethodInfo method = t.GetMethod( lp.strMethod[nIndex] );
 
             if ( method == null )
@@ -206,10 +206,10 @@ namespace SecondaryUse.UControl
                 lp.strTitle, lp.strParam, lp.strOptions, this.toolLabel, 0, false );
             param.bHideOwner = lp.bHideMain;
             param.nImageNo = lp.nImageNo;
-            object arg = method.Invoke( user, new object[] { param } );
-            if ( arg != null )
+            object page = method.Invoke( instance, new object[] { param } );
+            if ( page != null )
             {
-                UseDBAccess.Sta.MainFormTabAdd( ( TabPage )arg, this.tabCon, lp.nTabDup > 0 );
+                UseDBAccess.Sta.MainFormTabAdd( ( TabPage )page, this.tabCon, lp.nTabDup > 0 );
             }
             return true;
         }
@@ -306,10 +306,10 @@ namespace SecondaryUse.UControl
                 {
                     ToolStripMenuItem tsmi = ( ToolStripMenuItem )sender;
                     char[] sp = { delimiter };
-                    string[] munow = tsmi.Tag.ToString().Split( sp );
+                    string[] menuTag = tsmi.Tag.ToString().Split( sp );
 
                     LParam lp = new LParam();
-                    lp.GetIniString( bt[Tool.atoi( munow[0] )], strAppName, iniFile.iniFileName );
+                    lp.GetIniString( bt[Tool.atoi( menuTag[0] )], strAppName, iniFile.iniFileName );
                     if ( lp.nTabDup < 1 )
                     {
                         // メインフォームの起動済みタブより、起動済みであるか？？
@@ -322,17 +322,17 @@ namespace SecondaryUse.UControl
                         // マスターの検索処理
                         DataTable dTbl = gdSet.Tables[0];
                         dTbl.PrimaryKey = new DataColumn[] { dTbl.Columns["SID"] };
-                        DataRow dRow = dTbl.Rows.Find( munow[0] );
+                        DataRow dRow = dTbl.Rows.Find( menuTag[0] );
                         lp.GetMasterParam( dRow );
                     }
                     //-- 選択された Index により チェンジ
-                    int ii = Tool.atoi( munow[1] );
-                    lp.strTitle = lp.strMTitle.Length > ii ? lp.strMTitle[ii] : string.Empty;
-                    lp.strPrg = lp.strMPrg.Length > ii ? lp.strMPrg[ii] : string.Empty;
-                    lp.strParam = lp.strMParam.Length > ii ? lp.strMParam[ii] : string.Empty;
-                    string strWTitle = lp.strWTitle.Length > ii ? lp.strWTitle[ii] : string.Empty;
-                    string strMethod = lp.strMethod.Length > ii ? lp.strMethod[ii] : string.Empty;
-                    string strClass = lp.strClass.Length > ii ? lp.strClass[ii] : string.Empty;
+                    int nMenu = Tool.atoi( menuTag[1] );
+                    lp.strTitle = lp.strMTitle.Length > nMenu ? lp.strMTitle[nMenu] : string.Empty;
+                    lp.strPrg = lp.strMPrg.Length > nMenu ? lp.strMPrg[nMenu] : string.Empty;
+                    lp.strParam = lp.strMParam.Length > nMenu ? lp.strMParam[nMenu] : string.Empty;
+                    string strWTitle = lp.strWTitle.Length > nMenu ? lp.strWTitle[nMenu] : string.Empty;
+                    string strMethod = lp.strMethod.Length > nMenu ? lp.strMethod[nMenu] : string.Empty;
+                    string strClass = lp.strClass.Length > nMenu ? lp.strClass[nMenu] : string.Empty;
                     if ( string.IsNullOrEmpty( lp.strPrg ) ) return;
                     if ( lp.strPrg.ToLower().IndexOf( "http" ) >= 0 )
                     {
@@ -340,7 +340,7 @@ namespace SecondaryUse.UControl
                     }
                     else if ( !( string.IsNullOrEmpty( strMethod ) || string.IsNullOrEmpty( strClass ) ) )
                     {
-                        if ( MethodInvoke( lp, ii ) == false ) return;
+                        if ( MethodInvoke( lp, nMenu ) == false ) return;
                     }
                     else
                     {
@@ -440,8 +440,8 @@ namespace SecondaryUse.UControl
                         string[] sp = path.Split( delimiter );
                         foreach ( var item in sp )
                         {
-                            string ppp = Path.GetDirectoryName( item );
-                            if ( ppp == string.Empty ) continue;
+                            string strDir = Path.GetDirectoryName( item );
+                            if ( strDir == string.Empty ) continue;
                             if ( !File.Exists( item ) )
                             {
                                 bNoFile = true;
