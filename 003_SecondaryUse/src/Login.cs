@@ -366,15 +366,15 @@ namespace SecondaryUse
             {
                 string host = "vps.example";
 
-                string wv2 = "";
+                string strHostName = "";
                 IPAddress wIP;
                 if (!IPAddress.TryParse(host, out wIP))
                 {
                     IPHostEntry wHEntry = Dns.GetHostEntry(host);
-                    wv2 = wHEntry.HostName;
+                    strHostName = wHEntry.HostName;
                 }
 
-                errinfo.WarningLog(this, host + " " + wv2, MethodBase.GetCurrentMethod().Name);
+                errinfo.WarningLog(this, host + " " + strHostName, MethodBase.GetCurrentMethod().Name);
             }
             catch (Exception ex)
             {
@@ -640,11 +640,11 @@ namespace SecondaryUse
                     // (10)limage
                     // (11)UninstApp
                     // (12)DockPanel
-                    string[] char0 = new string[] { "", "", "authentication", "version", "info", "closetimer", "portalurl", "account1", "account2", "lmenu", "limage", "UninstApp", "DockPanel" };
-                    for (int i = 0; i < char0.Length; i++)
+                    string[] strPKey = new string[] { "", "", "authentication", "version", "info", "closetimer", "portalurl", "account1", "account2", "lmenu", "limage", "UninstApp", "DockPanel" };
+                    for (int i = 0; i < strPKey.Length; i++)
                     {
-                        if (!string.IsNullOrEmpty(char0[i]))
-                            stSql[i] = string.Format(" select * from DBB_PARAM{0} where PKEY = '{1}' ", dbsvex.GetDBKbn(), char0[i]);
+                        if (!string.IsNullOrEmpty(strPKey[i]))
+                            stSql[i] = string.Format(" select * from DBB_PARAM{0} where PKEY = '{1}' ", dbsvex.GetDBKbn(), strPKey[i]);
                     }
                     #endregion
                     #region -- DBB_TERM DBB_USER テーブル --
