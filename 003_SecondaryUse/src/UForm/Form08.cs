@@ -85,21 +85,21 @@ namespace SecondaryUse.UForm
 		/// <summary>
 		/// decodeをcase...whenに変更
 		/// </summary>
-		private string decode( params string[] a )
+		private string decode( params string[] args )
 		{
 			string wsql = string.Empty;
-			int n = a.Length;
+			int n = args.Length;
 
 			switch ( n )
 			{
 			case 3:
-				wsql = " case " + a[ 0 ] + " when " + a[ 1 ] + " then " + a[ 2 ] + " else null end ";
+				wsql = " case " + args[ 0 ] + " when " + args[ 1 ] + " then " + args[ 2 ] + " else null end ";
 				break;
 			case 4:
-				wsql = " case " + a[ 0 ] + " when " + a[ 1 ] + " then " + a[ 2 ] + " else " + a[ 3 ] + " end ";
+				wsql = " case " + args[ 0 ] + " when " + args[ 1 ] + " then " + args[ 2 ] + " else " + args[ 3 ] + " end ";
 				break;
 			case 5:
-				wsql = " case " + a[ 0 ] + " when " + a[ 1 ] + " then " + a[ 2 ] + " when " + a[ 3 ] + " then " + a[ 4 ] + " else null end ";
+				wsql = " case " + args[ 0 ] + " when " + args[ 1 ] + " then " + args[ 2 ] + " when " + args[ 3 ] + " then " + args[ 4 ] + " else null end ";
 				break;
 			default:
 				wsql = string.Empty;

@@ -128,7 +128,7 @@ namespace SecondaryUse.UForm
             sqlstr[1] = " select title, idx from dbb_action where akbn = 2 and umuflg > 0 ";
             sqlstr[1] += " and  substr( dbtype, " + ((int)wSrv.DBType).ToString() + ",1) = '1'";
             sqlstr[1] += " order by idx";
-            int c = 0;
+            int nItem = 0;
             try
             {
                 using (var csr = new CCursor(this))
@@ -140,8 +140,8 @@ namespace SecondaryUse.UForm
                     for (int i = 0; i < gSet.Tables[0].Rows.Count; i++)
                     {
                         DataRow row = gSet.Tables[0].Rows[i];
-                        c = listBox1.Items.Add(row["title"].ToString());
-                        listBox1.SetSelected(c, GetAction1(row["idx"].ToString()));
+                        nItem = listBox1.Items.Add(row["title"].ToString());
+                        listBox1.SetSelected(nItem, GetAction1(row["idx"].ToString()));
                     }
                     listBox1.EndUpdate();
                     listBox2.BeginUpdate();
@@ -149,8 +149,8 @@ namespace SecondaryUse.UForm
                     for (int i = 0; i < gSet.Tables[1].Rows.Count; i++)
                     {
                         DataRow row = gSet.Tables[1].Rows[i];
-                        c = listBox2.Items.Add(row["title"].ToString());
-                        listBox2.SetSelected(c, GetAction2(row["idx"].ToString()));
+                        nItem = listBox2.Items.Add(row["title"].ToString());
+                        listBox2.SetSelected(nItem, GetAction2(row["idx"].ToString()));
                     }
                     listBox2.EndUpdate();
                 }
