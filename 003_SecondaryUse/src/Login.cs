@@ -802,7 +802,7 @@ namespace SecondaryUse
             Control_Event_Init(this.textBox1);
             Control_Event_Init(this.textBox2);
             textBox1.Focus();
-            textBox1.BackColor = ColorInfo.colTxetFocus;
+            textBox1.BackColor = ColorInfo.colTextFocus;
 
             GetUserTermParam(this, false);
         }

@@ -107,7 +107,7 @@ namespace SecondaryUse
                 newform.TopLevel = false;
                 newform.Dock = DockStyle.Fill;
                 newform.HideStatusBar(true, false, newform.CloseButtonText);
-                newform.BaseTSSL = mp.toolLabe;
+                newform.BaseTSSL = mp.toolLabel;
                 newform.Show();
                 newform.ShowFavoriteMenu();
 
@@ -146,7 +146,7 @@ namespace SecondaryUse
                 newform.TopLevel = false;
                 newform.Dock = DockStyle.Fill;
                 newform.HideStatusBar(true, false, newform.CloseButtonText);
-                newform.BaseTSSL = mp.toolLabe;
+                newform.BaseTSSL = mp.toolLabel;
                 if (newform.IsFavorite() < 2)
                 {//お気に入りデータがないかエラー
                     newform.Dispose();
@@ -206,7 +206,7 @@ namespace SecondaryUse
                 newform.TopLevel = false;
                 newform.Dock = DockStyle.Fill;
                 newform.HideStatusBar(true, false, newform.CloseButtonText);
-                newform.BaseTSSL = mp.toolLabe;
+                newform.BaseTSSL = mp.toolLabel;
                 newform.Show();
 
                 newPage = mp.CreateTabPage(newform);
@@ -236,7 +236,7 @@ namespace SecondaryUse
                 newform.Dock = DockStyle.Fill;
                 newform.HideStatusBar(true, false, newform.CloseButtonText);
 
-                newform.BaseTSSL = mp.toolLabe;
+                newform.BaseTSSL = mp.toolLabel;
                 newform.Show();
                 newform.ShowFavoriteMenu();
                 newPage = mp.CreateTabPage(newform);
@@ -262,7 +262,7 @@ namespace SecondaryUse
                 newform.DTable = mp.dSet.Tables[0];
                 newform.strInportTableName = mp.strTitle;
                 newform.BaseGridView = newform.dataGridView1;
-                newform.BaseTSSL = mp.toolLabe;
+                newform.BaseTSSL = mp.toolLabel;
                 newform.FormBorderStyle = FormBorderStyle.None;
                 newform.TopLevel = false;
                 newform.Dock = DockStyle.Fill;
@@ -503,7 +503,7 @@ namespace SecondaryUse
                 newForm.dataGridView1.Tag = newForm.Text;
                 newForm.strAppName = appTitle;
                 newForm.HideColumes = dbaccess.hidecolumes;
-                newForm.BaseTSSL = mp.toolLabe;
+                newForm.BaseTSSL = mp.toolLabel;
                 if (mp.tabCon == null || mp.inform < 1)
                 {
                     newForm.Show();
@@ -544,7 +544,7 @@ namespace SecondaryUse
             newForm.FormBorderStyle = FormBorderStyle.None;
             newForm.TopLevel = false;
             newForm.Dock = DockStyle.Fill;
-            newForm.BaseTSSL = mp.toolLabe;
+            newForm.BaseTSSL = mp.toolLabel;
             newForm.statusStrip1.Visible = false;
             newForm.Show();
             mp.strTitle = actionMethod[0];
@@ -575,7 +575,7 @@ namespace SecondaryUse
                 fComp.TopLevel = false;
                 fComp.Dock = DockStyle.Fill;
                 fComp.HideStatusBar(true, false, fComp.CloseButtonText);
-                fComp.BaseTSSL = mp.toolLabe;
+                fComp.BaseTSSL = mp.toolLabel;
                 fComp.Show();
                 mp.strTitle = actionMethod[0];
                 mp.nImageNo = Tool.atoi(actionMethod[1]);
@@ -604,7 +604,7 @@ namespace SecondaryUse
                 //スレッドでデータ提供
                 fCon.form_Init(mp.fOwner.iniFile.iniFileName, true);
                 fCon.SetOwner(mp.fOwner, mp.tabCon);
-                fCon.toolLabel = mp.toolLabe;
+                fCon.toolLabel = mp.toolLabel;
                 fCon.FormBorderStyle = FormBorderStyle.None;
                 fCon.Dock = DockStyle.Fill;
                 fCon.TopLevel = false;
@@ -764,7 +764,7 @@ namespace SecondaryUse
                 newform.DTable = mp.dSet.Tables[mp.nDBNo];
                 newform.strInportTableName = mp.strTitle;
                 newform.BaseGridView = newform.dataGridView1;
-                newform.BaseTSSL = mp.toolLabe;
+                newform.BaseTSSL = mp.toolLabel;
                 newform.FormBorderStyle = FormBorderStyle.None;
                 newform.TopLevel = false;
                 newform.Dock = DockStyle.Fill;
@@ -855,7 +855,7 @@ namespace SecondaryUse
             frm.TopLevel = false;
             frm.bAll = false;
             frm.HideStatusBar(true, false, string.Empty);
-            frm.BaseTSSL = mp.toolLabe;
+            frm.BaseTSSL = mp.toolLabel;
             frm.Show();
             var newPage = mp.CreateTabPage(frm);
             UseDBAccess.DllMethod.WaitFormShow(false, null, string.Empty);
@@ -874,7 +874,7 @@ namespace SecondaryUse
             frm.TopLevel = false;
             frm.bAll = true;
             frm.HideStatusBar(true, false, string.Empty);
-            frm.BaseTSSL = mp.toolLabe;
+            frm.BaseTSSL = mp.toolLabel;
             frm.Show();
             var newPage = mp.CreateTabPage(frm);
             UseDBAccess.DllMethod.WaitFormShow(false, null, string.Empty);
@@ -1027,7 +1027,7 @@ namespace SecondaryUse
                     newform.SetReplaceParams(Public.ps_user_id, Public.ps_user_pass, Public.ps_department, Public.ps_professioncode, Public.ps_patientno);
                     newform.DTable = f.dTable.Copy();
                     newform.strInportTableName = mp.strTitle;
-                    newform.BaseTSSL = mp.toolLabe;
+                    newform.BaseTSSL = mp.toolLabel;
                     newform.FormBorderStyle = FormBorderStyle.None;
                     newform.TopLevel = false;
                     newform.Dock = DockStyle.Fill;

@@ -123,7 +123,7 @@ namespace SysKobo.Forms
         public void Control_Event_Init(Control con)
         {
             con.MouseEnter += (s, e) => con.Focus();
-            con.Enter += (s, e) => con.BackColor = ColorInfo.colTxetFocus;
+            con.Enter += (s, e) => con.BackColor = ColorInfo.colTextFocus;
             con.Leave += (s, e) => con.BackColor = SystemColors.Window;
         }
         /// <summary>

@@ -13,7 +13,7 @@ namespace SysKobo.Forms
         /// <summary>
         /// フォームを閉じて、フォームを入れたタブページも閉じる
         /// </summary>
-        public void CloseTapPage(Form frm)
+        public void CloseTabPage(Form frm)
         {
             var page = frm.Parent as TabPage;
             frm.Close();

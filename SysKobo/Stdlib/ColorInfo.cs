@@ -9,7 +9,7 @@ namespace SysKobo.Stdlib
     public static class ColorInfo
     {
         /// <summary>フォーカスのあるテキストボックスの背景色</summary>
-        public static Color colTxetFocus = Color.LightYellow;
+        public static Color colTextFocus = Color.LightYellow;
 
         /// <summary>
         /// INI の [Color] から画面の背景色・文字色を設定する

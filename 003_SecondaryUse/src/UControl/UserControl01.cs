@@ -46,7 +46,7 @@ namespace SecondaryUse.UControl
         }
         private void toolStripButton1_Click(object sender, EventArgs e)
         {
-            CloseTapPage(this);
+            CloseTabPage(this);
         }
         protected override void Dispose(bool disposing)
         {

@@ -1265,7 +1265,7 @@ namespace SecondaryUse.UControl
 
         private void toolStripButton6_Click(object sender, EventArgs e)
         {
-            this.CloseTapPage(this);
+            this.CloseTabPage(this);
         }
 
         private System.ComponentModel.IContainer components = null;

@@ -187,7 +187,7 @@ namespace SecondaryUse.UForm
         }
         private void toolStripButton6_Click(object sender, EventArgs e)
         {
-            CloseTapPage(this);
+            CloseTabPage(this);
         }
         protected override void Dispose(bool disposing)
         {

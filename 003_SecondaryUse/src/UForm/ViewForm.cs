@@ -58,7 +58,7 @@ namespace SecondaryUse.UForm
         }
         private void toolStripButton2_Click(object sender, EventArgs e)
         {
-            CloseTapPage(this);
+            CloseTabPage(this);
         }
         protected override void Dispose(bool disposing)
         {

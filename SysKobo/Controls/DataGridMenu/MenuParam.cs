@@ -15,7 +15,7 @@ namespace SysKobo.Controls.DataGridMenu
         /// <summary>メインのタブコントロール（null: 別ウインドウ）</summary>
         public TabControl tabCon;
         /// <summary>メインのステータスバー</summary>
-        public ToolStripStatusLabel toolLabe;
+        public ToolStripStatusLabel toolLabel;
         public string strTitle = string.Empty;
         public string strParam = string.Empty;
         public string strOptions = string.Empty;
@@ -37,7 +37,7 @@ namespace SysKobo.Controls.DataGridMenu
         {
             fOwner = owner as formBase;
             tabCon = tab;
-            toolLabe = label;
+            toolLabel = label;
             inform = nInForm;
             bForced = bForce;
             SetString(title, options, param);

@@ -132,7 +132,7 @@ namespace UseDBAccess.Maris
         }
         private void toolStripButton3_Click(object sender, EventArgs e)
         {
-            CloseTapPage(this);
+            CloseTabPage(this);
         }
         protected override void Dispose(bool disposing)
         {

@@ -88,7 +88,7 @@ namespace UseDBAccess.UForm
         }
         private void toolStripButton2_Click(object sender, EventArgs e)
         {
-            CloseTapPage(this);
+            CloseTabPage(this);
         }
         protected override void Dispose(bool disposing)
         {

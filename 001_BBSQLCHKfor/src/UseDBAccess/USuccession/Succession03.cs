@@ -217,7 +217,7 @@ namespace UseDBAccess.USuccession
 
         private void toolStripButtonClose_Click(object sender, EventArgs e)
         {
-            CloseTapPage(this);
+            CloseTabPage(this);
         }
 
         private void InitializeComponent()
