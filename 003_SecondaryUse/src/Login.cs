@@ -592,9 +592,9 @@ namespace SecondaryUse
             }
         }
 
-        private void SetRunninngStatus(DataRow dr)
+        private void SetRunningStatus(DataRow dr)
         {
-            Sta.SetRunninngStatus(dr);
+            Sta.SetRunningStatus(dr);
             UserRunDate_Update();
         }
 
@@ -667,10 +667,10 @@ namespace SecondaryUse
 
                     #region -- テーブル情報格納 --
                     // infomation
-                    Sta.strInfoMessgae = Sta.dbb_param(ds.Tables[4], false, false);
+                    Sta.strInfoMessage = Sta.dbb_param(ds.Tables[4], false, false);
                     Sta.authentication = Sta.dbb_param(ds.Tables[2]);
                     Sta.strVersion = Sta.dbb_param(ds.Tables[3], true, false);
-                    Sta.strErrMessgae = Sta.dbb_param(ds.Tables[3], false, true);
+                    Sta.strErrMessage = Sta.dbb_param(ds.Tables[3], false, true);
 
                     Sta.closetimer = Sta.dbb_param(ds.Tables[5]);
 
@@ -704,9 +704,9 @@ namespace SecondaryUse
                         int tpr = Tool.atoi(ds.Tables[1].Rows[0]["TPRIORITY"].ToString());
                         if (0 < ds.Tables[0].Rows.Count
                            && 0 < tpr)
-                            SetRunninngStatus(ds.Tables[0].Rows[0]);
+                            SetRunningStatus(ds.Tables[0].Rows[0]);
                         else
-                            SetRunninngStatus(ds.Tables[1].Rows[0]);
+                            SetRunningStatus(ds.Tables[1].Rows[0]);
                     }
                     else
                     {
@@ -717,7 +717,7 @@ namespace SecondaryUse
                             Sta.dbbrowser = 0;
                             return;
                         }
-                        SetRunninngStatus(ds.Tables[0].Rows[0]);
+                        SetRunningStatus(ds.Tables[0].Rows[0]);
                     }
                     #endregion
                 }

@@ -145,12 +145,12 @@ namespace SecondaryUse
 					Sta.bDockPanel = Sta.dbb_param(dSet.Tables[12]);
 					if (dSet.Tables[0].Rows.Count > 0)
 					{
-						Sta.SetRunninngStatus(dSet.Tables[0].Rows[0]);
+						Sta.SetRunningStatus(dSet.Tables[0].Rows[0]);
 						Tool.atoi(dSet.Tables[0].Rows[0]["TPRIORITY"].ToString());
 					}
 					else if (dSet.Tables[1].Rows.Count > 0)
 					{
-						Sta.SetRunninngStatus(dSet.Tables[1].Rows[0]);
+						Sta.SetRunningStatus(dSet.Tables[1].Rows[0]);
 					}
 					Sta.AccessSQL = new string[2];
 					if (dSet.Tables[4].Rows.Count > 0)
@@ -165,12 +165,12 @@ namespace SecondaryUse
 					{
 						DataRow drVer = dSet.Tables[2].Rows[0];
 						Sta.strVersion = drVer["VALUE2"].ToString();
-						Sta.strErrMessgae = drVer["ERRMSG"].ToString();
+						Sta.strErrMessage = drVer["ERRMSG"].ToString();
 						bIsChk = Tool.atoi(drVer["VALUE1"].ToString()) >= 1;
 						bVerOK = drVer["VALUE2"].ToString() == GetFileVersion();
 						if (!bVerOK)
 						{
-							errinfo.MsgSet(Sta.strErrMessgae);
+							errinfo.MsgSet(Sta.strErrMessage);
 						}
 					}
 					if (!bIsChk)

@@ -29,8 +29,8 @@ namespace UseDBAccess
         public static string LManu = string.Empty;              // ランチャーのタブ名（^区切り）
         public static string LImage = string.Empty;             // ランチャーのタブ画像（^区切り）
         public static string strVersion = string.Empty;
-        public static string strErrMessgae = string.Empty;
-        public static string strInfoMessgae = string.Empty;
+        public static string strErrMessage = string.Empty;
+        public static string strInfoMessage = string.Empty;
         public static string[] AccessSQL = new string[2];       // ログインSQL（0:IDのみ 1:IDとパスワード）
         public static int MenuLevel;
         public static int m_ugroup;
@@ -72,7 +72,7 @@ namespace UseDBAccess
         /// <summary>
         /// DBB_USER または DBB_TERM の行（DBB_GROUP を結合）を実行中の状態にする
         /// </summary>
-        public static void SetRunninngStatus(DataRow dr)
+        public static void SetRunningStatus(DataRow dr)
         {
             m_ugroup = Tool.atoi(dbsvex.Col(dr, "SQL_GROUP"));
             m_GroupName = dbsvex.Col(dr, "SQL_GROUP_NAME");
