@@ -97,7 +97,7 @@ namespace OfficeWorker
 
                 string strDestinationPdffile = string.Empty;
 
-                string   strInPdfffile = string.Empty;
+                string   strInPdfFile = string.Empty;
 
                 bool firstPage = true;
                 try
@@ -105,7 +105,7 @@ namespace OfficeWorker
                     // 読み込んだファイルに対して処理する
                     foreach (string pdffile in list)
                     {
-                        strInPdfffile = pdffile;
+                        strInPdfFile = pdffile;
 
                         using (var reader = new iTextSharp.text.pdf.PdfReader(pdffile, new byte[0]))
                         {
@@ -148,7 +148,7 @@ namespace OfficeWorker
                 catch (Exception e)
                 {
                     // メッセージの作成
-                    string msg = string.Format("{0}{1}{1}{2}", e.Message, Environment.NewLine, strInPdfffile);
+                    string msg = string.Format("{0}{1}{1}{2}", e.Message, Environment.NewLine, strInPdfFile);
 
                     // メッセージ表示
                     System.Windows.Forms.MessageBox.Show(msg, form.Text);
@@ -174,12 +174,12 @@ namespace OfficeWorker
 
             using (var crsr = new CCursor(form))
             {
-                string strInPdfffile = string.Empty;
+                string strInPdfFile = string.Empty;
 
                 // 読み込んだファイルに対して処理する
                 foreach (string pdffile in list)
                 {
-                    strInPdfffile = pdffile;
+                    strInPdfFile = pdffile;
 
                     using (var reader = new iTextSharp.text.pdf.PdfReader(pdffile))
                     {
@@ -240,7 +240,7 @@ namespace OfficeWorker
                             catch (Exception e)
                             {
                                 // メッセージの作成
-                                string msg = string.Format("{0}{1}{1}{2}", e.Message, Environment.NewLine, strInPdfffile);
+                                string msg = string.Format("{0}{1}{1}{2}", e.Message, Environment.NewLine, strInPdfFile);
 
                                 // メッセージ表示
                                 System.Windows.Forms.MessageBox.Show(msg, form.Text);
@@ -272,12 +272,12 @@ namespace OfficeWorker
 
             using (var crsr = new CCursor(form))
             {
-                string strInPdfffile = string.Empty;
+                string strInPdfFile = string.Empty;
 
                 // 読み込んだファイルに対して処理する
                 foreach (string pdffile in list)
                 {
-                    strInPdfffile = pdffile;
+                    strInPdfFile = pdffile;
 
                     PdfReader reader = new PdfReader(pdffile);
 
@@ -345,7 +345,7 @@ namespace OfficeWorker
                             strDestinationPdffile = string.Empty;
 
                             // メッセージの作成
-                            string msg = string.Format("{0}{1}{1}{2}", e.Message, Environment.NewLine, strInPdfffile);
+                            string msg = string.Format("{0}{1}{1}{2}", e.Message, Environment.NewLine, strInPdfFile);
 
                             // メッセージ表示
                             System.Windows.Forms.MessageBox.Show(msg, form.Text);

@@ -225,11 +225,11 @@ namespace OfficeWorker {
       }
       return true;
     }
-    protected string CreateBarcode(string strTitile , string strParam , bool bQRCode) {
+    protected string CreateBarcode(string strTitle , string strParam , bool bQRCode) {
 
       System.Windows.Forms.Clipboard.Clear();
 
-      MenuParam pty = new MenuParam(_printInfo.Owner, (SysKobo.DBService.DBparam)null, (System.Windows.Forms.ToolStripButton)null, strTitile , bQRCode , 0 , 0);
+      MenuParam pty = new MenuParam(_printInfo.Owner, (SysKobo.DBService.DBparam)null, (System.Windows.Forms.ToolStripButton)null, strTitle , bQRCode , 0 , 0);
 
       //バーコードパス
       pty.strOptions = System.IO.Path.Combine( Tool.GetPersonalPath() , "QRCode");
