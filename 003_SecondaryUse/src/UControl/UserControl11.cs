@@ -746,7 +746,7 @@ namespace SecondaryUse.UControl
             }
         }
 
-        private void OffilceKill()
+        private void OfficeKill()
         {
             if (splitContainer3.Panel2.Tag != null)
             {
@@ -1180,7 +1180,7 @@ namespace SecondaryUse.UControl
 
             try
             {
-                OffilceKill();
+                OfficeKill();
 
                 string strexe = System.IO.Path.GetFileNameWithoutExtension(Process.GetCurrentProcess().MainModule.FileName);
                 Console.WriteLine(strexe);
@@ -1247,7 +1247,7 @@ namespace SecondaryUse.UControl
                     errinfo.WarningLog(this, ex, MethodBase.GetCurrentMethod().Name);
                 }
 
-                OffilceKill();
+                OfficeKill();
                 foreach (Process p in lProcess)
                 {
                     if (p.HasExited == false)
