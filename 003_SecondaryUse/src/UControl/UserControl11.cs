@@ -502,7 +502,7 @@ namespace SecondaryUse.UControl
                             if (System.IO.File.Exists(GetDSOFramerFile()) == true)
                             {
                                 m_msg.DataTrance(
-                                    (btoolbar == false) ? 1 : 3,
+                                    (btoolbar == false) ? (int)RemoteTranceObject.ClassFileInfo.Mode.OPEN : (int)RemoteTranceObject.ClassFileInfo.Mode.OPEN_READONLY,
                                     name, string.Empty);
                             }
                             else
@@ -877,7 +877,7 @@ namespace SecondaryUse.UControl
                             if (System.IO.File.Exists(GetDSOFramerFile()) == true)
                             {
                                 m_msg.DataTrance(
-                                    (btoolbar == false) ? 1 : 3,
+                                    (btoolbar == false) ? (int)RemoteTranceObject.ClassFileInfo.Mode.OPEN : (int)RemoteTranceObject.ClassFileInfo.Mode.OPEN_READONLY,
                                     sfile, string.Empty);
                             }
                             else
@@ -1240,7 +1240,7 @@ namespace SecondaryUse.UControl
             {
                 try
                 {
-                    m_msg.DataTrance(9, string.Empty, string.Empty);
+                    m_msg.DataTrance((int)RemoteTranceObject.ClassFileInfo.Mode.TERM, string.Empty, string.Empty);
                 }
                 catch (Exception ex)
                 {
